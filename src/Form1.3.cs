@@ -1,0 +1,589 @@
+using AdvancedWizardControl.WizardPages;
+using ADODB;
+using ExcelDatabaseConverter.Properties;
+using MySql.Data.MySqlClient;
+using ConverterModels;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.Data.OleDb;
+using System.Diagnostics;
+using System.IO;
+using System.Management;
+using System.Security;
+using System.Windows.Forms;
+
+namespace ExcelDatabaseConverter
+{
+    public partial class Form1 : Form
+    {
+
+        #region "mysql server"
+        void ImportToMySql()
+        {
+            try
+            {
+                if (mySqlConnected)
+                {
+                    foreach (var item in tableItems)
+                    {
+                        if (item.GetNode().Checked == true)
+                        {
+                            System.Data.DataTable datatable = item.GetTable();
+                            if (mySqlConnection != null)
+                            {
+                                MySqlCommand mySqlCommand = new MySqlCommand();
+                                mySqlCommand.Connection = mySqlConnection;
+                                mySqlCommand.CommandType = CommandType.Text;
+                                string columns_db = "";
+                                string value_default = "";
+                                foreach (DataColumn col in datatable.Columns)
+                                {
+                                    string columnName = col.ColumnName;
+                                    string data_type_name = col.DataType.Name;
+                                    string fixcolname = "varchar(500)";
+                                    columns_db = columns_db + ",`" + columnName + "` " + fixcolname + " DEFAULT NULL";
+                                    value_default = value_default + ",@" + columnName + ProgressFormatting.ResourceStrings.dd8ySahTp0(13856);
+                                }
+                                value_default = value_default.Remove(value_default.Length - 1);
+                                value_default = value_default + ")";
+                                columns_db = columns_db.Remove(columns_db.Length - 1);
+                                columns_db = columns_db + ")";
+                                mySqlCommand.CommandText = "insert into " + datatable.TableName + columns_db;
+
+                                try
+                                {
+                                    if (!MySqlTableExists(item.GetTitle(), mySqlConnection))
+                                    {
+                                        mySqlCommand.ExecuteNonQuery();
+                                    }
+                                    else
+                                    {
+                                        string[] Arr_columns = getMysqlColumnsName(mySqlConnection, item.GetTitle());
+                                        foreach (DataColumn col in datatable.Columns)
+                                        {
+                                            try
+                                            {
+                                                if (!ColumnExists(Arr_columns, col.ColumnName))
+                                                {
+                                                    try
+                                                    {
+                                                        string columnName = col.ColumnName;
+                                                        string data_type_name = col.DataType.Name;
+                                                        string fixcolname = "varchar(500)";
+                                                        mySqlCommand.CommandText = "ALTER TABLE " + item.GetTitle() + " ADD `" + columnName + "` " + fixcolname + " DEFAULT NULL";
+                                                        mySqlCommand.ExecuteNonQuery();
+                                                    }
+                                                    catch (Exception ex)
+                                                    {
+                                                        MessageBox.Show(ex.Message + ProgressFormatting.ResourceStrings.dd8ySahTp0(14008) + mySqlCommand.CommandText);
+                                                    }
+                                                }
+                                            }
+                                            catch
+                                            {
+
+                                            }
+                                        }
+                                    }
+                                }
+                                catch
+                                {
+
+                                }
+                                int rowCount = 0;
+                                int TotalCount = 0;
+                                TotalCount = (datatable.Rows).Count;
+                                if (tableTree.InvokeRequired)
+                                {
+                                    tableTree.Invoke(new MethodInvoker(() =>
+                                    {
+                                        progressBar.Maximum = TotalCount;
+                                        currentTableLabel.Text = datatable.TableName;
+                                        sourceFileLabel.Text = gbaat6VWa8;
+                                        currentPathLabel.Text = fileNameBox.Text;
+                                    }));
+                                }
+                                else
+                                {
+                                    progressBar.Maximum = TotalCount;
+                                    currentTableLabel.Text = datatable.TableName;
+                                    sourceFileLabel.Text = gbaat6VWa8;
+                                    currentPathLabel.Text = fileNameBox.Text;
+                                }
+                                foreach (DataRow row_item in datatable.Rows)
+                                {
+                                    rowCount++;
+                                    if (previewMode == ".csv" && rowCount >= 30)
+                                    {
+                                        break;
+                                    }
+                                    string strsql = "insert into " + datatable.TableName + ProgressFormatting.ResourceStrings.dd8ySahTp0(2574) + value_default + " values";
+                                    foreach (var data in row_item.ItemArray)
+                                    {
+                                        strsql = strsql + "('" + MySqlHelper.EscapeString(data.ToString()) + "'),";
+                                    }
+                                    strsql = strsql.Remove(strsql.Length - 1);
+                                    strsql = strsql + ";";
+                                    mySqlCommand.CommandText = strsql;
+                                    try
+                                    {
+                                        mySqlCommand.ExecuteNonQuery();
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        errorLog += ex.Message;
+                                        break;
+                                    }
+                                    if (tableTree.InvokeRequired)
+                                    {
+                                        tableTree.Invoke(new MethodInvoker(() =>
+                                        {
+                                            progressBar.Value = rowCount;
+                                            progressLabel.Text = rowCount.ToString() + "/" + TotalCount.ToString();
+                                        }));
+                                    }
+                                    else
+                                    {
+                                        progressBar.Value = rowCount;
+                                        progressLabel.Text = rowCount.ToString() + "/" + TotalCount.ToString();
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            catch
+            {
+
+            }
+
+        }
+        bool MySqlTableExists(string DatabaseName, MySqlConnection conn)
+        {
+            bool status = false;
+            string ds;
+            ds = "SHOW DATABASES";
+            MySqlCommand mySqlCommand = new MySqlCommand(ds, mySqlConnection);
+            MySqlDataReader dataReader = mySqlCommand.ExecuteReader();
+            while (dataReader.Read())
+            {
+                if (dataReader.GetString(0).ToLower() == DatabaseName.ToLower())
+                {
+                    status = true;
+                    break;
+                }
+            }
+            dataReader.Close();
+            return status;
+        }
+        public string[] getMysqlColumnsName(MySqlConnection conn, string table_name)
+        {
+            var columns = new List<string>();
+            string query = "show columns from " + table_name;
+            MySqlCommand mySqlCommand = new MySqlCommand(query, mySqlConnection);
+            MySqlDataReader dataReader = mySqlCommand.ExecuteReader();
+            while (dataReader.Read())
+            {
+                columns.Add(dataReader.GetString(0));
+            }
+            dataReader.Close();
+            return columns.ToArray();
+        }
+        #endregion
+        #region "sqlserver"
+        void ImportToSqlServer()
+        {
+            try
+            {
+                if (nNga9gASCU == true)
+                {
+                    foreach (var item in tableItems)
+                    {
+                        if (item.GetNode().Checked == true)
+                        {
+                            System.Data.DataTable datatable = item.GetTable();
+                            if (sqlConnection != null)
+                            {
+                                System.Data.SqlClient.SqlCommand sqlCommand = new System.Data.SqlClient.SqlCommand();
+                                sqlCommand.Connection = sqlConnection;
+                                sqlCommand.CommandType = CommandType.Text;
+                                string columns_db = "";
+                                string value_default = "";
+                                try
+                                {
+                                    foreach (DataColumn col in datatable.Columns)
+                                    {
+                                        string columnName = col.ColumnName;
+                                        string data_type_name = col.DataType.Name;
+                                        string fixcolname = "varchar(500)";
+                                        columns_db = columns_db + ",[" + columnName + "] " + fixcolname + " DEFAULT NULL";
+                                        value_default = value_default + ",@" + columnName + ProgressFormatting.ResourceStrings.dd8ySahTp0(14310);
+                                    }
+                                    value_default = value_default.Remove(value_default.Length - 1);
+                                    value_default = value_default + ")";
+                                    columns_db = columns_db.Remove(columns_db.Length - 1);
+                                    columns_db = columns_db + ")";
+                                    sqlCommand.CommandText = "insert into [" + datatable.TableName + columns_db;
+                                    if (!SqlServerTableExists(item.GetTitle(), sqlConnection))
+                                    {
+                                        sqlCommand.ExecuteNonQuery();
+                                    }
+                                    else
+                                    {
+                                        string[] Arr_columns = getColumnsName(sqlConnection, item.GetTitle());
+                                        foreach (DataColumn col in datatable.Columns)
+                                        {
+                                            try
+                                            {
+                                                if (!ColumnExists(Arr_columns, col.ColumnName))
+                                                {
+                                                    string columnName = col.ColumnName;
+                                                    string data_type_name = col.DataType.Name;
+                                                    string fixcolname = "varchar(500)";
+                                                    sqlCommand.CommandText = "ALTER TABLE " + item.GetTitle() + " ADD [" + columnName + "] " + fixcolname + " DEFAULT NULL";
+                                                    sqlCommand.ExecuteNonQuery();
+                                                }
+                                            }
+                                            catch
+                                            {
+
+                                            }
+                                        }
+                                    }
+                                }
+                                catch (Exception)
+                                {
+
+                                }
+
+                                int rowCount = 0;
+                                int TotalCount = 0;
+                                TotalCount = (datatable.Rows).Count;
+                                if (tableTree.InvokeRequired)
+                                {
+                                    tableTree.Invoke(new MethodInvoker(() =>
+                                    {
+                                        progressBar.Maximum = TotalCount;
+                                        currentTableLabel.Text = datatable.TableName;
+                                        sourceFileLabel.Text = gbaat6VWa8;
+                                        currentPathLabel.Text = sqlConnectionString;
+                                    }));
+                                }
+                                else
+                                {
+                                    progressBar.Maximum = TotalCount;
+                                    currentTableLabel.Text = datatable.TableName;
+                                    sourceFileLabel.Text = gbaat6VWa8;
+                                    currentPathLabel.Text = sqlConnectionString;
+                                }
+                                foreach (DataRow row_item in datatable.Rows)
+                                {
+                                    rowCount++;
+                                    if (previewMode == ".csv" && rowCount >= 30)
+                                    {
+                                        break;
+                                    }
+                                    string strsql = "insert into [" + datatable.TableName + "]" + value_default + " values";
+                                    foreach (var data in row_item.ItemArray)
+                                    {
+                                        strsql = strsql + "('" + data.ToString().Replace("'", "''") + "'),";
+                                    }
+                                    try
+                                    {
+                                        strsql = strsql.Remove(strsql.Length - 1);
+                                        strsql = strsql + ";";
+                                        sqlCommand.CommandText = strsql;
+                                        sqlCommand.ExecuteNonQuery();
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        errorLog += ex.Message;
+                                    }
+                                    if (tableTree.InvokeRequired)
+                                    {
+                                        tableTree.Invoke(new MethodInvoker(() =>
+                                        {
+                                            progressBar.Value = rowCount;
+                                            progressLabel.Text = rowCount.ToString() + "/" + TotalCount.ToString();
+                                        }));
+                                    }
+                                    else
+                                    {
+                                        progressBar.Value = rowCount;
+                                        progressLabel.Text = rowCount.ToString() + "/" + TotalCount.ToString();
+                                    }
+
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+        bool SqlServerTableExists(string DatabaseName, System.Data.SqlClient.SqlConnection conn)
+        {
+            bool status = false;
+            string ds;
+            ds = "LISTDATABASES";
+            using (var cmd = new System.Data.SqlClient.SqlCommand(ds, conn))
+            {
+                var dataReader = cmd.ExecuteReader();
+                while (dataReader.Read())
+                {
+                    if (dataReader.GetString(0).ToLower() == DatabaseName.ToLower())
+                    {
+                        status = true;
+                        break;
+                    }
+                }
+                dataReader.Close();
+            }
+
+            return status;
+        }
+        public string[] getColumnsName(System.Data.SqlClient.SqlConnection conn, string table_name)
+        {
+            var columns = new List<string>();
+            using (var command = conn.CreateCommand())
+            {
+                command.CommandText = "SELECT COLUMN_NAME FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME ='" + (table_name ?? "").Replace("'", "''") + "' ORDER BY ORDINAL_POSITION";
+                using (var reader = command.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        columns.Add(reader.GetString(0));
+                    }
+                    reader.Close();
+                }
+            }
+            return columns.ToArray();
+        }
+        bool ColumnExists(string[] columns, string columnname)
+        {
+            bool status = false;
+            foreach (string data in columns)
+            {
+                if (data == columnname)
+                {
+                    status = true;
+                    break;
+                }
+            }
+            return status;
+        }
+        #endregion
+        #region "csv"
+        void ExportToXml()
+        {
+            try
+            {
+                try
+                {
+                    foreach (var item in tableItems)
+                    {
+                        if (item.GetNode().Checked == true)
+                        {
+                            System.Data.DataTable dt = item.GetTable();
+                            string outputpath = outputFolder + @"\" + dt.TableName + ".csv";
+                            if (dt != null)
+                            {
+                                dt.WriteXml(outputpath);
+                            }
+                        }
+                    }
+                }
+                catch
+                {
+
+                }
+                Process.Start(outputFolder);
+            }
+            catch
+            {
+
+            }
+        }
+        #endregion
+        #region "
+        void ExportToSqlFiles()
+        {
+            try
+            {
+                try
+                {
+                    foreach (var item in tableItems)
+                    {
+                        if (item.GetNode().Checked == true)
+                        {
+                            System.Data.DataTable dt = item.GetTable();
+                            string outputpath = outputFolder + @"\" + dt.TableName + ProgressFormatting.ResourceStrings.dd8ySahTp0(13830);
+                            using (StreamWriter writer = new StreamWriter(outputpath))
+                            {
+                                string columns_db = "";
+                                string value_default = "";
+                                foreach (DataColumn col in dt.Columns)
+                                {
+                                    string columnName = col.ColumnName;
+                                    string data_type_name = col.DataType.Name;
+                                    string fixcolname = "varchar(500)";
+                                    columns_db = columns_db + ProgressFormatting.ResourceStrings.dd8ySahTp0(13842) + columnName + "` " + fixcolname + " DEFAULT NULL";
+                                    value_default = value_default + ProgressFormatting.ResourceStrings.dd8ySahTp0(13842) + columnName + ProgressFormatting.ResourceStrings.dd8ySahTp0(13856);
+                                }
+                                columns_db = columns_db.Remove(columns_db.Length - 1);
+                                columns_db = columns_db + ProgressFormatting.ResourceStrings.dd8ySahTp0(13668);
+                                value_default = value_default.Remove(value_default.Length - 1);
+                                value_default = value_default + ProgressFormatting.ResourceStrings.dd8ySahTp0(13668);
+                                currentOutput = "insert into " + dt.TableName + columns_db + ProgressFormatting.ResourceStrings.dd8ySahTp0(13554);
+                                int rowCount = 0;
+                                int batchCount = 0;
+                                int TotalCount = 0;
+                                TotalCount = (dt.Rows).Count;
+                                if (previewMode == ".csv" && TotalCount > 30)
+                                {
+                                    TotalCount = 30;
+                                }
+                                if (tableTree.InvokeRequired)
+                                {
+                                    tableTree.Invoke(new MethodInvoker(() =>
+                                    {
+                                        writer.Write(currentOutput);
+                                        progressBar.Maximum = TotalCount;
+                                        currentTableLabel.Text = dt.TableName;
+                                        sourceFileLabel.Text = gbaat6VWa8;
+                                        currentPathLabel.Text = outputpath;
+                                        wizardPage.Refresh();
+                                    }));
+                                }
+                                else
+                                {
+                                    writer.Write(currentOutput);
+                                    progressBar.Maximum = TotalCount;
+                                    currentTableLabel.Text = dt.TableName;
+                                    sourceFileLabel.Text = gbaat6VWa8;
+                                    currentPathLabel.Text = outputpath;
+                                    wizardPage.Refresh();
+                                }
+                                string insert_header = "insert into " + dt.TableName + ProgressFormatting.ResourceStrings.dd8ySahTp0(2574) + value_default + ProgressFormatting.ResourceStrings.dd8ySahTp0(13922);
+                                writer.Write(insert_header);
+                                foreach (DataRow row_item in dt.Rows)
+                                {
+                                    rowCount++;
+                                    batchCount++;
+                                    if (previewMode == ".csv" && rowCount > 30)
+                                    {
+                                        break;
+                                    }
+                                    string strsql = "";
+                                    foreach (var data in row_item.ItemArray)
+                                    {
+                                        strsql = strsql + "('" + data.ToString().Replace("'", "''") + "'),";
+                                    }
+                                    strsql = strsql.Remove(strsql.Length - 1);
+                                    strsql = strsql + ProgressFormatting.ResourceStrings.dd8ySahTp0(13668);
+                                    if (TotalCount == rowCount)
+                                    {
+                                        strsql = strsql + ProgressFormatting.ResourceStrings.dd8ySahTp0(13554);
+                                    }
+                                    else if (batchCount == 100)
+                                    {
+                                        strsql = strsql + ProgressFormatting.ResourceStrings.dd8ySahTp0(13662);
+                                        writer.Write(insert_header);
+                                        batchCount = 0;
+                                    }
+                                    else if (batchCount == 99)
+                                    {
+                                        strsql = strsql + ProgressFormatting.ResourceStrings.dd8ySahTp0(13554) + Environment.NewLine;
+                                    }
+                                    else
+                                    {
+                                        strsql = strsql + ProgressFormatting.ResourceStrings.dd8ySahTp0(13662);
+                                    }
+                                    currentOutput = strsql;
+                                    if (tableTree.InvokeRequired)
+                                    {
+                                        tableTree.Invoke(new MethodInvoker(() =>
+                                        {
+                                            writer.Write(currentOutput);
+                                            progressBar.Value = rowCount;
+                                            progressLabel.Text = rowCount.ToString() + "/" + TotalCount.ToString();
+                                        }));
+                                    }
+                                    else
+                                    {
+                                        writer.Write(currentOutput);
+                                        progressBar.Value = rowCount;
+                                        progressLabel.Text = rowCount.ToString() + "/" + TotalCount.ToString();
+                                    }
+                                }
+                                writer.Close();
+                            }
+                        }
+                    }
+                }
+                catch
+                {
+
+                }
+                Process.Start(outputFolder);
+            }
+            catch
+            {
+
+            }
+        }
+        #endregion
+        #region "accdb"
+        bool AccessTableExists(string accdbname, OleDbConnection conn)
+        {
+            bool status = false;
+            try
+            {
+                string[] restrictions = new string[4];
+                restrictions[3] = "Table";
+                DataTable dataTable = null;
+                dataTable = conn.GetSchema("Tables", restrictions);
+                for (int i = 0; i < dataTable.Rows.Count; i++)
+                {
+                    string temp_name = dataTable.Rows[i][2].ToString();
+                    if (temp_name.ToLower() == accdbname.ToLower())
+                    {
+                        status = true;
+                        break;
+                    }
+                }
+
+            }
+            catch
+            {
+
+            }
+
+            return status;
+        }
+        public string[] getaccdbColumnsName(OleDbConnection conn, string table_name)
+        {
+            var columns = new List<string>();
+            var columnsSchema = conn.GetOleDbSchemaTable(
+                OleDbSchemaGuid.Columns,
+                new object[] { null, null, table_name });
+            if (columnsSchema == null)
+            {
+                return null;
+            }
+            var ordinalPosition = columnsSchema.Columns["ORDINAL_POSITION"].Ordinal;
+            foreach (DataRow restriction in columnsSchema.Rows)
+            {
+                columns.Add(restriction[ordinalPosition].ToString());
+            }
+            return columns.ToArray();
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,636 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Diagnostics;
+using System.Drawing;
+using System.Data.OleDb;
+using MySql.Data.MySqlClient;
+using System.Management;
+using System.Windows.Forms;
+using System.IO.IsolatedStorage;
+using System.Security.Cryptography;
+using ADODB;
+using AdvancedWizardControl;
+
+
+namespace ExcelDatabaseConverter {
+	public partial class Form1:Form {
+		/// <summary>
+		/// Runs when the user leaves a page. The page is identified by its control Name, compared
+		/// against resource strings. Setting AllowPageChange to false keeps the user on the current
+		/// page. The sender and event args are kept in fields.
+		/// </summary>
+		private void ValidateWizardPage(object o, AdvancedWizardControl.EventArguments.WizardEventArgs an) {
+            wizardEventArgs = an;
+            tag = o;
+            string ao = ((Control) wizard.WizardPages[an.CurrentPageIndex]).Name;
+            if(ao == ProgressFormatting.ResourceStrings.Get(5514)) {
+                wizard.FinishButtonEnabled = false;
+                if(!string.IsNullOrEmpty(excelFilePath)) {
+                    // Resetting conversionCompleted lets the output page start a new worker for
+                    // this workbook.
+                    conversionCompleted = false;
+                    loadFinished = false;
+                    // The tables load on a separate thread while this handler keeps pumping
+                    // messages. A plain blocking wait would deadlock any Invoke calls the loader
+                    // makes back to the form. The loop only ends once loadFinished is set to true
+                    // by other code, so that must happen even when loading fails, or the wizard
+                    // hangs here.
+                    System.Threading.Thread ap = new System.Threading.Thread(new System.Threading.ThreadStart(LoadExcelTables));
+                    ap.Start();
+                    while(!loadFinished) {
+                        Application.DoEvents();
+                        System.Threading.Thread.Sleep(100);
+                    }
+                    an.AllowPageChange = true;
+                }
+                else {
+                    MessageBox.Show(ProgressFormatting.ResourceStrings.Get(14654), ProgressFormatting.ResourceStrings.Get(14772));
+                    an.AllowPageChange = false;
+                }
+            }
+            else if(ao == ProgressFormatting.ResourceStrings.Get(5116)) {
+                wizard.FinishButtonEnabled = false;
+                // An empty table list blocks the move, so later pages can assume at least one
+                // table exists.
+                if(tableItems.Count == 0) {
+                    MessageBox.Show(ProgressFormatting.ResourceStrings.Get(14844), ProgressFormatting.ResourceStrings.Get(14772));
+                    an.AllowPageChange = false;
+                }
+                else {
+                    an.AllowPageChange = true;
+                }
+            }
+            else if(ao == ProgressFormatting.ResourceStrings.Get(3950)) {
+                wizard.FinishButtonEnabled = false;
+                // An empty pendingAction means none of the SelectMode handlers has run yet.
+                if(pendingAction == "") {
+                    MessageBox.Show(ProgressFormatting.ResourceStrings.Get(14914), ProgressFormatting.ResourceStrings.Get(14772));
+                    an.AllowPageChange = false;
+                }
+                else {
+                    if(pendingAction == ProgressFormatting.ResourceStrings.Get(10490)) {
+                        LoadingPanel.Visible = true;
+                        // FinishPage is removed and added back after the target-specific pages, so
+                        // it always stays the last page.
+                        wizard.WizardPages.Remove(FinishPage);
+                        wizard.WizardPages.Add(sixthPage);
+                        wizard.WizardPages.Add(wizardPage);
+                        wizard.WizardPages.Add(FinishPage);
+                    }
+                    else if(pendingAction == ProgressFormatting.ResourceStrings.Get(14450)) {
+                        LoadingPanel.Visible = true;
+                        wizard.WizardPages.Remove(FinishPage);
+                        wizard.WizardPages.Add(sixthPage);
+                        wizard.WizardPages.Add(wizardPage);
+                        wizard.WizardPages.Add(FinishPage);
+                    }
+                    else if(pendingAction == ProgressFormatting.ResourceStrings.Get(14464)) {
+                        // In preview mode this action is refused before any pages are added. The
+                        // return skips setting AllowPageChange to true.
+                        if(previewMode == ProgressFormatting.ResourceStrings.Get(10500)) {
+                            MessageBox.Show(ProgressFormatting.ResourceStrings.Get(14958), productData.pd_title);
+                            an.AllowPageChange = false;
+                            return;
+                        }
+                        wizard.WizardPages.Remove(FinishPage);
+                        wizard.WizardPages.Add(sixthPage);
+                        wizard.WizardPages.Add(wizardPage);
+                        wizard.WizardPages.Add(FinishPage);
+                    }
+                    else if(pendingAction == ProgressFormatting.ResourceStrings.Get(14474)) {
+                        wizard.WizardPages.Remove(FinishPage);
+                        wizard.WizardPages.Add(sixthPage);
+                        wizard.WizardPages.Add(wizardPage);
+                        wizard.WizardPages.Add(FinishPage);
+                    }
+                    else if(pendingAction == ProgressFormatting.ResourceStrings.Get(14496)) {
+                        wizard.WizardPages.Remove(FinishPage);
+                        wizard.WizardPages.Add(seventhPage);
+                        wizard.WizardPages.Add(wizardPage);
+                        wizard.WizardPages.Add(FinishPage);
+                    }
+                    else if(pendingAction == ProgressFormatting.ResourceStrings.Get(14510)) {
+                        wizard.WizardPages.Remove(FinishPage);
+                        wizard.WizardPages.Add(eighthPage);
+                        wizard.WizardPages.Add(wizardPage);
+                        wizard.WizardPages.Add(FinishPage);
+                    }
+                    an.AllowPageChange = true;
+                }
+            }
+            else if(ao == ProgressFormatting.ResourceStrings.Get(7092)) {
+                wizard.FinishButtonEnabled = false;
+                // The required fields are checked in a fixed order: host, user, file name, then
+                // database. Only the first empty one is reported and focused.
+                if(string.IsNullOrEmpty(hostBox.Text)) {
+                    MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15054), ProgressFormatting.ResourceStrings.Get(14772));
+                    hostBox.Focus();
+                    an.AllowPageChange = false;
+                }
+                else {
+                    if(string.IsNullOrEmpty(userBox.Text)) {
+                        MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15190), ProgressFormatting.ResourceStrings.Get(14772));
+                        userBox.Focus();
+                        an.AllowPageChange = false;
+                    }
+                    else {
+                        if(string.IsNullOrEmpty(fileNameBox.Text)) {
+                            MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15306), ProgressFormatting.ResourceStrings.Get(14772));
+                            fileNameBox.Focus();
+                            an.AllowPageChange = false;
+                        }
+                        else {
+                            if(string.IsNullOrEmpty(databaseBox.Text)) {
+                                MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15362), ProgressFormatting.ResourceStrings.Get(14772));
+                                databaseBox.Focus();
+                                an.AllowPageChange = false;
+                            }
+                            else {
+                                // AllowPageChange is set before the worker starts. The worker is
+                                // started only when the connection opened and mySqlConnected is
+                                // set.
+                                if(TryOpenMySqlConnection()) {
+                                    if(previewMode == ProgressFormatting.ResourceStrings.Get(10500)) {
+                                        MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15426), productData.pd_title);
+                                    }
+                                    labelEight.Text = ProgressFormatting.ResourceStrings.Get(15608);
+                                    an.AllowPageChange = true;
+                                    if(mySqlConnected) {
+                                        // A fresh BackgroundWorker is created on each pass.
+                                        // Because it is started from the UI thread,
+                                        // ProgressChanged is raised on that thread, so its handler
+                                        // can touch controls.
+                                        worker = new System.ComponentModel.BackgroundWorker();
+                                        worker.DoWork += new System.ComponentModel.DoWorkEventHandler(OnWorkerDoWork);
+                                        worker.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(OnWorkerProgressChanged);
+                                        worker.WorkerReportsProgress = true;
+                                        worker.RunWorkerAsync();
+                                    }
+                                }
+                                else {
+                                    MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15642) + lastError, ProgressFormatting.ResourceStrings.Get(14772));
+                                    an.AllowPageChange = false;
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            else if(ao == ProgressFormatting.ResourceStrings.Get(5936)) {
+                wizard.FinishButtonEnabled = false;
+                // When optionB is checked, the connection string is built from the separate
+                // fields. Otherwise valueTextBoxFive is taken as the whole connection string.
+                if(optionB.Checked) {
+                    if(string.IsNullOrEmpty(valueTextBoxFour.Text)) {
+                        MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15712), ProgressFormatting.ResourceStrings.Get(14772));
+                        valueTextBoxFour.Focus();
+                        an.AllowPageChange = false;
+                        return;
+                    }
+                    else {
+                        if(string.IsNullOrEmpty(valueTextBoxTwo.Text)) {
+                            MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15786), ProgressFormatting.ResourceStrings.Get(14772));
+                            valueTextBoxTwo.Focus();
+                            an.AllowPageChange = false;
+                            return;
+                        }
+                        else {
+                            if(string.IsNullOrEmpty(valueTextBoxThree.Text)) {
+                                MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15306), ProgressFormatting.ResourceStrings.Get(14772));
+                                valueTextBoxThree.Focus();
+                                an.AllowPageChange = false;
+                                return;
+                            }
+                            else {
+                                if(string.IsNullOrEmpty(valueTextBoxOne.Text)) {
+                                    MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15834), ProgressFormatting.ResourceStrings.Get(14772));
+                                    valueTextBoxOne.Focus();
+                                    an.AllowPageChange = false;
+                                    return;
+                                }
+                                else {
+                                    // The field values are joined between fixed resource fragments
+                                    // in the order Four, Three, Three, One. valueTextBoxTwo is
+                                    // checked above but does not appear here.
+                                    sqlConnectionString = ProgressFormatting.ResourceStrings.Get(15890) + valueTextBoxFour.Text + ProgressFormatting.ResourceStrings.Get(15918) + valueTextBoxThree.Text + ProgressFormatting.ResourceStrings.Get(15956) + valueTextBoxThree.Text + ProgressFormatting.ResourceStrings.Get(15978) + valueTextBoxOne.Text + ProgressFormatting.ResourceStrings.Get(13554);
+                                }
+                            }
+                        }
+                    }
+                }
+                else {
+                    if(string.IsNullOrEmpty(valueTextBoxFive.Text)) {
+                        MessageBox.Show(ProgressFormatting.ResourceStrings.Get(16002), ProgressFormatting.ResourceStrings.Get(14772));
+                        valueTextBoxFive.Focus();
+                        an.AllowPageChange = false;
+                        return;
+                    }
+                    else {
+                        sqlConnectionString = valueTextBoxFive.Text;
+                    }
+                }
+                // This is reached only with sqlConnectionString set; every empty-field branch
+                // returns earlier.
+                if(TryOpenSqlConnection()) {
+                    if(previewMode == ProgressFormatting.ResourceStrings.Get(10500)) {
+                        MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15426), productData.pd_title);
+                    }
+                    hintLabelOne.Text = ProgressFormatting.ResourceStrings.Get(16066);
+                    an.AllowPageChange = true;
+                    if(sqlConnected) {
+                        worker = new System.ComponentModel.BackgroundWorker();
+                        worker.DoWork += new System.ComponentModel.DoWorkEventHandler(OnWorkerDoWork);
+                        worker.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(OnWorkerProgressChanged);
+                        worker.WorkerReportsProgress = true;
+                        worker.RunWorkerAsync();
+                    }
+                }
+                else {
+                    MessageBox.Show(ProgressFormatting.ResourceStrings.Get(16088) + lastError, ProgressFormatting.ResourceStrings.Get(14772));
+                    an.AllowPageChange = false;
+                }
+            }
+            else if(ao == ProgressFormatting.ResourceStrings.Get(3340)) {
+                wizard.FinishButtonEnabled = false;
+                // outputFolder may hold a folder or a file path, depending on the dialog used in
+                // BrowseForSourcePath.
+                if(!string.IsNullOrEmpty(outputFolder)) {
+                    if(previewMode == ProgressFormatting.ResourceStrings.Get(10500)) {
+                        MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15426), productData.pd_title);
+                    }
+                    an.AllowPageChange = true;
+                    // If the conversion already completed, the worker is not started again when
+                    // this page is revisited.
+                    if(!conversionCompleted) {
+                        worker = new System.ComponentModel.BackgroundWorker();
+                        worker.DoWork += new System.ComponentModel.DoWorkEventHandler(OnWorkerDoWork);
+                        worker.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(OnWorkerProgressChanged);
+                        worker.WorkerReportsProgress = true;
+                        worker.RunWorkerAsync();
+                    }
+                }
+                else {
+                    MessageBox.Show(ProgressFormatting.ResourceStrings.Get(16164), ProgressFormatting.ResourceStrings.Get(14772));
+                    an.AllowPageChange = false;
+                }
+            }
+            else if(ao == ProgressFormatting.ResourceStrings.Get(7884)) {
+                // On the last page, Back is turned off and Finish on, and the run is marked
+                // complete.
+                wizard.FinishButtonEnabled = true;
+                conversionCompleted = true;
+                wizard.BackButtonEnabled = false;
+                an.AllowPageChange = true;
+            }
+		}
+
+		/// <summary>
+		/// Shows the rows of the table whose tree node is selected. If several items match the
+		/// node, the last one wins. If none matches, the grid is left unchanged.
+		/// </summary>
+		private void ShowSelectedTable(object o, TreeViewEventArgs an) {
+			TreeNode ao = tableTree.SelectedNode;
+			ConverterModels.SelectionItem ap = null;
+			foreach(ConverterModels.SelectionItem aq in tableItems) {
+				// This is a reference comparison, because both sides are cast to object.
+				if(( object ) aq.GetNode() == ( object ) ao) {
+					ap = aq;
+				}
+			}
+			if(ap != null) {
+				rowsListView.Columns.Clear();
+				rowsListView.ClearObjects();
+				DataTable ar = ap.GetTable();
+				// The grid columns are rebuilt from the table's columns on every selection.
+				DataColumnCollection @as = ar.Columns;
+				int at = @as.Count;
+				for(int au = 0; au<at; ++au) {
+					string av = @as[au].ToString();
+					try {
+					 string aw = av.ToString();
+						BrightIdeasSoftware.OLVColumn ax = new BrightIdeasSoftware.OLVColumn();
+						ax.Width = 100;
+						ax.Text = aw;
+						// AspectName is set to the column name, so each cell value is looked up by
+						// that name.
+						ax.AspectName=aw;
+						ax.Groupable = true;
+						Color ay = Color.FromArgb(100, 150, 75);
+						ax.HeaderForeColor = ay;
+						ax.Searchable = true;
+						ax.UseFiltering = true;
+						rowsListView.Columns.Add(ax);
+					
+					}catch{}
+				}
+				rowsListView.AddObjects(ar.Rows);
+			 }
+
+		}
+
+		private void OnPanelPaint(object o, PaintEventArgs an) {
+		}
+
+		private void ShowWizardPageMessage(object o, AdvancedWizardControl.EventArguments.WizardPageEventArgs an) {
+            MessageBox.Show(ProgressFormatting.ResourceStrings.Get(16232));
+        }
+
+        private void ConfirmPageChange(object o, AdvancedWizardControl.EventArguments.WizardEventArgs an) {
+            // The confirmation appears only when leaving the page at zero-based index 2.
+            if(an.CurrentPageIndex == 2) {
+                DialogResult ao = MessageBox.Show(ProgressFormatting.ResourceStrings.Get(16264), productData.pd_title, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
+                an.AllowPageChange = !(ao == DialogResult.Cancel);
+            }
+        }
+
+        private void ConfirmWizardNavigation(object o, AdvancedWizardControl.EventArguments.WizardEventArgs an) {
+            DialogResult ao = MessageBox.Show(ProgressFormatting.ResourceStrings.Get(16264), productData.pd_title, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
+            an.AllowPageChange = !(ao == DialogResult.Cancel);
+        }
+
+        private void ConfirmAndExit(object o, EventArgs an) {
+            DialogResult ao = MessageBox.Show(ProgressFormatting.ResourceStrings.Get(16312), productData.pd_title, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
+            if(ao == DialogResult.Cancel) {
+                return;
+            }
+            this.Close();
+        }
+
+
+		/// <summary>
+		/// Checking or unchecking a node applies the same state to all of its descendants. Drawing
+		/// is suspended around the change. Invoke from the UI thread runs the delegate
+		/// synchronously.
+		/// </summary>
+		private void CheckChildNodes(object o, TreeViewEventArgs an) {
+			tableTree.Invoke(new MethodInvoker(BeginTreeUpdate));
+			if(an.Node.Checked) {
+				SetNodeCheckedRecursive(an.Node, true);
+			} else {
+				SetNodeCheckedRecursive(an.Node, false);
+			}
+			tableTree.Invoke(new MethodInvoker(EndTreeUpdate));
+		}
+
+        /// <summary>
+        /// The result is always false: a leaf returns false, and true is returned only when a child
+        /// returned true. So the loop always visits every child.
+        /// </summary>
+        private bool SetNodeCheckedRecursive(TreeNode o, bool an) {
+            if(o.Nodes.Count == 0) {
+                return false;
+            }
+            foreach(TreeNode ao in o.Nodes) {
+                ao.Checked = an;
+                if(SetNodeCheckedRecursive(ao, an)) {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+
+		private void SelectModeFirst(object o, EventArgs an) {
+			pendingAction = ProgressFormatting.ResourceStrings.Get(10490);
+		}
+
+		private void SelectModeSecond(object o, EventArgs an) {
+			pendingAction = ProgressFormatting.ResourceStrings.Get(14450);
+		}
+
+		private void SelectModeThird(object o, EventArgs an) {
+			pendingAction = ProgressFormatting.ResourceStrings.Get(14510);
+		}
+
+		private void SelectModeFourth(object o, EventArgs an) {
+			pendingAction = ProgressFormatting.ResourceStrings.Get(14496);
+		}
+
+		private void SelectModeFifth(object o, EventArgs an) {
+			pendingAction = ProgressFormatting.ResourceStrings.Get(14474);
+		}
+
+		private void SelectModeSixth(object o, EventArgs an) {
+			pendingAction = ProgressFormatting.ResourceStrings.Get(14464);
+		}
+
+		private void BrowseForSourcePath(object o, EventArgs an) {
+			// For these two modes the dialog depends on DatabaseType, picking either a folder or a
+			// single file that matches the filter. Every other mode always asks for a folder.
+			if(pendingAction == ProgressFormatting.ResourceStrings.Get(14450) || pendingAction == ProgressFormatting.ResourceStrings.Get(10490)) {
+				if(DatabaseType == ProgressFormatting.ResourceStrings.Get(10512)) {
+                    FolderBrowserDialog ao = new FolderBrowserDialog();
+					DialogResult ap = ao.ShowDialog();
+					if(ap == DialogResult.OK) {
+						outputFolder = ao.SelectedPath;
+						outputTextBox.Text = outputFolder;
+					}
+				}
+                else {
+                    OpenFileDialog aq = new OpenFileDialog();
+                    aq.Filter = ProgressFormatting.ResourceStrings.Get(16364);
+                    DialogResult ar = aq.ShowDialog();
+					if(ar == DialogResult.OK) {
+						// A file path is stored in outputFolder too, so the name does not always
+						// describe its content.
+						outputFolder = aq.FileName;
+						outputTextBox.Text = outputFolder;
+					}
+				}
+			}
+            else {
+                FolderBrowserDialog @as = new FolderBrowserDialog();
+                DialogResult at = @as.ShowDialog();
+				if(at == DialogResult.OK) {
+					outputFolder = @as.SelectedPath;
+					outputTextBox.Text = outputFolder;
+				}
+			}
+		}
+
+		private void ExitApplication(object o, EventArgs an) {
+			this.Close();
+		}
+
+		private void OnGroupPaint(object o, PaintEventArgs an) {
+		}
+
+		/// <summary>
+		/// buttonPanel and optionsPanel are kept mutually exclusive: exactly one is enabled.
+		/// </summary>
+		private void ToggleFolderInputState(object o, EventArgs an) {
+			if(optionB.Checked) {
+				buttonPanel.Enabled = true;
+				optionsPanel.Enabled = false;
+			}
+            else {
+				buttonPanel.Enabled = false;
+				optionsPanel.Enabled = true;
+			}
+		}
+
+		private void ToggleFileInputState(object o, EventArgs an) {
+			if(optionA.Checked) {
+				buttonPanel.Enabled = false;
+				optionsPanel.Enabled = true;
+			}
+            else {
+				buttonPanel.Enabled = true;
+				optionsPanel.Enabled = false;
+			}
+		}
+
+		private void OpenHelpUrl(object o, EventArgs an) {
+			if(productData != null&&productData.pd_helpurl != null) {
+				System.Diagnostics.Process.Start(productData.pd_helpurl);
+			}
+		}
+
+		private void CancelAndClose(object o, EventArgs an) {
+			this.Close();
+		}
+
+		private void OnNextRequested(object o, EventArgs an) {
+			BrowseForExcelFile(null, null);
+		}
+
+		private void OpenHelpLink(object o, EventArgs an) {
+            if(productData != null && productData.pd_helpurl != null) {
+                System.Diagnostics.Process.Start(productData.pd_helpurl);
+            }
+        }
+
+		private void ShowAboutBox(object o, EventArgs an) {
+            AboutBox ao = new AboutBox();
+            ao.StartPosition = FormStartPosition.CenterParent;
+            ao.pd = productData;
+            ao.lc = License;
+            ao.FormClosed += OnAboutClosed;
+            ao.ShowDialog();
+        }
+
+		private void ShowActivationForm(object o, EventArgs an) {
+            ActivationForm ao = new ActivationForm();
+            ao.StartPosition = FormStartPosition.CenterParent;
+            ao.pd = productData;
+            ao.lc = License;
+            ao.FormClosed += OnActivationClosed;
+            ao.ShowDialog();
+        }
+
+		private void OpenPurchaseUrl(object o, EventArgs an) {
+            if(productData != null && productData.pd_buyurl != null) {
+                System.Diagnostics.Process.Start(productData.pd_buyurl);
+            }
+        }
+
+		private void SetSourceModeFolder(object o, EventArgs an) {
+			DatabaseType = ProgressFormatting.ResourceStrings.Get(10512);
+		}
+
+		private void SetSourceModeFile(object o, EventArgs an) {
+			DatabaseType = ProgressFormatting.ResourceStrings.Get(16438);
+		}
+
+		/// <summary>
+		/// Sets previewMode from the activation result. The preview value (resource 10500) is what
+		/// the other handlers test to show notices or refuse actions.
+		/// </summary>
+		private void CheckSoftwareActivation() {
+			if(software_activation()) {
+				try{
+					previewMode = ProgressFormatting.ResourceStrings.Get(10662);
+					this.Text = ProgressFormatting.ResourceStrings.Get(10674);
+				}catch(Exception ao)
+				{
+					MessageBox.Show(ao.Message);
+				}
+			} else {
+				try{
+					previewMode = ProgressFormatting.ResourceStrings.Get(10500);
+					this.Text = ProgressFormatting.ResourceStrings.Get(16458);
+				}catch(Exception ap)
+				{
+					MessageBox.Show(ap.Message);
+				}
+			}
+		}
+
+		private void ShowEvaluationsDialog() {
+            // The evaluations dialog appears only in preview mode.
+            if(previewMode == ProgressFormatting.ResourceStrings.Get(10500)) {
+                EvaluationsDlg ao = new EvaluationsDlg();
+                ao.Owner = (Form)this;
+                ao.pd = productData;
+                ao.StartPosition = FormStartPosition.CenterParent;
+                ao.FormClosed += OnEvaluationsClosed;
+                ao.ShowDialog();
+            }
+        }
+
+		private static void HandleDialogClosed(object o, FormClosedEventArgs an) {
+		}
+
+		private static void OnEvaluationsClosed(object o, FormClosedEventArgs an) {
+		}
+
+		private void BeginTreeLoad() {
+			loadingPanel.Visible = true;
+			// A new list replaces the old one instead of being cleared, so any holder of the
+			// previous list keeps the old items.
+			tableItems = new List<ConverterModels.SelectionItem>();
+			tableTree.Nodes.Clear();
+			// The workbook root node uses fileName as both key and text, with image index 0 for
+			// normal and selected.
+			workbookNode = tableTree.Nodes.Add(fileName, fileName, 0, 0);
+		}
+
+		private void EndTreeLoad() {
+			tableTree.ExpandAll();
+			loadingPanel.Visible = false;
+		}
+
+		private void DisableWizardButtons() {
+			wizard.BackButtonEnabled = false;
+			wizard.NextButtonEnabled = false;
+			wizard.FinishButtonEnabled = false;
+		}
+
+		/// <summary>
+		/// Called once loading finishes. Any collected error text is shown ahead of the status
+		/// message.
+		/// </summary>
+		private void AdvanceWizardAfterLoad() {
+            if(!string.IsNullOrEmpty(errorLog)) {
+                statusLabel.Text = ProgressFormatting.ResourceStrings.Get(14524) + errorLog;
+            }
+            // Marking the conversion complete stops the output-page validation from starting
+            // another worker.
+            conversionCompleted = true;
+            wizard.BackButtonEnabled = false;
+            // Next is enabled before ClickNext is called.
+            wizard.NextButtonEnabled = true;
+            wizard.FinishButtonEnabled = true;
+            wizard.ClickNext();
+            // Back is turned off again after the page change, so the new page also starts with
+            // Back disabled.
+            wizard.BackButtonEnabled = false;
+        }
+
+		private void BeginTreeUpdate() {
+			tableTree.BeginUpdate();
+		}
+
+		private void EndTreeUpdate() {
+			tableTree.EndUpdate();
+		}
+
+		private static void OnAboutClosed(object o, FormClosedEventArgs an) {
+		}
+
+		private static void OnActivationClosed(object o, FormClosedEventArgs an) {
+		}
+	}
+}
