@@ -30,7 +30,7 @@ namespace ExcelDatabaseConverter
             previewMode = ResourceStrings.dd8ySahTp0(10500);
             LicenseKey = "";
             License = new Lisense();
-            lalagEV0H9 = new Product();
+            product = new Product();
             LicenseDownloadUrl = ResourceStrings.dd8ySahTp0(1418);
             RegistrySubKey = ResourceStrings.dd8ySahTp0(1466);
             outputBaseName = "";
@@ -68,13 +68,13 @@ namespace ExcelDatabaseConverter
             Size = new Size(942, 665);
             StartPosition = FormStartPosition.CenterScreen;
             StartActivationCheck();
-            LoadingSpinner.Active = true;
+            loadingCircle.Active = true;
             wizard.WizardPages.Clear();
-            wizard.WizardPages.Add(IntroPage);
-            wizard.WizardPages.Add(SourcePage);
-            wizard.WizardPages.Add(TablesPage);
-            wizard.WizardPages.Add(FinishPage);
-            LoadingPanel.Visible = false;
+            wizard.WizardPages.Add(sourcePage);
+            wizard.WizardPages.Add(tablesPage);
+            wizard.WizardPages.Add(targetPage);
+            wizard.WizardPages.Add(finishedPage);
+            workingPanel.Visible = false;
         }
         private void StartActivationCheck()
         {
@@ -127,7 +127,7 @@ namespace ExcelDatabaseConverter
                         EvaluationsDlg aboutdlg = new EvaluationsDlg()
                         {
                             Owner = this,
-                            pd = lalagEV0H9,
+                            pd = product,
                             StartPosition = FormStartPosition.CenterParent
                         };
                         aboutdlg.FormClosed += HandleDialogClosed;
@@ -224,17 +224,17 @@ namespace ExcelDatabaseConverter
                     {
                         foreach (var xml1 in document.Elements(ResourceStrings.dd8ySahTp0(13040)))
                         {
-                            lalagEV0H9.pd_title = xml1.Element(ResourceStrings.dd8ySahTp0(13058)).Value.ToString();
-                            lalagEV0H9.pd_version = xml1.Element(ResourceStrings.dd8ySahTp0(13078)).Value.ToString();
-                            lalagEV0H9.pd_buyurl = xml1.Element(ResourceStrings.dd8ySahTp0(13102)).Value.ToString();
-                            lalagEV0H9.pd_sales = xml1.Element(ResourceStrings.dd8ySahTp0(13124)).Value.ToString();
-                            lalagEV0H9.pd_support = xml1.Element(ResourceStrings.dd8ySahTp0(13144)).Value.ToString();
-                            lalagEV0H9.pd_helpurl = xml1.Element(ResourceStrings.dd8ySahTp0(13168)).Value.ToString();
+                            product.pd_title = xml1.Element(ResourceStrings.dd8ySahTp0(13058)).Value.ToString();
+                            product.pd_version = xml1.Element(ResourceStrings.dd8ySahTp0(13078)).Value.ToString();
+                            product.pd_buyurl = xml1.Element(ResourceStrings.dd8ySahTp0(13102)).Value.ToString();
+                            product.pd_sales = xml1.Element(ResourceStrings.dd8ySahTp0(13124)).Value.ToString();
+                            product.pd_support = xml1.Element(ResourceStrings.dd8ySahTp0(13144)).Value.ToString();
+                            product.pd_helpurl = xml1.Element(ResourceStrings.dd8ySahTp0(13168)).Value.ToString();
 
-                            lalagEV0H9.pd_support_url = xml1.Element(ResourceStrings.dd8ySahTp0(13192)).Value.ToString();
-                            lalagEV0H9.pd_about_url = xml1.Element(ResourceStrings.dd8ySahTp0(13224)).Value.ToString();
-                            lalagEV0H9.pd_contact_url = xml1.Element(ResourceStrings.dd8ySahTp0(13252)).Value.ToString();
-                            lalagEV0H9.pd_demo_url = xml1.Element(ResourceStrings.dd8ySahTp0(13284)).Value.ToString();
+                            product.pd_support_url = xml1.Element(ResourceStrings.dd8ySahTp0(13192)).Value.ToString();
+                            product.pd_about_url = xml1.Element(ResourceStrings.dd8ySahTp0(13224)).Value.ToString();
+                            product.pd_contact_url = xml1.Element(ResourceStrings.dd8ySahTp0(13252)).Value.ToString();
+                            product.pd_demo_url = xml1.Element(ResourceStrings.dd8ySahTp0(13284)).Value.ToString();
                         }
                     }
                 }
@@ -517,7 +517,7 @@ namespace ExcelDatabaseConverter
                                         {
                                             progressBar.Maximum = processingindex_dataTable_rows_Count;
                                             currentTableLabel.Text = table.TableName;
-                                            sourceFileLabel.Text = gbaat6VWa8;
+                                            sourceFileLabel.Text = inputPath;
                                             currentPathLabel.Text = DATABASE_FILE_NAME_STR;
                                         }));
                                     }
@@ -525,7 +525,7 @@ namespace ExcelDatabaseConverter
                                     {
                                         progressBar.Maximum = processingindex_dataTable_rows_Count;
                                         currentTableLabel.Text = table.TableName;
-                                        sourceFileLabel.Text = gbaat6VWa8;
+                                        sourceFileLabel.Text = inputPath;
                                         currentPathLabel.Text = DATABASE_FILE_NAME_STR;
                                     }
                                     foreach (DataRow dataRow in table.Rows)

@@ -1,6 +1,5 @@
 using AdvancedWizardControl.WizardPages;
 using ADODB;
-using ExcelDatabaseConverter.Properties;
 using MySql.Data.MySqlClient;
 using ConverterModels;
 using System;
@@ -43,14 +42,14 @@ namespace ExcelDatabaseConverter
                                     string columnName = col.ColumnName;
                                     string data_type_name = col.DataType.Name;
                                     string fixcolname = "varchar(500)";
-                                    columns_db = columns_db + ",`" + columnName + "` " + fixcolname + " DEFAULT NULL";
+                                    columns_db = columns_db + "`" + columnName + "` " + fixcolname + " DEFAULT NULL,";
                                     value_default = value_default + ",@" + columnName + ProgressFormatting.ResourceStrings.dd8ySahTp0(13856);
                                 }
                                 value_default = value_default.Remove(value_default.Length - 1);
                                 value_default = value_default + ")";
                                 columns_db = columns_db.Remove(columns_db.Length - 1);
                                 columns_db = columns_db + ")";
-                                mySqlCommand.CommandText = "insert into " + datatable.TableName + columns_db;
+                                mySqlCommand.CommandText = "CREATE TABLE " + datatable.TableName + " (" + columns_db;
 
                                 try
                                 {
@@ -101,7 +100,7 @@ namespace ExcelDatabaseConverter
                                     {
                                         progressBar.Maximum = TotalCount;
                                         currentTableLabel.Text = datatable.TableName;
-                                        sourceFileLabel.Text = gbaat6VWa8;
+                                        sourceFileLabel.Text = inputPath;
                                         currentPathLabel.Text = fileNameBox.Text;
                                     }));
                                 }
@@ -109,13 +108,13 @@ namespace ExcelDatabaseConverter
                                 {
                                     progressBar.Maximum = TotalCount;
                                     currentTableLabel.Text = datatable.TableName;
-                                    sourceFileLabel.Text = gbaat6VWa8;
+                                    sourceFileLabel.Text = inputPath;
                                     currentPathLabel.Text = fileNameBox.Text;
                                 }
                                 foreach (DataRow row_item in datatable.Rows)
                                 {
                                     rowCount++;
-                                    if (previewMode == ".csv" && rowCount >= 30)
+                                    if (previewMode == ProgressFormatting.ResourceStrings.dd8ySahTp0(10500) && rowCount >= 30)
                                     {
                                         break;
                                     }
@@ -165,7 +164,7 @@ namespace ExcelDatabaseConverter
         {
             bool status = false;
             string ds;
-            ds = "SHOW DATABASES";
+            ds = "SHOW TABLES";
             MySqlCommand mySqlCommand = new MySqlCommand(ds, mySqlConnection);
             MySqlDataReader dataReader = mySqlCommand.ExecuteReader();
             while (dataReader.Read())
@@ -198,7 +197,7 @@ namespace ExcelDatabaseConverter
         {
             try
             {
-                if (nNga9gASCU == true)
+                if (sqlServerConnected == true)
                 {
                     foreach (var item in tableItems)
                     {
@@ -219,14 +218,14 @@ namespace ExcelDatabaseConverter
                                         string columnName = col.ColumnName;
                                         string data_type_name = col.DataType.Name;
                                         string fixcolname = "varchar(500)";
-                                        columns_db = columns_db + ",[" + columnName + "] " + fixcolname + " DEFAULT NULL";
+                                        columns_db = columns_db + "[" + columnName + "] " + fixcolname + " DEFAULT NULL,";
                                         value_default = value_default + ",@" + columnName + ProgressFormatting.ResourceStrings.dd8ySahTp0(14310);
                                     }
                                     value_default = value_default.Remove(value_default.Length - 1);
                                     value_default = value_default + ")";
                                     columns_db = columns_db.Remove(columns_db.Length - 1);
                                     columns_db = columns_db + ")";
-                                    sqlCommand.CommandText = "insert into [" + datatable.TableName + columns_db;
+                                    sqlCommand.CommandText = "CREATE TABLE [" + datatable.TableName + "] (" + columns_db;
                                     if (!SqlServerTableExists(item.GetTitle(), sqlConnection))
                                     {
                                         sqlCommand.ExecuteNonQuery();
@@ -268,7 +267,7 @@ namespace ExcelDatabaseConverter
                                     {
                                         progressBar.Maximum = TotalCount;
                                         currentTableLabel.Text = datatable.TableName;
-                                        sourceFileLabel.Text = gbaat6VWa8;
+                                        sourceFileLabel.Text = inputPath;
                                         currentPathLabel.Text = sqlConnectionString;
                                     }));
                                 }
@@ -276,13 +275,13 @@ namespace ExcelDatabaseConverter
                                 {
                                     progressBar.Maximum = TotalCount;
                                     currentTableLabel.Text = datatable.TableName;
-                                    sourceFileLabel.Text = gbaat6VWa8;
+                                    sourceFileLabel.Text = inputPath;
                                     currentPathLabel.Text = sqlConnectionString;
                                 }
                                 foreach (DataRow row_item in datatable.Rows)
                                 {
                                     rowCount++;
-                                    if (previewMode == ".csv" && rowCount >= 30)
+                                    if (previewMode == ProgressFormatting.ResourceStrings.dd8ySahTp0(10500) && rowCount >= 30)
                                     {
                                         break;
                                     }
@@ -331,7 +330,7 @@ namespace ExcelDatabaseConverter
         {
             bool status = false;
             string ds;
-            ds = "LISTDATABASES";
+            ds = "SELECT TABLE_NAME FROM INFORMATION_SCHEMA.TABLES";
             using (var cmd = new System.Data.SqlClient.SqlCommand(ds, conn))
             {
                 var dataReader = cmd.ExecuteReader();
@@ -445,9 +444,9 @@ namespace ExcelDatabaseConverter
                                 int batchCount = 0;
                                 int TotalCount = 0;
                                 TotalCount = (dt.Rows).Count;
-                                if (previewMode == ".csv" && TotalCount > 30)
+                                if (previewMode == ProgressFormatting.ResourceStrings.dd8ySahTp0(10500) && TotalCount > 29)
                                 {
-                                    TotalCount = 30;
+                                    TotalCount = 29;
                                 }
                                 if (tableTree.InvokeRequired)
                                 {
@@ -456,7 +455,7 @@ namespace ExcelDatabaseConverter
                                         writer.Write(currentOutput);
                                         progressBar.Maximum = TotalCount;
                                         currentTableLabel.Text = dt.TableName;
-                                        sourceFileLabel.Text = gbaat6VWa8;
+                                        sourceFileLabel.Text = inputPath;
                                         currentPathLabel.Text = outputpath;
                                         wizardPage.Refresh();
                                     }));
@@ -466,7 +465,7 @@ namespace ExcelDatabaseConverter
                                     writer.Write(currentOutput);
                                     progressBar.Maximum = TotalCount;
                                     currentTableLabel.Text = dt.TableName;
-                                    sourceFileLabel.Text = gbaat6VWa8;
+                                    sourceFileLabel.Text = inputPath;
                                     currentPathLabel.Text = outputpath;
                                     wizardPage.Refresh();
                                 }
@@ -476,7 +475,7 @@ namespace ExcelDatabaseConverter
                                 {
                                     rowCount++;
                                     batchCount++;
-                                    if (previewMode == ".csv" && rowCount > 30)
+                                    if (previewMode == ProgressFormatting.ResourceStrings.dd8ySahTp0(10500) && rowCount > 29)
                                     {
                                         break;
                                     }

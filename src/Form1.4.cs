@@ -25,10 +25,10 @@ namespace ExcelDatabaseConverter
             DialogResult objResult = objFileDialog.ShowDialog();
             if (objResult == DialogResult.OK)
             {
-                gbaat6VWa8 = objFileDialog.FileName; 
-                filePathBox.Text = gbaat6VWa8;
+                inputPath = objFileDialog.FileName; 
+                filePathBox.Text = inputPath;
 
-                FileInfo objFI = new FileInfo(gbaat6VWa8);
+                FileInfo objFI = new FileInfo(inputPath);
                 outputBaseName = fileName = objFI.Name; 
                 outputBaseName = outputBaseName.Replace(objFI.Extension,"");
 
@@ -72,7 +72,7 @@ namespace ExcelDatabaseConverter
                 {
                     // The file is opened read-only and closed right after AsDataSet, so the whole
                     // workbook is held in memory and the file is not locked during export.
-                    objFS = File.Open(gbaat6VWa8, FileMode.Open, FileAccess.Read);
+                    objFS = File.Open(inputPath, FileMode.Open, FileAccess.Read);
                     IExcelDataReader objExcelDR = null;
 
                     // The .xls extension selects the binary reader; every other extension,
@@ -156,7 +156,7 @@ namespace ExcelDatabaseConverter
                     tableTree.ExpandAll();
                     loadingPanel.Visible = false;
                 }
-                SD8aKURT0g = true;
+                loadFinished = true;
             }
             catch
             {
@@ -188,27 +188,27 @@ namespace ExcelDatabaseConverter
 
             // Each pending action string is routed to a fixed export method; an unmatched action
             // runs no export but the wizard still advances to the finish page.
-            if (pendingAction == "convert_to_access")
+            if (pendingAction == ProgressFormatting.ResourceStrings.dd8ySahTp0(10490))
             {
-                Ha0SSlEmiF();
+                ImportTables();
             }
-            else if (pendingAction == "mysql_file")
+            else if (pendingAction == ProgressFormatting.ResourceStrings.dd8ySahTp0(14450))
             {
                 ExportToAccess();
             }
-            else if (pendingAction == "insert_to_mysql")
+            else if (pendingAction == ProgressFormatting.ResourceStrings.dd8ySahTp0(14464))
             {
                 ExportToXml();
             }
-            else if (pendingAction == "insert_to_sqlserver")
+            else if (pendingAction == ProgressFormatting.ResourceStrings.dd8ySahTp0(14474))
             {
                 ExportToSqlFiles();
             }
-            else if (pendingAction == "clipboard_mysql")
+            else if (pendingAction == ProgressFormatting.ResourceStrings.dd8ySahTp0(14496))
             {
                 ImportToMySql();
             }
-            else if (pendingAction == "clipboard_mssql")
+            else if (pendingAction == ProgressFormatting.ResourceStrings.dd8ySahTp0(14510))
             {
                 ImportToSqlServer();
             }
@@ -267,7 +267,7 @@ namespace ExcelDatabaseConverter
                 Boolean CreateDB = true;
                 String ADB_FilePath_Full = "";
 
-                if (XUvavn1obt == "convert_to_access")
+                if (DatabaseType == ProgressFormatting.ResourceStrings.dd8ySahTp0(10512))
                 {
                     if (String.IsNullOrEmpty(outputBaseName))
                         outputBaseName = fileNameBox.Text;
@@ -381,7 +381,7 @@ namespace ExcelDatabaseConverter
                                             {
                                                 progressBar.Maximum = maxRow;
                                                 currentTableLabel.Text = dtable.TableName;
-                                                sourceFileLabel.Text = gbaat6VWa8;
+                                                sourceFileLabel.Text = inputPath;
                                                 currentPathLabel.Text = ADB_FilePath_Full;
                                             };
                                             tableTree.Invoke(methodInvokerDelegate);
@@ -390,7 +390,7 @@ namespace ExcelDatabaseConverter
                                         {
                                             progressBar.Maximum = maxRow;
                                             currentTableLabel.Text = dtable.TableName;
-                                            sourceFileLabel.Text = gbaat6VWa8;
+                                            sourceFileLabel.Text = inputPath;
                                             currentPathLabel.Text = ADB_FilePath_Full;
                                         }
 
@@ -398,7 +398,7 @@ namespace ExcelDatabaseConverter
                                         {
                                             currentRow++;
 
-                                            if (previewMode == "yes")
+                                            if (previewMode == ProgressFormatting.ResourceStrings.dd8ySahTp0(10500))
                                             {
                                                 // In preview mode the check runs after incrementing,
                                                 // so rows 1 to 29 are inserted and the 30th stops
@@ -504,7 +504,7 @@ namespace ExcelDatabaseConverter
         {
             // Reset first so a failed attempt reports false even after an earlier success; the
             // error text is kept in lastError.
-            nNga9gASCU = false;
+            sqlServerConnected = false;
 
             this.sqlConnection = new SqlConnection(sqlConnectionString);
 
@@ -512,14 +512,14 @@ namespace ExcelDatabaseConverter
             try
             {
                 sqlConnection.Open();
-                nNga9gASCU = true;
+                sqlServerConnected = true;
             }
             catch (Exception ex)
             {
                 lastError = ex.Message;
             }
 
-            return nNga9gASCU;
+            return sqlServerConnected;
         }
         #endregion
 
@@ -528,10 +528,10 @@ namespace ExcelDatabaseConverter
         {
             mySqlConnected = false;
 
-            string host = s1vHbMASWL.Text;
-            string user = fileNameBox.Text;
-            string password = userBox.Text;
-            string database = passwordBox.Text;
+            string host = serverBox.Text;
+            string user = userBox.Text;
+            string password = passwordBox.Text;
+            string database = fileNameBox.Text;
             string port = databaseBox.Text;
 
             // Values are concatenated as typed, so a ";" in any field changes the connection

@@ -27,7 +27,7 @@ namespace ExcelDatabaseConverter {
             string ao = ((Control) wizard.WizardPages[an.CurrentPageIndex]).Name;
             if(ao == ProgressFormatting.ResourceStrings.Get(5514)) {
                 wizard.FinishButtonEnabled = false;
-                if(!string.IsNullOrEmpty(excelFilePath)) {
+                if(!string.IsNullOrEmpty(inputPath)) {
                     // Resetting conversionCompleted lets the output page start a new worker for
                     // this workbook.
                     conversionCompleted = false;
@@ -37,7 +37,7 @@ namespace ExcelDatabaseConverter {
                     // makes back to the form. The loop only ends once loadFinished is set to true
                     // by other code, so that must happen even when loading fails, or the wizard
                     // hangs here.
-                    System.Threading.Thread ap = new System.Threading.Thread(new System.Threading.ThreadStart(LoadExcelTables));
+                    System.Threading.Thread ap = new System.Threading.Thread(new System.Threading.ThreadStart(LoadWorkbookIntoTree));
                     ap.Start();
                     while(!loadFinished) {
                         Application.DoEvents();
@@ -71,51 +71,51 @@ namespace ExcelDatabaseConverter {
                 }
                 else {
                     if(pendingAction == ProgressFormatting.ResourceStrings.Get(10490)) {
-                        LoadingPanel.Visible = true;
-                        // FinishPage is removed and added back after the target-specific pages, so
+                        workingPanel.Visible = true;
+                        // finishedPage is removed and added back after the target-specific pages, so
                         // it always stays the last page.
-                        wizard.WizardPages.Remove(FinishPage);
-                        wizard.WizardPages.Add(sixthPage);
+                        wizard.WizardPages.Remove(finishedPage);
+                        wizard.WizardPages.Add(outputPage);
                         wizard.WizardPages.Add(wizardPage);
-                        wizard.WizardPages.Add(FinishPage);
+                        wizard.WizardPages.Add(finishedPage);
                     }
                     else if(pendingAction == ProgressFormatting.ResourceStrings.Get(14450)) {
-                        LoadingPanel.Visible = true;
-                        wizard.WizardPages.Remove(FinishPage);
-                        wizard.WizardPages.Add(sixthPage);
+                        workingPanel.Visible = true;
+                        wizard.WizardPages.Remove(finishedPage);
+                        wizard.WizardPages.Add(outputPage);
                         wizard.WizardPages.Add(wizardPage);
-                        wizard.WizardPages.Add(FinishPage);
+                        wizard.WizardPages.Add(finishedPage);
                     }
                     else if(pendingAction == ProgressFormatting.ResourceStrings.Get(14464)) {
                         // In preview mode this action is refused before any pages are added. The
                         // return skips setting AllowPageChange to true.
                         if(previewMode == ProgressFormatting.ResourceStrings.Get(10500)) {
-                            MessageBox.Show(ProgressFormatting.ResourceStrings.Get(14958), productData.pd_title);
+                            MessageBox.Show(ProgressFormatting.ResourceStrings.Get(14958), product.pd_title);
                             an.AllowPageChange = false;
                             return;
                         }
-                        wizard.WizardPages.Remove(FinishPage);
-                        wizard.WizardPages.Add(sixthPage);
+                        wizard.WizardPages.Remove(finishedPage);
+                        wizard.WizardPages.Add(outputPage);
                         wizard.WizardPages.Add(wizardPage);
-                        wizard.WizardPages.Add(FinishPage);
+                        wizard.WizardPages.Add(finishedPage);
                     }
                     else if(pendingAction == ProgressFormatting.ResourceStrings.Get(14474)) {
-                        wizard.WizardPages.Remove(FinishPage);
-                        wizard.WizardPages.Add(sixthPage);
+                        wizard.WizardPages.Remove(finishedPage);
+                        wizard.WizardPages.Add(outputPage);
                         wizard.WizardPages.Add(wizardPage);
-                        wizard.WizardPages.Add(FinishPage);
+                        wizard.WizardPages.Add(finishedPage);
                     }
                     else if(pendingAction == ProgressFormatting.ResourceStrings.Get(14496)) {
-                        wizard.WizardPages.Remove(FinishPage);
-                        wizard.WizardPages.Add(seventhPage);
+                        wizard.WizardPages.Remove(finishedPage);
+                        wizard.WizardPages.Add(connectionPage);
                         wizard.WizardPages.Add(wizardPage);
-                        wizard.WizardPages.Add(FinishPage);
+                        wizard.WizardPages.Add(finishedPage);
                     }
                     else if(pendingAction == ProgressFormatting.ResourceStrings.Get(14510)) {
-                        wizard.WizardPages.Remove(FinishPage);
-                        wizard.WizardPages.Add(eighthPage);
+                        wizard.WizardPages.Remove(finishedPage);
+                        wizard.WizardPages.Add(connectionModePage);
                         wizard.WizardPages.Add(wizardPage);
-                        wizard.WizardPages.Add(FinishPage);
+                        wizard.WizardPages.Add(finishedPage);
                     }
                     an.AllowPageChange = true;
                 }
@@ -124,9 +124,9 @@ namespace ExcelDatabaseConverter {
                 wizard.FinishButtonEnabled = false;
                 // The required fields are checked in a fixed order: host, user, file name, then
                 // database. Only the first empty one is reported and focused.
-                if(string.IsNullOrEmpty(hostBox.Text)) {
+                if(string.IsNullOrEmpty(serverBox.Text)) {
                     MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15054), ProgressFormatting.ResourceStrings.Get(14772));
-                    hostBox.Focus();
+                    serverBox.Focus();
                     an.AllowPageChange = false;
                 }
                 else {
@@ -153,9 +153,9 @@ namespace ExcelDatabaseConverter {
                                 // set.
                                 if(TryOpenMySqlConnection()) {
                                     if(previewMode == ProgressFormatting.ResourceStrings.Get(10500)) {
-                                        MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15426), productData.pd_title);
+                                        MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15426), product.pd_title);
                                     }
-                                    labelEight.Text = ProgressFormatting.ResourceStrings.Get(15608);
+                                    connectionNoteValueLabel.Text = ProgressFormatting.ResourceStrings.Get(15608);
                                     an.AllowPageChange = true;
                                     if(mySqlConnected) {
                                         // A fresh BackgroundWorker is created on each pass.
@@ -180,66 +180,65 @@ namespace ExcelDatabaseConverter {
             }
             else if(ao == ProgressFormatting.ResourceStrings.Get(5936)) {
                 wizard.FinishButtonEnabled = false;
-                // When optionB is checked, the connection string is built from the separate
-                // fields. Otherwise valueTextBoxFive is taken as the whole connection string.
-                if(optionB.Checked) {
-                    if(string.IsNullOrEmpty(valueTextBoxFour.Text)) {
+                // When fieldsModeRadio is checked, the connection string is built from the separate
+                // fields. Otherwise textModeBox is taken as the whole connection string.
+                if(fieldsModeRadio.Checked) {
+                    if(string.IsNullOrEmpty(fieldBox1.Text)) {
                         MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15712), ProgressFormatting.ResourceStrings.Get(14772));
-                        valueTextBoxFour.Focus();
+                        fieldBox1.Focus();
                         an.AllowPageChange = false;
                         return;
                     }
                     else {
-                        if(string.IsNullOrEmpty(valueTextBoxTwo.Text)) {
+                        if(string.IsNullOrEmpty(fieldBox2.Text)) {
                             MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15786), ProgressFormatting.ResourceStrings.Get(14772));
-                            valueTextBoxTwo.Focus();
+                            fieldBox2.Focus();
                             an.AllowPageChange = false;
                             return;
                         }
                         else {
-                            if(string.IsNullOrEmpty(valueTextBoxThree.Text)) {
+                            if(string.IsNullOrEmpty(fieldBox3.Text)) {
                                 MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15306), ProgressFormatting.ResourceStrings.Get(14772));
-                                valueTextBoxThree.Focus();
+                                fieldBox3.Focus();
                                 an.AllowPageChange = false;
                                 return;
                             }
                             else {
-                                if(string.IsNullOrEmpty(valueTextBoxOne.Text)) {
+                                if(string.IsNullOrEmpty(fieldBox4.Text)) {
                                     MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15834), ProgressFormatting.ResourceStrings.Get(14772));
-                                    valueTextBoxOne.Focus();
+                                    fieldBox4.Focus();
                                     an.AllowPageChange = false;
                                     return;
                                 }
                                 else {
                                     // The field values are joined between fixed resource fragments
-                                    // in the order Four, Three, Three, One. valueTextBoxTwo is
-                                    // checked above but does not appear here.
-                                    sqlConnectionString = ProgressFormatting.ResourceStrings.Get(15890) + valueTextBoxFour.Text + ProgressFormatting.ResourceStrings.Get(15918) + valueTextBoxThree.Text + ProgressFormatting.ResourceStrings.Get(15956) + valueTextBoxThree.Text + ProgressFormatting.ResourceStrings.Get(15978) + valueTextBoxOne.Text + ProgressFormatting.ResourceStrings.Get(13554);
+                                    // in the order server, database, user, password.
+                                    sqlConnectionString = ProgressFormatting.ResourceStrings.Get(15890) + fieldBox1.Text + ProgressFormatting.ResourceStrings.Get(15918) + fieldBox3.Text + ProgressFormatting.ResourceStrings.Get(15956) + fieldBox2.Text + ProgressFormatting.ResourceStrings.Get(15978) + fieldBox4.Text + ProgressFormatting.ResourceStrings.Get(13554);
                                 }
                             }
                         }
                     }
                 }
                 else {
-                    if(string.IsNullOrEmpty(valueTextBoxFive.Text)) {
+                    if(string.IsNullOrEmpty(textModeBox.Text)) {
                         MessageBox.Show(ProgressFormatting.ResourceStrings.Get(16002), ProgressFormatting.ResourceStrings.Get(14772));
-                        valueTextBoxFive.Focus();
+                        textModeBox.Focus();
                         an.AllowPageChange = false;
                         return;
                     }
                     else {
-                        sqlConnectionString = valueTextBoxFive.Text;
+                        sqlConnectionString = textModeBox.Text;
                     }
                 }
                 // This is reached only with sqlConnectionString set; every empty-field branch
                 // returns earlier.
                 if(TryOpenSqlConnection()) {
                     if(previewMode == ProgressFormatting.ResourceStrings.Get(10500)) {
-                        MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15426), productData.pd_title);
+                        MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15426), product.pd_title);
                     }
-                    hintLabelOne.Text = ProgressFormatting.ResourceStrings.Get(16066);
+                    modeNoteValueLabel.Text = ProgressFormatting.ResourceStrings.Get(16066);
                     an.AllowPageChange = true;
-                    if(sqlConnected) {
+                    if(sqlServerConnected) {
                         worker = new System.ComponentModel.BackgroundWorker();
                         worker.DoWork += new System.ComponentModel.DoWorkEventHandler(OnWorkerDoWork);
                         worker.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(OnWorkerProgressChanged);
@@ -258,7 +257,7 @@ namespace ExcelDatabaseConverter {
                 // BrowseForSourcePath.
                 if(!string.IsNullOrEmpty(outputFolder)) {
                     if(previewMode == ProgressFormatting.ResourceStrings.Get(10500)) {
-                        MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15426), productData.pd_title);
+                        MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15426), product.pd_title);
                     }
                     an.AllowPageChange = true;
                     // If the conversion already completed, the worker is not started again when
@@ -300,8 +299,8 @@ namespace ExcelDatabaseConverter {
 				}
 			}
 			if(ap != null) {
-				rowsListView.Columns.Clear();
-				rowsListView.ClearObjects();
+				previewList.Columns.Clear();
+				previewList.ClearObjects();
 				DataTable ar = ap.GetTable();
 				// The grid columns are rebuilt from the table's columns on every selection.
 				DataColumnCollection @as = ar.Columns;
@@ -321,11 +320,11 @@ namespace ExcelDatabaseConverter {
 						ax.HeaderForeColor = ay;
 						ax.Searchable = true;
 						ax.UseFiltering = true;
-						rowsListView.Columns.Add(ax);
+						previewList.Columns.Add(ax);
 					
 					}catch{}
 				}
-				rowsListView.AddObjects(ar.Rows);
+				previewList.AddObjects(ar.Rows);
 			 }
 
 		}
@@ -340,18 +339,18 @@ namespace ExcelDatabaseConverter {
         private void ConfirmPageChange(object o, AdvancedWizardControl.EventArguments.WizardEventArgs an) {
             // The confirmation appears only when leaving the page at zero-based index 2.
             if(an.CurrentPageIndex == 2) {
-                DialogResult ao = MessageBox.Show(ProgressFormatting.ResourceStrings.Get(16264), productData.pd_title, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
+                DialogResult ao = MessageBox.Show(ProgressFormatting.ResourceStrings.Get(16264), product.pd_title, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
                 an.AllowPageChange = !(ao == DialogResult.Cancel);
             }
         }
 
         private void ConfirmWizardNavigation(object o, AdvancedWizardControl.EventArguments.WizardEventArgs an) {
-            DialogResult ao = MessageBox.Show(ProgressFormatting.ResourceStrings.Get(16264), productData.pd_title, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
+            DialogResult ao = MessageBox.Show(ProgressFormatting.ResourceStrings.Get(16264), product.pd_title, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
             an.AllowPageChange = !(ao == DialogResult.Cancel);
         }
 
         private void ConfirmAndExit(object o, EventArgs an) {
-            DialogResult ao = MessageBox.Show(ProgressFormatting.ResourceStrings.Get(16312), productData.pd_title, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
+            DialogResult ao = MessageBox.Show(ProgressFormatting.ResourceStrings.Get(16312), product.pd_title, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
             if(ao == DialogResult.Cancel) {
                 return;
             }
@@ -425,7 +424,7 @@ namespace ExcelDatabaseConverter {
 					DialogResult ap = ao.ShowDialog();
 					if(ap == DialogResult.OK) {
 						outputFolder = ao.SelectedPath;
-						outputTextBox.Text = outputFolder;
+						outputPathBox.Text = outputFolder;
 					}
 				}
                 else {
@@ -436,7 +435,7 @@ namespace ExcelDatabaseConverter {
 						// A file path is stored in outputFolder too, so the name does not always
 						// describe its content.
 						outputFolder = aq.FileName;
-						outputTextBox.Text = outputFolder;
+						outputPathBox.Text = outputFolder;
 					}
 				}
 			}
@@ -445,7 +444,7 @@ namespace ExcelDatabaseConverter {
                 DialogResult at = @as.ShowDialog();
 				if(at == DialogResult.OK) {
 					outputFolder = @as.SelectedPath;
-					outputTextBox.Text = outputFolder;
+					outputPathBox.Text = outputFolder;
 				}
 			}
 		}
@@ -458,33 +457,33 @@ namespace ExcelDatabaseConverter {
 		}
 
 		/// <summary>
-		/// buttonPanel and optionsPanel are kept mutually exclusive: exactly one is enabled.
+		/// fieldsPanel and textPanel are kept mutually exclusive: exactly one is enabled.
 		/// </summary>
 		private void ToggleFolderInputState(object o, EventArgs an) {
-			if(optionB.Checked) {
-				buttonPanel.Enabled = true;
-				optionsPanel.Enabled = false;
+			if(fieldsModeRadio.Checked) {
+				fieldsPanel.Enabled = true;
+				textPanel.Enabled = false;
 			}
             else {
-				buttonPanel.Enabled = false;
-				optionsPanel.Enabled = true;
+				fieldsPanel.Enabled = false;
+				textPanel.Enabled = true;
 			}
 		}
 
 		private void ToggleFileInputState(object o, EventArgs an) {
-			if(optionA.Checked) {
-				buttonPanel.Enabled = false;
-				optionsPanel.Enabled = true;
+			if(textModeRadio.Checked) {
+				fieldsPanel.Enabled = false;
+				textPanel.Enabled = true;
 			}
             else {
-				buttonPanel.Enabled = true;
-				optionsPanel.Enabled = false;
+				fieldsPanel.Enabled = true;
+				textPanel.Enabled = false;
 			}
 		}
 
 		private void OpenHelpUrl(object o, EventArgs an) {
-			if(productData != null&&productData.pd_helpurl != null) {
-				System.Diagnostics.Process.Start(productData.pd_helpurl);
+			if(product != null&&product.pd_helpurl != null) {
+				System.Diagnostics.Process.Start(product.pd_helpurl);
 			}
 		}
 
@@ -497,15 +496,15 @@ namespace ExcelDatabaseConverter {
 		}
 
 		private void OpenHelpLink(object o, EventArgs an) {
-            if(productData != null && productData.pd_helpurl != null) {
-                System.Diagnostics.Process.Start(productData.pd_helpurl);
+            if(product != null && product.pd_helpurl != null) {
+                System.Diagnostics.Process.Start(product.pd_helpurl);
             }
         }
 
 		private void ShowAboutBox(object o, EventArgs an) {
             AboutBox ao = new AboutBox();
             ao.StartPosition = FormStartPosition.CenterParent;
-            ao.pd = productData;
+            ao.pd = product;
             ao.lc = License;
             ao.FormClosed += OnAboutClosed;
             ao.ShowDialog();
@@ -514,15 +513,15 @@ namespace ExcelDatabaseConverter {
 		private void ShowActivationForm(object o, EventArgs an) {
             ActivationForm ao = new ActivationForm();
             ao.StartPosition = FormStartPosition.CenterParent;
-            ao.pd = productData;
+            ao.pd = product;
             ao.lc = License;
             ao.FormClosed += OnActivationClosed;
             ao.ShowDialog();
         }
 
 		private void OpenPurchaseUrl(object o, EventArgs an) {
-            if(productData != null && productData.pd_buyurl != null) {
-                System.Diagnostics.Process.Start(productData.pd_buyurl);
+            if(product != null && product.pd_buyurl != null) {
+                System.Diagnostics.Process.Start(product.pd_buyurl);
             }
         }
 
@@ -563,7 +562,7 @@ namespace ExcelDatabaseConverter {
             if(previewMode == ProgressFormatting.ResourceStrings.Get(10500)) {
                 EvaluationsDlg ao = new EvaluationsDlg();
                 ao.Owner = (Form)this;
-                ao.pd = productData;
+                ao.pd = product;
                 ao.StartPosition = FormStartPosition.CenterParent;
                 ao.FormClosed += OnEvaluationsClosed;
                 ao.ShowDialog();

@@ -3,14 +3,12 @@ namespace ExcelDatabaseConverter {
         /// <summary>
         /// Required designer variable.
         /// </summary>
-        private System.ComponentModel.IContainer components = null;
 
         private AdvancedWizardControl.Wizard.AdvancedWizard wizard;
         private AdvancedWizardControl.WizardPages.AdvancedWizardPage IntroPage;
         private AdvancedWizardControl.WizardPages.AdvancedWizardPage FinishPage;
         private AdvancedWizardControl.WizardPages.AdvancedWizardPage TablesPage;
         private AdvancedWizardControl.WizardPages.AdvancedWizardPage SourcePage;
-        private System.Windows.Forms.Button browseButton;
         private System.Windows.Forms.TextBox filePathBox;
         private System.Windows.Forms.Label filePathLabel;
         private System.Windows.Forms.Panel contentPanel;
@@ -30,7 +28,6 @@ namespace ExcelDatabaseConverter {
         private System.Windows.Forms.PictureBox iconFive;
         private System.Windows.Forms.PictureBox iconSix;
         private System.Windows.Forms.TableLayoutPanel layoutPanel;
-        private System.Windows.Forms.PictureBox logoPicture;
         private System.Windows.Forms.Label statusLabel;
         private AdvancedWizardControl.WizardPages.AdvancedWizardPage wizardPage;
         private AdvancedWizardControl.WizardPages.AdvancedWizardPage sixthPage;
@@ -41,13 +38,10 @@ namespace ExcelDatabaseConverter {
         private System.Windows.Forms.ProgressBar progressBar;
         private System.Windows.Forms.Label currentTableLabel;
         private System.Windows.Forms.Label countLabel;
-        private System.Windows.Forms.Label footerLabel;
-        private System.Windows.Forms.MenuStrip mainMenu;
         private System.Windows.Forms.ToolStripMenuItem fileMenuItem;
         private System.Windows.Forms.ToolStripMenuItem editMenuItem;
         private System.Windows.Forms.ToolStripMenuItem helpMenuItem;
         private System.Windows.Forms.ToolStripMenuItem exitMenuItem;
-        private System.Windows.Forms.PictureBox bannerPicture;
         private System.Windows.Forms.Label currentPathLabel;
         private System.Windows.Forms.Label sourceFileLabel;
         private System.Windows.Forms.Label hintLabel;
@@ -58,7 +52,6 @@ namespace ExcelDatabaseConverter {
         private System.Windows.Forms.TextBox fileNameBox;
         private System.Windows.Forms.TextBox passwordBox;
         private System.Windows.Forms.TextBox userBox;
-        private System.Windows.Forms.TextBox serverBox;
         private System.Windows.Forms.Label labelOne;
         private System.Windows.Forms.Label labelTwo;
         private System.Windows.Forms.Label labelThree;
@@ -124,6 +117,7 @@ namespace ExcelDatabaseConverter {
         private string fileName;
         private bool conversionCompleted;
         private bool conversionCancelled;
+        private bool loadFinished;
         private MySql.Data.MySqlClient.MySqlConnection mySqlConnection;
         private System.Data.SqlClient.SqlConnection sqlConnection;
         private string sqlConnectionString;

@@ -194,11 +194,11 @@ namespace ExcelDatabaseConverter
             wizard.WizardPages.Add(finishedPage);
             wizard.WizardPages.Add(connectionPage);
             wizard.WizardPages.Add(connectionModePage);
-            wizard.Finish += new EventHandler(uQxSEDysRT);
-            wizard.Cancel += new EventHandler(ymlSASp533);
-            wizard.Back += new EventHandler<AdvancedWizardControl.EventArguments.WizardEventArgs>(tNgSW3hgGC);
-            wizard.Next += new EventHandler<AdvancedWizardControl.EventArguments.WizardEventArgs>(elRSOZyKqF);
-            wizard.Help += new EventHandler(H7MSgRxKhn);
+            wizard.Finish += new EventHandler(ExitApplication);
+            wizard.Cancel += new EventHandler(ConfirmAndExit);
+            wizard.Back += new EventHandler<AdvancedWizardControl.EventArguments.WizardEventArgs>(ConfirmPageChange);
+            wizard.Next += new EventHandler<AdvancedWizardControl.EventArguments.WizardEventArgs>(ValidateWizardPage);
+            wizard.Help += new EventHandler(OpenHelpUrl);
             // outputPage
             outputPage.BackColor = Color.White;
             outputPage.Controls.Add(outputModePanel);
@@ -236,7 +236,7 @@ namespace ExcelDatabaseConverter
             secondOutputRadio.TabStop = true;
             secondOutputRadio.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(3448);
             secondOutputRadio.UseVisualStyleBackColor = true;
-            secondOutputRadio.CheckedChanged += new EventHandler(nSMSU73hTx);
+            secondOutputRadio.CheckedChanged += new EventHandler(SetSourceModeFile);
             // firstOutputRadio
             firstOutputRadio.AutoSize = true;
             firstOutputRadio.Checked = true;
@@ -247,7 +247,7 @@ namespace ExcelDatabaseConverter
             firstOutputRadio.TabStop = true;
             firstOutputRadio.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(3544);
             firstOutputRadio.UseVisualStyleBackColor = true;
-            firstOutputRadio.CheckedChanged += new EventHandler(n6rSDnlTlW);
+            firstOutputRadio.CheckedChanged += new EventHandler(SetSourceModeFolder);
             // outputBrowseButton
             outputBrowseButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             outputBrowseButton.FlatStyle = FlatStyle.Flat;
@@ -258,7 +258,7 @@ namespace ExcelDatabaseConverter
             outputBrowseButton.TabIndex = 5;
             outputBrowseButton.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(3628);
             outputBrowseButton.UseVisualStyleBackColor = true;
-            outputBrowseButton.Click += new EventHandler(QisSIcOT2g);
+            outputBrowseButton.Click += new EventHandler(BrowseForSourcePath);
             // outputPathLabel
             outputPathLabel.AutoSize = true;
             outputPathLabel.Font = new Font(ProgressFormatting.ResourceStrings.dd8ySahTp0(0), 15.25f, FontStyle.Regular, GraphicsUnit.Pixel, (byte)254);
@@ -350,7 +350,7 @@ namespace ExcelDatabaseConverter
             rightOptionMiddle.TabIndex = 4;
             rightOptionMiddle.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(4194);
             rightOptionMiddle.UseVisualStyleBackColor = true;
-            rightOptionMiddle.CheckedChanged += new EventHandler(k1ESQkWJnL);
+            rightOptionMiddle.CheckedChanged += new EventHandler(SelectModeFifth);
             // leftOptionBottom
             leftOptionBottom.AutoSize = true;
             leftOptionBottom.Dock = DockStyle.Fill;
@@ -360,7 +360,7 @@ namespace ExcelDatabaseConverter
             leftOptionBottom.TabIndex = 2;
             leftOptionBottom.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(4298);
             leftOptionBottom.UseVisualStyleBackColor = true;
-            leftOptionBottom.CheckedChanged += new EventHandler(mHXSoAgNpO);
+            leftOptionBottom.CheckedChanged += new EventHandler(SelectModeThird);
             // rightIconTop
             rightIconTop.Dock = DockStyle.Fill;
             rightIconTop.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(4366));
@@ -379,7 +379,7 @@ namespace ExcelDatabaseConverter
             rightOptionBottom.TabIndex = 5;
             rightOptionBottom.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(4458);
             rightOptionBottom.UseVisualStyleBackColor = true;
-            rightOptionBottom.CheckedChanged += new EventHandler(dO1StBfADb);
+            rightOptionBottom.CheckedChanged += new EventHandler(SelectModeSixth);
             // rightOptionTop
             rightOptionTop.AutoSize = true;
             rightOptionTop.Dock = DockStyle.Fill;
@@ -389,7 +389,7 @@ namespace ExcelDatabaseConverter
             rightOptionTop.TabIndex = 3;
             rightOptionTop.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(4536);
             rightOptionTop.UseVisualStyleBackColor = true;
-            rightOptionTop.CheckedChanged += new EventHandler(nc2SuoGikR);
+            rightOptionTop.CheckedChanged += new EventHandler(SelectModeFourth);
             // leftIconMiddle
             leftIconMiddle.Dock = DockStyle.Fill;
             leftIconMiddle.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(4604));
@@ -408,7 +408,7 @@ namespace ExcelDatabaseConverter
             leftOptionMiddle.TabIndex = 6;
             leftOptionMiddle.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(4696);
             leftOptionMiddle.UseVisualStyleBackColor = true;
-            leftOptionMiddle.CheckedChanged += new EventHandler(jDRSRDCkGb);
+            leftOptionMiddle.CheckedChanged += new EventHandler(SelectModeSecond);
             // leftIconBottom
             leftIconBottom.Dock = DockStyle.Fill;
             leftIconBottom.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(4782));
@@ -438,7 +438,7 @@ namespace ExcelDatabaseConverter
             leftOptionTop.TabStop = true;
             leftOptionTop.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(4874);
             leftOptionTop.UseVisualStyleBackColor = true;
-            leftOptionTop.CheckedChanged += new EventHandler(qq0SX4ldmc);
+            leftOptionTop.CheckedChanged += new EventHandler(SelectModeFirst);
             // tablesPage
             tablesPage.BackColor = Color.White;
             tablesPage.Controls.Add(tablesPanel);
@@ -457,7 +457,7 @@ namespace ExcelDatabaseConverter
             tablesPage.SubTitle = "";
             tablesPage.SubTitleFont = new Font(ProgressFormatting.ResourceStrings.dd8ySahTp0(3176), 8f);
             tablesPage.TabIndex = 2;
-            tablesPage.Paint += new PaintEventHandler(pdoSj1Fa19);
+            tablesPage.Paint += new PaintEventHandler(OnPanelPaint);
             // tablesPanel
             tablesPanel.Controls.Add(previewList);
             tablesPanel.Controls.Add(tableTree);
@@ -491,8 +491,8 @@ namespace ExcelDatabaseConverter
             tableTree.SelectedImageIndex = 0;
             tableTree.Size = new Size(216, 353);
             tableTree.TabIndex = 0;
-            tableTree.AfterCheck += new TreeViewEventHandler(olxSlwerO2);
-            tableTree.AfterSelect += new TreeViewEventHandler(DkwSNfpjse);
+            tableTree.AfterCheck += new TreeViewEventHandler(CheckChildNodes);
+            tableTree.AfterSelect += new TreeViewEventHandler(ShowSelectedTable);
             // treeImages
             treeImages.ImageStream = (ImageListStreamer)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(5246));
             treeImages.TransparentColor = Color.Transparent;
@@ -519,7 +519,7 @@ namespace ExcelDatabaseConverter
             sourcePage.SubTitle = "";
             sourcePage.SubTitleFont = new Font(ProgressFormatting.ResourceStrings.dd8ySahTp0(3176), 8f);
             sourcePage.TabIndex = 1;
-            sourcePage.Paint += new PaintEventHandler(TvpSfTPI7x);
+            sourcePage.Paint += new PaintEventHandler(OnGroupPaint);
             // loadingPanel
             loadingPanel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             loadingPanel.BackColor = Color.WhiteSmoke;
@@ -643,7 +643,7 @@ namespace ExcelDatabaseConverter
             textModeRadio.TabIndex = 2;
             textModeRadio.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(6452);
             textModeRadio.UseVisualStyleBackColor = true;
-            textModeRadio.CheckedChanged += new EventHandler(JhJS65jXQd);
+            textModeRadio.CheckedChanged += new EventHandler(ToggleFileInputState);
             // fieldsModeRadio
             fieldsModeRadio.AutoSize = true;
             fieldsModeRadio.Checked = true;
@@ -654,7 +654,7 @@ namespace ExcelDatabaseConverter
             fieldsModeRadio.TabStop = true;
             fieldsModeRadio.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(6556);
             fieldsModeRadio.UseVisualStyleBackColor = true;
-            fieldsModeRadio.CheckedChanged += new EventHandler(WF0SqjmTSq);
+            fieldsModeRadio.CheckedChanged += new EventHandler(ToggleFolderInputState);
             // fieldsPanel
             fieldsPanel.BorderStyle = BorderStyle.FixedSingle;
             fieldsPanel.Controls.Add(fieldBox4);
@@ -1053,13 +1053,13 @@ namespace ExcelDatabaseConverter
             menuGroup1Item1.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(9064);
             menuGroup1Item1.Size = new Size(103, 22);
             menuGroup1Item1.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(9110);
-            menuGroup1Item1.Click += new EventHandler(YrASJRgu6V);
+            menuGroup1Item1.Click += new EventHandler(OnNextRequested);
             // menuGroup1Item2
             menuGroup1Item2.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(9122));
             menuGroup1Item2.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(9180);
             menuGroup1Item2.Size = new Size(103, 22);
             menuGroup1Item2.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(9226);
-            menuGroup1Item2.Click += new EventHandler(EqMSCFCSEZ);
+            menuGroup1Item2.Click += new EventHandler(CancelAndClose);
             // menuGroup2
             menuGroup2.BackColor = Color.Transparent;
             menuGroup2.DropDownItems.AddRange(new ToolStripItem[] { menuGroup2Item1, menuGroup2Item2 });
@@ -1072,27 +1072,27 @@ namespace ExcelDatabaseConverter
             menuGroup2Item1.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(9442);
             menuGroup2Item1.Size = new Size(168, 22);
             menuGroup2Item1.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(9490);
-            menuGroup2Item1.Click += new EventHandler(fPNSxLViCg);
+            menuGroup2Item1.Click += new EventHandler(OpenHelpLink);
             // menuGroup2Item2
             menuGroup2Item2.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(9504));
             menuGroup2Item2.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(9584);
             menuGroup2Item2.Size = new Size(168, 22);
             menuGroup2Item2.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(9652);
-            menuGroup2Item2.Click += new EventHandler(h7iSh6vWAP);
+            menuGroup2Item2.Click += new EventHandler(ShowAboutBox);
             // menuItem3
             menuItem3.BackColor = Color.Transparent;
             menuItem3.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(9688));
             menuItem3.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(9770);
             menuItem3.Size = new Size(169, 28);
             menuItem3.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(9840);
-            menuItem3.Click += new EventHandler(pjtSBoeSKs);
+            menuItem3.Click += new EventHandler(ShowActivationForm);
             // menuItem4
             menuItem4.BackColor = Color.FromArgb(0, 192, 0);
             menuItem4.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(9906));
             menuItem4.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(9968);
             menuItem4.Size = new Size(125, 28);
             menuItem4.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(10018);
-            menuItem4.Click += new EventHandler(iUUSMHIkUO);
+            menuItem4.Click += new EventHandler(OpenPurchaseUrl);
             // logoPicture
             logoPicture.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(10064));
             logoPicture.Location = new Point(4, 42);
@@ -1157,7 +1157,7 @@ namespace ExcelDatabaseConverter
             this.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(10400);
             StartPosition = FormStartPosition.CenterScreen;
             this.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(10414);
-            Load += new EventHandler(U8GYW8d0q);
+            Load += new EventHandler(HandleFormLoad);
             wizard.ResumeLayout(false);
             outputPage.ResumeLayout(false);
             outputPage.PerformLayout();

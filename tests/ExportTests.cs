@@ -1,0 +1,174 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Mono.Data.Sqlite;
+using MySql.Data.MySqlClient;
+using Xunit;
+
+namespace ExcelDatabaseConverter.Tests
+{
+    public class ExportTests
+    {
+        private static string NewFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "converter-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        /// <summary>Starts the export from the current page and waits for the finish page.</summary>
+        private static void Export(WizardHarness ui)
+        {
+            ui.Next();
+            Assert.Equal(WizardHarness.Lookup(15426), ui.LastMessage);
+            ui.WaitForFinishPage();
+        }
+
+        [Fact]
+        public void SqlFilesHoldEachCheckedSheetsValuesUpToTheTrialLimit()
+        {
+            string folder = NewFolder();
+            using (WizardHarness ui = new WizardHarness())
+            {
+                ui.LoadWorkbook("workbook.xlsx");
+                ui.ChooseTarget("rightOptionMiddle");
+                ui.FileAnswer = folder;
+                ui.Get<Button>("outputBrowseButton").PerformClick();
+                Export(ui);
+            }
+            string customers = File.ReadAllText(Path.Combine(folder, "Customers" + WizardHarness.Lookup(13830)));
+            Assert.Contains("('Name29'),('City29')", customers);
+            Assert.DoesNotContain("Name30", customers);
+            Assert.Contains("('2'),('Pear''s'),('3')", File.ReadAllText(Path.Combine(folder, "Orders" + WizardHarness.Lookup(13830))));
+        }
+
+        [Fact]
+        public void AccessExportIntoAnExistingFileCreatesTablesAndAddsMissingColumns()
+        {
+            string database = Path.Combine(NewFolder(), "existing.accdb");
+            using (SqliteConnection connection = new SqliteConnection("Data Source=" + database))
+            {
+                connection.Open();
+                new SqliteCommand("CREATE TABLE Orders (Id LONGTEXT)", connection).ExecuteNonQuery();
+            }
+            using (WizardHarness ui = new WizardHarness())
+            {
+                ui.LoadWorkbook("workbook.xlsx");
+                ui.ChooseTarget("leftOptionMiddle");
+                ui.Get<RadioButton>("secondOutputRadio").Checked = true;
+                // What the file dialog would give: its filter is a hidden string, which Mono refuses.
+                ui.Set("outputFolder", database);
+                Export(ui);
+            }
+            using (SqliteConnection connection = new SqliteConnection("Data Source=" + database))
+            {
+                connection.Open();
+                Assert.Equal(new[] { "Name", "City" }, Columns(connection, "Customers"));
+                Assert.Equal(29L, new SqliteCommand("SELECT COUNT(*) FROM Customers", connection).ExecuteScalar());
+                Assert.Equal("City29", new SqliteCommand("SELECT City FROM Customers WHERE Name = 'Name29'", connection).ExecuteScalar());
+                Assert.Equal(new[] { "Id", "Item", "Price" }, Columns(connection, "Orders"));
+                Assert.Equal("Pear's", new SqliteCommand("SELECT Item FROM Orders WHERE Id = '2'", connection).ExecuteScalar());
+            }
+        }
+
+        private static string[] Columns(SqliteConnection connection, string table)
+        {
+            using (SqliteDataReader reader = new SqliteCommand("PRAGMA table_info(" + table + ")", connection).ExecuteReader())
+            {
+                return Enumerable.Range(0, int.MaxValue).TakeWhile(i => reader.Read()).Select(i => reader.GetString(1)).ToArray();
+            }
+        }
+
+        [Fact]
+        public void MySqlPageReportsTheFirstEmptyField()
+        {
+            using (WizardHarness ui = new WizardHarness())
+            {
+                ui.LoadWorkbook("workbook.xlsx");
+                ui.ChooseTarget("rightOptionTop");
+                foreach (var field in new[] { ("serverBox", 15054), ("userBox", 15190), ("fileNameBox", 15306), ("databaseBox", 15362) })
+                {
+                    ui.Get<TextBox>(field.Item1).Text = "";
+                    ui.Next();
+                    Assert.Equal(WizardHarness.Lookup(field.Item2), ui.LastMessage);
+                    Assert.Same(ui.Get<AdvancedWizardControl.WizardPages.AdvancedWizardPage>("connectionPage"), ui.Page);
+                    ui.Get<TextBox>(field.Item1).Text = "set";
+                }
+            }
+        }
+
+        [Fact]
+        public void MySqlExportCreatesTheSheetTablesAndShowsTheServersError()
+        {
+            using (MySqlConnection server = new MySqlConnection("server=127.0.0.1;user=converter;password=converter;database=converter_test"))
+            {
+                server.Open();
+                new MySqlCommand("DROP TABLE IF EXISTS Customers, Orders", server).ExecuteNonQuery();
+                using (WizardHarness ui = new WizardHarness())
+                {
+                    ui.LoadWorkbook("workbook.xlsx");
+                    ui.ChooseTarget("rightOptionTop");
+                    ui.Get<TextBox>("serverBox").Text = "127.0.0.1";
+                    ui.Get<TextBox>("userBox").Text = "converter";
+                    ui.Get<TextBox>("passwordBox").Text = "converter";
+                    ui.Get<TextBox>("fileNameBox").Text = "converter_test";
+                    ui.Get<TextBox>("databaseBox").Text = "3306";
+                    Export(ui);
+                    Assert.Contains("SQL syntax", ui.Get<Label>("statusLabel").Text);
+                }
+                using (MySqlDataReader columns = new MySqlCommand("SHOW COLUMNS FROM Orders", server).ExecuteReader())
+                {
+                    foreach (string name in new[] { "Id", "Item", "Price" })
+                    {
+                        Assert.True(columns.Read());
+                        Assert.Equal(name, columns.GetString(0));
+                        Assert.Equal("varchar(500)", columns.GetString(1));
+                    }
+                }
+            }
+        }
+
+        [Fact]
+        public void SqlServerPageReportsTheFirstEmptyFieldOfEitherMode()
+        {
+            using (WizardHarness ui = new WizardHarness())
+            {
+                ui.LoadWorkbook("workbook.xlsx");
+                ui.ChooseTarget("leftOptionBottom");
+                foreach (var field in new[] { ("fieldBox1", 15712), ("fieldBox2", 15786), ("fieldBox3", 15306), ("fieldBox4", 15834) })
+                {
+                    ui.Next();
+                    Assert.Equal(WizardHarness.Lookup(field.Item2), ui.LastMessage);
+                    ui.Get<TextBox>(field.Item1).Text = "set";
+                }
+                ui.Get<RadioButton>("textModeRadio").Checked = true;
+                Assert.True(ui.Get<Panel>("textPanel").Enabled);
+                Assert.False(ui.Get<Panel>("fieldsPanel").Enabled);
+                ui.Get<TextBox>("textModeBox").Text = "";
+                ui.Next();
+                Assert.Equal(WizardHarness.Lookup(16002), ui.LastMessage);
+                Assert.Same(ui.Get<AdvancedWizardControl.WizardPages.AdvancedWizardPage>("connectionModePage"), ui.Page);
+            }
+        }
+
+        [Fact]
+        public void SqlServerExportSendsTheSheetTablesAndValuesToTheServer()
+        {
+            string log = Environment.GetEnvironmentVariable("SQLSERVER_STANDIN_LOG");
+            int start = File.Exists(log) ? File.ReadAllText(log).Length : 0;
+            using (WizardHarness ui = new WizardHarness())
+            {
+                ui.LoadWorkbook("workbook.xlsx");
+                ui.ChooseTarget("leftOptionBottom");
+                ui.Get<RadioButton>("textModeRadio").Checked = true;
+                ui.Get<TextBox>("textModeBox").Text = "Data Source=127.0.0.1," + Environment.GetEnvironmentVariable("SQLSERVER_STANDIN_PORT") + ";User ID=sa;Password=sa;Encrypt=false";
+                Export(ui);
+            }
+            string batches = File.ReadAllText(log).Substring(start);
+            Assert.Contains("CREATE TABLE [Customers] ([Name] varchar(500) DEFAULT NULL,[City] varchar(500) DEFAULT NULL)", batches);
+            Assert.Contains("('Name29'),('City29')", batches);
+            Assert.DoesNotContain("Name30", batches);
+        }
+    }
+}
