@@ -15,7 +15,6 @@ namespace AdvancedWizardControl.Enums
 {
     public enum ButtonLayoutKind
     {
-        Default,
         Office97
     }
 }

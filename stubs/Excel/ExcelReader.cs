@@ -11,8 +11,7 @@ namespace Excel
 {
     public enum ReadOption
     {
-        Strict,
-        Loose
+        Strict
     }
 
     public interface IExcelDataReader
