@@ -1,6 +1,6 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Windows.Forms;
 using Mono.Data.Sqlite;
 using MySql.Data.MySqlClient;
@@ -74,10 +74,15 @@ namespace ExcelDatabaseConverter.Tests
 
         private static string[] Columns(SqliteConnection connection, string table)
         {
+            List<string> columns = new List<string>();
             using (SqliteDataReader reader = new SqliteCommand("PRAGMA table_info(" + table + ")", connection).ExecuteReader())
             {
-                return Enumerable.Range(0, int.MaxValue).TakeWhile(i => reader.Read()).Select(i => reader.GetString(1)).ToArray();
+                while (reader.Read())
+                {
+                    columns.Add(reader.GetString(1));
+                }
             }
+            return columns.ToArray();
         }
 
         [Fact]

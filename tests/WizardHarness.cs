@@ -45,14 +45,19 @@ namespace ExcelDatabaseConverter.Tests
             return ProgressFormatting.ResourceStrings.Get(id);
         }
 
+        private static FieldInfo Field(string name)
+        {
+            return typeof(Form1).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+        }
+
         public T Get<T>(string field)
         {
-            return (T)typeof(Form1).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(Form);
+            return (T)Field(field).GetValue(Form);
         }
 
         public void Set(string field, object value)
         {
-            typeof(Form1).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(Form, value);
+            Field(field).SetValue(Form, value);
         }
 
         public AdvancedWizardControl.Wizard.AdvancedWizard Wizard

@@ -207,10 +207,6 @@ namespace AdvancedWizardControl.Wizard
         {
             PageIndex = index < WizardPages.Count ? index : 0;
             AdvancedWizardPage current = WizardPages.Count > 0 ? WizardPages[PageIndex] : null;
-            if (current != null && !Controls.Contains(current))
-            {
-                Controls.Add(current);
-            }
             foreach (Control control in Controls)
             {
                 if (control is AdvancedWizardPage)
