@@ -444,9 +444,9 @@ namespace ExcelDatabaseConverter
                                 int batchCount = 0;
                                 int TotalCount = 0;
                                 TotalCount = (dt.Rows).Count;
-                                if (previewMode == ProgressFormatting.ResourceStrings.dd8ySahTp0(10500) && TotalCount > 29)
+                                if (previewMode == ProgressFormatting.ResourceStrings.dd8ySahTp0(10500) && TotalCount > 30)
                                 {
-                                    TotalCount = 29;
+                                    TotalCount = 30;
                                 }
                                 if (tableTree.InvokeRequired)
                                 {
@@ -475,7 +475,7 @@ namespace ExcelDatabaseConverter
                                 {
                                     rowCount++;
                                     batchCount++;
-                                    if (previewMode == ProgressFormatting.ResourceStrings.dd8ySahTp0(10500) && rowCount > 29)
+                                    if (previewMode == ProgressFormatting.ResourceStrings.dd8ySahTp0(10500) && rowCount > 30)
                                     {
                                         break;
                                     }

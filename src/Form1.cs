@@ -596,7 +596,7 @@ namespace ExcelDatabaseConverter
             connectionModePage.HeaderTitle = ProgressFormatting.ResourceStrings.dd8ySahTp0(5886);
             connectionModePage.Location = new Point(0, 0);
             connectionModePage.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(5936);
-            connectionModePage.PreviousPage = 6;
+            connectionModePage.PreviousPage = 2;
             connectionModePage.Size = new Size(718, 432);
             connectionModePage.SubTitle = "";
             connectionModePage.SubTitleFont = new Font(ProgressFormatting.ResourceStrings.dd8ySahTp0(3176), 8f);
@@ -742,7 +742,7 @@ namespace ExcelDatabaseConverter
             connectionPage.HeaderTitle = ProgressFormatting.ResourceStrings.dd8ySahTp0(7024);
             connectionPage.Location = new Point(0, 0);
             connectionPage.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(7092);
-            connectionPage.PreviousPage = 5;
+            connectionPage.PreviousPage = 2;
             connectionPage.Size = new Size(718, 432);
             connectionPage.SubTitle = "";
             connectionPage.SubTitleFont = new Font(ProgressFormatting.ResourceStrings.dd8ySahTp0(3176), 8f);

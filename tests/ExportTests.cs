@@ -38,8 +38,8 @@ namespace ExcelDatabaseConverter.Tests
                 Export(ui);
             }
             string customers = File.ReadAllText(Path.Combine(folder, "Customers" + WizardHarness.Lookup(13830)));
-            Assert.Contains("('Name29'),('City29')", customers);
-            Assert.DoesNotContain("Name30", customers);
+            Assert.Contains("('Name30'),('City30')", customers);
+            Assert.DoesNotContain("Name31", customers);
             Assert.Contains("('2'),('Pear''s'),('3')", File.ReadAllText(Path.Combine(folder, "Orders" + WizardHarness.Lookup(13830))));
         }
 

@@ -162,6 +162,16 @@ namespace ExcelDatabaseConverter.Tests
                 Assert.Same(ui.Get<AdvancedWizardPage>("sourcePage"), ui.Page);
                 Assert.Equal(messages + 2, ui.Messages.Count);
             }
+            foreach (string radio in new[] { "rightOptionTop", "leftOptionBottom" })
+            {
+                using (WizardHarness ui = new WizardHarness())
+                {
+                    ui.LoadWorkbook("workbook.xlsx");
+                    ui.ChooseTarget(radio);
+                    ui.Click(3060);
+                    Assert.Same(ui.Get<AdvancedWizardPage>("targetPage"), ui.Page);
+                }
+            }
         }
 
         [Fact]
