@@ -132,6 +132,7 @@ namespace ExcelDatabaseConverter
                         };
                         aboutdlg.FormClosed += HandleDialogClosed;
                         aboutdlg.ShowDialog();
+                        aboutdlg.Dispose();
                     }
                 }
             }
@@ -433,6 +434,10 @@ namespace ExcelDatabaseConverter
                     {
                         outputBaseName = fileNameBox.Text;
                     }
+                    if (string.IsNullOrEmpty(outputBaseName))
+                    {
+                        outputBaseName = ResourceStrings.dd8ySahTp0(13582);
+                    }
                     DATABASE_FILE_NAME_STR = outputFolder + ResourceStrings.dd8ySahTp0(13560) + outputBaseName + ResourceStrings.dd8ySahTp0(13566);
                     isCreate = CreateNewMBAccessDatabase(DATABASE_FILE_NAME_STR);
                 }
@@ -440,10 +445,6 @@ namespace ExcelDatabaseConverter
                 {
                     oleDbConnectionString = ResourceStrings.dd8ySahTp0(13458) + outputFolder + ResourceStrings.dd8ySahTp0(13554);
                     DATABASE_FILE_NAME_STR = outputFolder;
-                }
-                if (string.IsNullOrEmpty(outputBaseName))
-                {
-                    outputBaseName = ResourceStrings.dd8ySahTp0(13582);
                 }
 
                 if (isCreate == true)
@@ -454,7 +455,7 @@ namespace ExcelDatabaseConverter
                         oledbConnection.Open();
                         foreach (SelectionItem input_var in tableItems)
                         {
-                            if (input_var.GetNode().Checked)
+                            if (input_var.GetNode().Checked && input_var.GetTable().Columns.Count > 0)
                             {
                                 DataTable table = input_var.GetTable();
 
@@ -503,8 +504,9 @@ namespace ExcelDatabaseConverter
                                             }
                                         }
                                     }
-                                    catch
+                                    catch (Exception ex)
                                     {
+                                        errorLog += ex.Message;
                                     }
                                     #endregion
                                     #region insert rows
@@ -577,8 +579,11 @@ namespace ExcelDatabaseConverter
                         oledbConnection.Close();
                         oledbConnection.Dispose();
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        errorLog += ex.Message;
+                        if (oledbConnection != null)
+                            oledbConnection.Dispose();
                     }
                 }
                 System.Diagnostics.Process.Start(outputFolder);

@@ -27,7 +27,7 @@ namespace ExcelDatabaseConverter
                 {
                     foreach (var item in tableItems)
                     {
-                        if (item.GetNode().Checked == true)
+                        if (item.GetNode().Checked == true && item.GetTable().Columns.Count > 0)
                         {
                             System.Data.DataTable datatable = item.GetTable();
                             if (mySqlConnection != null)
@@ -42,14 +42,14 @@ namespace ExcelDatabaseConverter
                                     string columnName = col.ColumnName;
                                     string data_type_name = col.DataType.Name;
                                     string fixcolname = "varchar(500)";
-                                    columns_db = columns_db + "`" + columnName + "` " + fixcolname + " DEFAULT NULL,";
+                                    columns_db = columns_db + QuoteMySqlName(columnName) + " " + fixcolname + " DEFAULT NULL,";
                                     value_default = value_default + ",@" + columnName + ProgressFormatting.ResourceStrings.dd8ySahTp0(13856);
                                 }
                                 value_default = value_default.Remove(value_default.Length - 1);
                                 value_default = value_default + ")";
                                 columns_db = columns_db.Remove(columns_db.Length - 1);
                                 columns_db = columns_db + ")";
-                                mySqlCommand.CommandText = "CREATE TABLE " + datatable.TableName + " (" + columns_db;
+                                mySqlCommand.CommandText = "CREATE TABLE " + QuoteMySqlName(datatable.TableName) + " (" + columns_db;
 
                                 try
                                 {
@@ -71,7 +71,7 @@ namespace ExcelDatabaseConverter
                                                         string columnName = col.ColumnName;
                                                         string data_type_name = col.DataType.Name;
                                                         string fixcolname = "varchar(500)";
-                                                        mySqlCommand.CommandText = "ALTER TABLE " + item.GetTitle() + " ADD `" + columnName + "` " + fixcolname + " DEFAULT NULL";
+                                                        mySqlCommand.CommandText = "ALTER TABLE " + QuoteMySqlName(item.GetTitle()) + " ADD " + QuoteMySqlName(columnName) + " " + fixcolname + " DEFAULT NULL";
                                                         mySqlCommand.ExecuteNonQuery();
                                                     }
                                                     catch (Exception ex)
@@ -87,9 +87,9 @@ namespace ExcelDatabaseConverter
                                         }
                                     }
                                 }
-                                catch
+                                catch (Exception ex)
                                 {
-
+                                    errorLog += ex.Message;
                                 }
                                 int rowCount = 0;
                                 int TotalCount = 0;
@@ -118,13 +118,13 @@ namespace ExcelDatabaseConverter
                                     {
                                         break;
                                     }
-                                    string strsql = "insert into " + datatable.TableName + ProgressFormatting.ResourceStrings.dd8ySahTp0(2574) + value_default + " values";
+                                    string strsql = "insert into " + QuoteMySqlName(datatable.TableName) + ProgressFormatting.ResourceStrings.dd8ySahTp0(2574) + value_default + " values(";
                                     foreach (var data in row_item.ItemArray)
                                     {
-                                        strsql = strsql + "('" + MySqlHelper.EscapeString(data.ToString()) + "'),";
+                                        strsql = strsql + "'" + MySqlHelper.EscapeString(data.ToString()) + "',";
                                     }
                                     strsql = strsql.Remove(strsql.Length - 1);
-                                    strsql = strsql + ";";
+                                    strsql = strsql + ");";
                                     mySqlCommand.CommandText = strsql;
                                     try
                                     {
@@ -154,9 +154,9 @@ namespace ExcelDatabaseConverter
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                errorLog += ex.Message;
             }
 
         }
@@ -181,7 +181,7 @@ namespace ExcelDatabaseConverter
         public string[] getMysqlColumnsName(MySqlConnection conn, string table_name)
         {
             var columns = new List<string>();
-            string query = "show columns from " + table_name;
+            string query = "show columns from " + QuoteMySqlName(table_name);
             MySqlCommand mySqlCommand = new MySqlCommand(query, mySqlConnection);
             MySqlDataReader dataReader = mySqlCommand.ExecuteReader();
             while (dataReader.Read())
@@ -190,6 +190,10 @@ namespace ExcelDatabaseConverter
             }
             dataReader.Close();
             return columns.ToArray();
+        }
+        private static string QuoteMySqlName(string name)
+        {
+            return "`" + name.Replace("`", "``") + "`";
         }
         #endregion
         #region "sqlserver"
@@ -201,7 +205,7 @@ namespace ExcelDatabaseConverter
                 {
                     foreach (var item in tableItems)
                     {
-                        if (item.GetNode().Checked == true)
+                        if (item.GetNode().Checked == true && item.GetTable().Columns.Count > 0)
                         {
                             System.Data.DataTable datatable = item.GetTable();
                             if (sqlConnection != null)
@@ -218,14 +222,14 @@ namespace ExcelDatabaseConverter
                                         string columnName = col.ColumnName;
                                         string data_type_name = col.DataType.Name;
                                         string fixcolname = "varchar(500)";
-                                        columns_db = columns_db + "[" + columnName + "] " + fixcolname + " DEFAULT NULL,";
+                                        columns_db = columns_db + QuoteSqlServerName(columnName) + " " + fixcolname + " DEFAULT NULL,";
                                         value_default = value_default + ",@" + columnName + ProgressFormatting.ResourceStrings.dd8ySahTp0(14310);
                                     }
                                     value_default = value_default.Remove(value_default.Length - 1);
                                     value_default = value_default + ")";
                                     columns_db = columns_db.Remove(columns_db.Length - 1);
                                     columns_db = columns_db + ")";
-                                    sqlCommand.CommandText = "CREATE TABLE [" + datatable.TableName + "] (" + columns_db;
+                                    sqlCommand.CommandText = "CREATE TABLE " + QuoteSqlServerName(datatable.TableName) + " (" + columns_db;
                                     if (!SqlServerTableExists(item.GetTitle(), sqlConnection))
                                     {
                                         sqlCommand.ExecuteNonQuery();
@@ -242,7 +246,7 @@ namespace ExcelDatabaseConverter
                                                     string columnName = col.ColumnName;
                                                     string data_type_name = col.DataType.Name;
                                                     string fixcolname = "varchar(500)";
-                                                    sqlCommand.CommandText = "ALTER TABLE " + item.GetTitle() + " ADD [" + columnName + "] " + fixcolname + " DEFAULT NULL";
+                                                    sqlCommand.CommandText = "ALTER TABLE " + QuoteSqlServerName(item.GetTitle()) + " ADD " + QuoteSqlServerName(columnName) + " " + fixcolname + " DEFAULT NULL";
                                                     sqlCommand.ExecuteNonQuery();
                                                 }
                                             }
@@ -253,9 +257,9 @@ namespace ExcelDatabaseConverter
                                         }
                                     }
                                 }
-                                catch (Exception)
+                                catch (Exception ex)
                                 {
-
+                                    errorLog += ex.Message;
                                 }
 
                                 int rowCount = 0;
@@ -285,15 +289,15 @@ namespace ExcelDatabaseConverter
                                     {
                                         break;
                                     }
-                                    string strsql = "insert into [" + datatable.TableName + "]" + value_default + " values";
+                                    string strsql = "insert into " + QuoteSqlServerName(datatable.TableName) + value_default + " values(";
                                     foreach (var data in row_item.ItemArray)
                                     {
-                                        strsql = strsql + "('" + data.ToString().Replace("'", "''") + "'),";
+                                        strsql = strsql + "'" + data.ToString().Replace("'", "''") + "',";
                                     }
                                     try
                                     {
                                         strsql = strsql.Remove(strsql.Length - 1);
-                                        strsql = strsql + ";";
+                                        strsql = strsql + ");";
                                         sqlCommand.CommandText = strsql;
                                         sqlCommand.ExecuteNonQuery();
                                     }
@@ -364,6 +368,10 @@ namespace ExcelDatabaseConverter
             }
             return columns.ToArray();
         }
+        private static string QuoteSqlServerName(string name)
+        {
+            return "[" + name.Replace("]", "]]") + "]";
+        }
         bool ColumnExists(string[] columns, string columnname)
         {
             bool status = false;
@@ -390,7 +398,7 @@ namespace ExcelDatabaseConverter
                         if (item.GetNode().Checked == true)
                         {
                             System.Data.DataTable dt = item.GetTable();
-                            string outputpath = outputFolder + @"\" + dt.TableName + ".csv";
+                            string outputpath = outputFolder + @"\" + dt.TableName + ".xml";
                             if (dt != null)
                             {
                                 dt.WriteXml(outputpath);
@@ -398,9 +406,9 @@ namespace ExcelDatabaseConverter
                         }
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    errorLog += ex.Message;
                 }
                 Process.Start(outputFolder);
             }
@@ -419,7 +427,7 @@ namespace ExcelDatabaseConverter
                 {
                     foreach (var item in tableItems)
                     {
-                        if (item.GetNode().Checked == true)
+                        if (item.GetNode().Checked == true && item.GetTable().Columns.Count > 0)
                         {
                             System.Data.DataTable dt = item.GetTable();
                             string outputpath = outputFolder + @"\" + dt.TableName + ProgressFormatting.ResourceStrings.dd8ySahTp0(13830);
@@ -432,14 +440,14 @@ namespace ExcelDatabaseConverter
                                     string columnName = col.ColumnName;
                                     string data_type_name = col.DataType.Name;
                                     string fixcolname = "varchar(500)";
-                                    columns_db = columns_db + ProgressFormatting.ResourceStrings.dd8ySahTp0(13842) + columnName + "` " + fixcolname + " DEFAULT NULL";
-                                    value_default = value_default + ProgressFormatting.ResourceStrings.dd8ySahTp0(13842) + columnName + ProgressFormatting.ResourceStrings.dd8ySahTp0(13856);
+                                    columns_db = columns_db + ProgressFormatting.ResourceStrings.dd8ySahTp0(13842) + columnName.Replace("`", "``") + "` " + fixcolname + " DEFAULT NULL";
+                                    value_default = value_default + ProgressFormatting.ResourceStrings.dd8ySahTp0(13842) + columnName.Replace("`", "``") + ProgressFormatting.ResourceStrings.dd8ySahTp0(13856);
                                 }
-                                columns_db = columns_db.Remove(columns_db.Length - 1);
+                                columns_db = columns_db.Remove(0, 1);
                                 columns_db = columns_db + ProgressFormatting.ResourceStrings.dd8ySahTp0(13668);
                                 value_default = value_default.Remove(value_default.Length - 1);
                                 value_default = value_default + ProgressFormatting.ResourceStrings.dd8ySahTp0(13668);
-                                currentOutput = "insert into " + dt.TableName + columns_db + ProgressFormatting.ResourceStrings.dd8ySahTp0(13554);
+                                currentOutput = "CREATE TABLE " + QuoteMySqlName(dt.TableName) + " (" + columns_db + ProgressFormatting.ResourceStrings.dd8ySahTp0(13554);
                                 int rowCount = 0;
                                 int batchCount = 0;
                                 int TotalCount = 0;
@@ -469,7 +477,7 @@ namespace ExcelDatabaseConverter
                                     currentPathLabel.Text = outputpath;
                                     wizardPage.Refresh();
                                 }
-                                string insert_header = "insert into " + dt.TableName + ProgressFormatting.ResourceStrings.dd8ySahTp0(2574) + value_default + ProgressFormatting.ResourceStrings.dd8ySahTp0(13922);
+                                string insert_header = "insert into " + QuoteMySqlName(dt.TableName) + ProgressFormatting.ResourceStrings.dd8ySahTp0(2574) + value_default + ProgressFormatting.ResourceStrings.dd8ySahTp0(13922);
                                 writer.Write(insert_header);
                                 foreach (DataRow row_item in dt.Rows)
                                 {
@@ -479,10 +487,10 @@ namespace ExcelDatabaseConverter
                                     {
                                         break;
                                     }
-                                    string strsql = "";
+                                    string strsql = "(";
                                     foreach (var data in row_item.ItemArray)
                                     {
-                                        strsql = strsql + "('" + data.ToString().Replace("'", "''") + "'),";
+                                        strsql = strsql + "'" + data.ToString().Replace("'", "''") + "',";
                                     }
                                     strsql = strsql.Remove(strsql.Length - 1);
                                     strsql = strsql + ProgressFormatting.ResourceStrings.dd8ySahTp0(13668);
@@ -526,9 +534,9 @@ namespace ExcelDatabaseConverter
                         }
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    errorLog += ex.Message;
                 }
                 Process.Start(outputFolder);
             }
@@ -576,10 +584,10 @@ namespace ExcelDatabaseConverter
             {
                 return null;
             }
-            var ordinalPosition = columnsSchema.Columns["ORDINAL_POSITION"].Ordinal;
+            var columnName = columnsSchema.Columns["COLUMN_NAME"].Ordinal;
             foreach (DataRow restriction in columnsSchema.Rows)
             {
-                columns.Add(restriction[ordinalPosition].ToString());
+                columns.Add(restriction[columnName].ToString());
             }
             return columns.ToArray();
         }

@@ -13,6 +13,7 @@ namespace ExcelDatabaseConverter
     using System.Data.SqlClient;
     using System.Diagnostics;
     using System.IO;
+    using System.Linq;
     using System.Windows.Forms;
 
     public partial class Form1 : Form
@@ -43,7 +44,7 @@ namespace ExcelDatabaseConverter
         {
             try
             {
-                FileStream objFS;
+                FileStream objFS = null;
                 
 
                 // Each UI change is marshalled through Invoke when called off the UI thread, since
@@ -76,9 +77,9 @@ namespace ExcelDatabaseConverter
                     IExcelDataReader objExcelDR = null;
 
                     // The .xls extension selects the binary reader; every other extension,
-                    // including .xlsx, goes to the Open XML reader. The comparison is
-                    // case-sensitive, so ".XLS" takes the Open XML path.
-                    if (fileExtension == ".xls")
+                    // including .xlsx, goes to the Open XML reader. The comparison ignores
+                    // case, so ".XLS" takes the binary path too.
+                    if (string.Equals(fileExtension, ".xls", StringComparison.OrdinalIgnoreCase))
                         objExcelDR = ExcelReaderFactory.CreateBinaryReader(objFS, true, ReadOption.Strict);
                     else
                         objExcelDR = ExcelReaderFactory.CreateOpenXmlReader(objFS);
@@ -93,11 +94,14 @@ namespace ExcelDatabaseConverter
                 }
                 catch (Exception ex)
                 {
+                    workbookData = null;
+                    if (objFS != null)
+                        objFS.Close();
                     MessageBox.Show(ex.Message);
                 }
 
-                // workbookData may still hold an earlier workbook if this read failed, in which
-                // case its sheets are listed again.
+                // workbookData is cleared when this read failed, so an earlier workbook's sheets
+                // are not listed under this file's name.
                 if (workbookData != null)
                 {
                     try
@@ -286,19 +290,20 @@ namespace ExcelDatabaseConverter
                     ADB_FilePath_Full = outputFolder;
                 }
 
+                OleDbConnection objOleDBConn = null;
                 // CreateDB stays true when an existing database is used; only a failed creation of
                 // a new file skips the copy, but the output folder is still opened afterwards.
                 if (CreateDB == true)
                 {
                     try
                     {
-                        OleDbConnection objOleDBConn = new OleDbConnection(oleDbConnectionString);
+                        objOleDBConn = new OleDbConnection(oleDbConnectionString);
                         objOleDBConn.Open();
 
                         {
                             foreach (SelectionItem objTable in tableItems)
                             {
-                                if (objTable.GetNode().Checked)
+                                if (objTable.GetNode().Checked && objTable.GetTable().Columns.Count > 0)
                                 {
                                     DataTable dtable = objTable.GetTable();
 
@@ -322,9 +327,8 @@ namespace ExcelDatabaseConverter
                                             
                                             colName += (QuoteAccessName(colNameOnly) + " " + coltype + ","); 
                                         }
-                                        // Drops the trailing comma; a sheet with no columns would
-                                        // leave "(" empty, remove it, and produce an invalid
-                                        // statement that the surrounding catch swallows.
+                                        // Drops the trailing comma; a sheet with no columns is
+                                        // skipped above, so there is always one.
                                         colName = colName.Remove(colName.Length - 1);
                                         colName = colName + ")";
                                         
@@ -367,7 +371,10 @@ namespace ExcelDatabaseConverter
                                                 }
                                             }
                                         }
-                                        catch { }
+                                        catch (Exception ex)
+                                        {
+                                            errorLog += ex.Message;
+                                        }
 
                                         
 
@@ -408,12 +415,10 @@ namespace ExcelDatabaseConverter
                                             }
 
                                             #region -----------------------------------------
-                                            // The INSERT has no column list, so values map by
-                                            // position; this relies on the table columns matching
-                                            // the sheet order, which holds for a table created
-                                            // here but not for one extended by ALTER where
-                                            // existing columns differ.
-                                            String sqlCmd = "Insert into " + QuoteAccessName(dtable.TableName) + " values(";
+                                            // The INSERT names the sheet's columns, so values map by
+                                            // name, also into an existing table whose columns
+                                            // differ or stand in another order.
+                                            String sqlCmd = "Insert into " + QuoteAccessName(dtable.TableName) + " (" + string.Join(",", dtable.Columns.Cast<DataColumn>().Select(c => QuoteAccessName(c.ColumnName))) + ") values(";
 
                                             // OLE DB uses positional "?" placeholders, so the
                                             // parameters must be cleared and re-added per row in
@@ -475,8 +480,11 @@ namespace ExcelDatabaseConverter
                         objOleDBConn.Close();
                         objOleDBConn.Dispose();
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        errorLog += ex.Message;
+                        if (objOleDBConn != null)
+                            objOleDBConn.Dispose();
                     }
                 }
 

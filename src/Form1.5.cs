@@ -508,6 +508,7 @@ namespace ExcelDatabaseConverter {
             ao.lc = License;
             ao.FormClosed += OnAboutClosed;
             ao.ShowDialog();
+            ao.Dispose();
         }
 
 		private void ShowActivationForm(object o, EventArgs an) {
@@ -517,6 +518,7 @@ namespace ExcelDatabaseConverter {
             ao.lc = License;
             ao.FormClosed += OnActivationClosed;
             ao.ShowDialog();
+            ao.Dispose();
         }
 
 		private void OpenPurchaseUrl(object o, EventArgs an) {
@@ -566,6 +568,7 @@ namespace ExcelDatabaseConverter {
                 ao.StartPosition = FormStartPosition.CenterParent;
                 ao.FormClosed += OnEvaluationsClosed;
                 ao.ShowDialog();
+                ao.Dispose();
             }
         }
 

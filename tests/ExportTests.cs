@@ -25,22 +25,34 @@ namespace ExcelDatabaseConverter.Tests
             ui.WaitForFinishPage();
         }
 
-        [Fact]
-        public void SqlFilesHoldEachCheckedSheetsValuesUpToTheTrialLimit()
+        private static string ExportSqlFiles(string workbook)
         {
             string folder = NewFolder();
             using (WizardHarness ui = new WizardHarness())
             {
-                ui.LoadWorkbook("workbook.xlsx");
+                ui.LoadWorkbook(workbook);
                 ui.ChooseTarget("rightOptionMiddle");
                 ui.FileAnswer = folder;
                 ui.Get<Button>("outputBrowseButton").PerformClick();
                 Export(ui);
             }
+            return folder;
+        }
+
+        [Fact]
+        public void SqlFilesHoldEachCheckedSheetsTableAndValuesUpToTheTrialLimit()
+        {
+            string folder = ExportSqlFiles("workbook.xlsx");
             string customers = File.ReadAllText(Path.Combine(folder, "Customers" + WizardHarness.Lookup(13830)));
-            Assert.Contains("('Name30'),('City30')", customers);
+            Assert.StartsWith("CREATE TABLE `Customers` (", customers);
+            Assert.Contains("City` varchar(500) DEFAULT NULL" + WizardHarness.Lookup(13668), customers);
+            Assert.Contains("('Name30','City30'" + WizardHarness.Lookup(13668), customers);
             Assert.DoesNotContain("Name31", customers);
-            Assert.Contains("('2'),('Pear''s'),('3')", File.ReadAllText(Path.Combine(folder, "Orders" + WizardHarness.Lookup(13830))));
+            Assert.Contains("('2','Pear''s','3'", File.ReadAllText(Path.Combine(folder, "Orders" + WizardHarness.Lookup(13830))));
+
+            // An empty sheet before it does not stop the next sheet's file; a name with a space is quoted.
+            folder = ExportSqlFiles("names.xlsx");
+            Assert.StartsWith("CREATE TABLE `Order Items` (", File.ReadAllText(Path.Combine(folder, "Order Items" + WizardHarness.Lookup(13830))));
         }
 
         [Fact]
@@ -50,7 +62,7 @@ namespace ExcelDatabaseConverter.Tests
             using (SqliteConnection connection = new SqliteConnection("Data Source=" + database))
             {
                 connection.Open();
-                new SqliteCommand("CREATE TABLE Orders (Id LONGTEXT)", connection).ExecuteNonQuery();
+                new SqliteCommand("CREATE TABLE Orders (Item LONGTEXT, Id LONGTEXT)", connection).ExecuteNonQuery();
             }
             using (WizardHarness ui = new WizardHarness())
             {
@@ -67,8 +79,25 @@ namespace ExcelDatabaseConverter.Tests
                 Assert.Equal(new[] { "Name", "City" }, Columns(connection, "Customers"));
                 Assert.Equal(29L, new SqliteCommand("SELECT COUNT(*) FROM Customers", connection).ExecuteScalar());
                 Assert.Equal("City29", new SqliteCommand("SELECT City FROM Customers WHERE Name = 'Name29'", connection).ExecuteScalar());
-                Assert.Equal(new[] { "Id", "Item", "Price" }, Columns(connection, "Orders"));
+                Assert.Equal(new[] { "Item", "Id", "Price" }, Columns(connection, "Orders"));
                 Assert.Equal("Pear's", new SqliteCommand("SELECT Item FROM Orders WHERE Id = '2'", connection).ExecuteScalar());
+            }
+        }
+
+        [Theory]
+        [InlineData("leftOptionTop")]
+        [InlineData("leftOptionMiddle")]
+        public void AccessExportsReportADatabaseThatCannotBeOpened(string radio)
+        {
+            using (WizardHarness ui = new WizardHarness())
+            {
+                ui.LoadWorkbook("workbook.xlsx");
+                ui.ChooseTarget(radio);
+                ui.Get<RadioButton>("secondOutputRadio").Checked = true;
+                // A database file in a folder that is gone, where the file dialog would have given a path.
+                ui.Set("outputFolder", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "missing.accdb"));
+                Export(ui);
+                Assert.StartsWith("Some Error: ", ui.Get<Label>("statusLabel").Text);
             }
         }
 
@@ -103,34 +132,50 @@ namespace ExcelDatabaseConverter.Tests
             }
         }
 
+        /// <summary>Exports a workbook to converter_test on this machine's MariaDB; gives the finish page's status.</summary>
+        private static string ExportToMySql(string workbook)
+        {
+            using (WizardHarness ui = new WizardHarness())
+            {
+                ui.LoadWorkbook(workbook);
+                ui.ChooseTarget("rightOptionTop");
+                ui.Get<TextBox>("serverBox").Text = "127.0.0.1";
+                ui.Get<TextBox>("userBox").Text = "converter";
+                ui.Get<TextBox>("passwordBox").Text = "converter";
+                ui.Get<TextBox>("fileNameBox").Text = "converter_test";
+                ui.Get<TextBox>("databaseBox").Text = "3306";
+                Export(ui);
+                return ui.Get<Label>("statusLabel").Text;
+            }
+        }
+
+        private static void AssertMySqlColumns(MySqlConnection server, string table, params string[] names)
+        {
+            using (MySqlDataReader columns = new MySqlCommand("SHOW COLUMNS FROM " + table, server).ExecuteReader())
+            {
+                foreach (string name in names)
+                {
+                    Assert.True(columns.Read());
+                    Assert.Equal(name, columns.GetString(0));
+                    Assert.Equal("varchar(500)", columns.GetString(1));
+                }
+            }
+        }
+
         [Fact]
-        public void MySqlExportCreatesTheSheetTablesAndShowsTheServersError()
+        public void MySqlExportCreatesOrWidensTheSheetTablesAndShowsTheServersError()
         {
             using (MySqlConnection server = new MySqlConnection("server=127.0.0.1;user=converter;password=converter;database=converter_test"))
             {
                 server.Open();
                 new MySqlCommand("DROP TABLE IF EXISTS Customers, Orders", server).ExecuteNonQuery();
-                using (WizardHarness ui = new WizardHarness())
-                {
-                    ui.LoadWorkbook("workbook.xlsx");
-                    ui.ChooseTarget("rightOptionTop");
-                    ui.Get<TextBox>("serverBox").Text = "127.0.0.1";
-                    ui.Get<TextBox>("userBox").Text = "converter";
-                    ui.Get<TextBox>("passwordBox").Text = "converter";
-                    ui.Get<TextBox>("fileNameBox").Text = "converter_test";
-                    ui.Get<TextBox>("databaseBox").Text = "3306";
-                    Export(ui);
-                    Assert.Contains("SQL syntax", ui.Get<Label>("statusLabel").Text);
-                }
-                using (MySqlDataReader columns = new MySqlCommand("SHOW COLUMNS FROM Orders", server).ExecuteReader())
-                {
-                    foreach (string name in new[] { "Id", "Item", "Price" })
-                    {
-                        Assert.True(columns.Read());
-                        Assert.Equal(name, columns.GetString(0));
-                        Assert.Equal("varchar(500)", columns.GetString(1));
-                    }
-                }
+                Assert.Contains("SQL syntax", ExportToMySql("workbook.xlsx"));
+                AssertMySqlColumns(server, "Orders", "Id", "Item", "Price");
+
+                // A table that exists gets the sheet's missing columns, past an empty sheet and a name with a space.
+                new MySqlCommand("DROP TABLE IF EXISTS `Order Items`; CREATE TABLE `Order Items` (Id varchar(500))", server).ExecuteNonQuery();
+                ExportToMySql("names.xlsx");
+                AssertMySqlColumns(server, "`Order Items`", "Id", "Item", "Unit Price");
             }
         }
 
@@ -172,7 +217,7 @@ namespace ExcelDatabaseConverter.Tests
             }
             string batches = File.ReadAllText(log).Substring(start);
             Assert.Contains("CREATE TABLE [Customers] ([Name] varchar(500) DEFAULT NULL,[City] varchar(500) DEFAULT NULL)", batches);
-            Assert.Contains("('Name29'),('City29')", batches);
+            Assert.Contains("values('Name29','City29');", batches);
             Assert.DoesNotContain("Name30", batches);
         }
     }

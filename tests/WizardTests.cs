@@ -59,6 +59,9 @@ namespace ExcelDatabaseConverter.Tests
                 Assert.Equal(32, list.VirtualListSize);
                 ListViewItem first = list.Items[0];
                 Assert.Equal(new[] { "Name1", "City1" }, first.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text));
+
+                tree.SelectedNode = book.Nodes[1];
+                Assert.Equal(new[] { "1", "Apple", "2.5" }, list.Items[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text));
             }
         }
 

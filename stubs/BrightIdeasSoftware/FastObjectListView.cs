@@ -21,7 +21,7 @@ namespace BrightIdeasSoftware
         /// <summary>The cell text of this column for one row object.</summary>
         public string GetStringValue(object rowObject)
         {
-            PropertyInfo property = rowObject.GetType().GetProperty(AspectName);
+            PropertyInfo property = rowObject.GetType().GetProperty(AspectName, System.Type.EmptyTypes);
             object value = property != null
                 ? property.GetValue(rowObject, null)
                 : rowObject.GetType().GetProperty("Item", new[] { typeof(string) }).GetValue(rowObject, new object[] { AspectName });
