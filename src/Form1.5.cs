@@ -21,11 +21,11 @@ namespace ExcelDatabaseConverter {
 		/// against resource strings. Setting AllowPageChange to false keeps the user on the current
 		/// page. The sender and event args are kept in fields.
 		/// </summary>
-		private void ValidateWizardPage(object o, AdvancedWizardControl.EventArguments.WizardEventArgs an) {
-            wizardEventArgs = an;
-            tag = o;
-            string ao = ((Control) wizard.WizardPages[an.CurrentPageIndex]).Name;
-            if(ao == ProgressFormatting.ResourceStrings.Get(5514)) {
+		private void ValidateWizardPage(object sender, AdvancedWizardControl.EventArguments.WizardEventArgs e) {
+            wizardEventArgs = e;
+            tag = sender;
+            string pageName = wizard.WizardPages[e.CurrentPageIndex].Name;
+            if(pageName == ProgressFormatting.ResourceStrings.Get(5514)) {
                 wizard.FinishButtonEnabled = false;
                 if(!string.IsNullOrEmpty(inputPath)) {
                     // Resetting conversionCompleted lets the output page start a new worker for
@@ -37,37 +37,37 @@ namespace ExcelDatabaseConverter {
                     // makes back to the form. The loop only ends once loadFinished is set to true
                     // by other code, so that must happen even when loading fails, or the wizard
                     // hangs here.
-                    System.Threading.Thread ap = new System.Threading.Thread(new System.Threading.ThreadStart(LoadWorkbookIntoTree));
-                    ap.Start();
+                    System.Threading.Thread loader = new System.Threading.Thread(new System.Threading.ThreadStart(LoadWorkbookIntoTree));
+                    loader.Start();
                     while(!loadFinished) {
                         Application.DoEvents();
                         System.Threading.Thread.Sleep(100);
                     }
-                    an.AllowPageChange = true;
+                    e.AllowPageChange = true;
                 }
                 else {
                     MessageBox.Show(ProgressFormatting.ResourceStrings.Get(14654), ProgressFormatting.ResourceStrings.Get(14772));
-                    an.AllowPageChange = false;
+                    e.AllowPageChange = false;
                 }
             }
-            else if(ao == ProgressFormatting.ResourceStrings.Get(5116)) {
+            else if(pageName == ProgressFormatting.ResourceStrings.Get(5116)) {
                 wizard.FinishButtonEnabled = false;
                 // An empty table list blocks the move, so later pages can assume at least one
                 // table exists.
                 if(tableItems.Count == 0) {
                     MessageBox.Show(ProgressFormatting.ResourceStrings.Get(14844), ProgressFormatting.ResourceStrings.Get(14772));
-                    an.AllowPageChange = false;
+                    e.AllowPageChange = false;
                 }
                 else {
-                    an.AllowPageChange = true;
+                    e.AllowPageChange = true;
                 }
             }
-            else if(ao == ProgressFormatting.ResourceStrings.Get(3950)) {
+            else if(pageName == ProgressFormatting.ResourceStrings.Get(3950)) {
                 wizard.FinishButtonEnabled = false;
                 // An empty pendingAction means none of the SelectMode handlers has run yet.
                 if(pendingAction == "") {
                     MessageBox.Show(ProgressFormatting.ResourceStrings.Get(14914), ProgressFormatting.ResourceStrings.Get(14772));
-                    an.AllowPageChange = false;
+                    e.AllowPageChange = false;
                 }
                 else {
                     if(pendingAction == ProgressFormatting.ResourceStrings.Get(10490)) {
@@ -91,7 +91,7 @@ namespace ExcelDatabaseConverter {
                         // return skips setting AllowPageChange to true.
                         if(previewMode == ProgressFormatting.ResourceStrings.Get(10500)) {
                             MessageBox.Show(ProgressFormatting.ResourceStrings.Get(14958), product.pd_title);
-                            an.AllowPageChange = false;
+                            e.AllowPageChange = false;
                             return;
                         }
                         wizard.WizardPages.Remove(finishedPage);
@@ -117,35 +117,35 @@ namespace ExcelDatabaseConverter {
                         wizard.WizardPages.Add(wizardPage);
                         wizard.WizardPages.Add(finishedPage);
                     }
-                    an.AllowPageChange = true;
+                    e.AllowPageChange = true;
                 }
             }
-            else if(ao == ProgressFormatting.ResourceStrings.Get(7092)) {
+            else if(pageName == ProgressFormatting.ResourceStrings.Get(7092)) {
                 wizard.FinishButtonEnabled = false;
                 // The required fields are checked in a fixed order: host, user, file name, then
                 // database. Only the first empty one is reported and focused.
                 if(string.IsNullOrEmpty(serverBox.Text)) {
                     MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15054), ProgressFormatting.ResourceStrings.Get(14772));
                     serverBox.Focus();
-                    an.AllowPageChange = false;
+                    e.AllowPageChange = false;
                 }
                 else {
                     if(string.IsNullOrEmpty(userBox.Text)) {
                         MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15190), ProgressFormatting.ResourceStrings.Get(14772));
                         userBox.Focus();
-                        an.AllowPageChange = false;
+                        e.AllowPageChange = false;
                     }
                     else {
                         if(string.IsNullOrEmpty(fileNameBox.Text)) {
                             MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15306), ProgressFormatting.ResourceStrings.Get(14772));
                             fileNameBox.Focus();
-                            an.AllowPageChange = false;
+                            e.AllowPageChange = false;
                         }
                         else {
                             if(string.IsNullOrEmpty(databaseBox.Text)) {
                                 MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15362), ProgressFormatting.ResourceStrings.Get(14772));
                                 databaseBox.Focus();
-                                an.AllowPageChange = false;
+                                e.AllowPageChange = false;
                             }
                             else {
                                 // AllowPageChange is set before the worker starts. The worker is
@@ -156,7 +156,7 @@ namespace ExcelDatabaseConverter {
                                         MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15426), product.pd_title);
                                     }
                                     connectionNoteValueLabel.Text = ProgressFormatting.ResourceStrings.Get(15608);
-                                    an.AllowPageChange = true;
+                                    e.AllowPageChange = true;
                                     if(mySqlConnected) {
                                         // A fresh BackgroundWorker is created on each pass.
                                         // Because it is started from the UI thread,
@@ -171,14 +171,14 @@ namespace ExcelDatabaseConverter {
                                 }
                                 else {
                                     MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15642) + lastError, ProgressFormatting.ResourceStrings.Get(14772));
-                                    an.AllowPageChange = false;
+                                    e.AllowPageChange = false;
                                 }
                             }
                         }
                     }
                 }
             }
-            else if(ao == ProgressFormatting.ResourceStrings.Get(5936)) {
+            else if(pageName == ProgressFormatting.ResourceStrings.Get(5936)) {
                 wizard.FinishButtonEnabled = false;
                 // When fieldsModeRadio is checked, the connection string is built from the separate
                 // fields. Otherwise textModeBox is taken as the whole connection string.
@@ -186,28 +186,28 @@ namespace ExcelDatabaseConverter {
                     if(string.IsNullOrEmpty(fieldBox1.Text)) {
                         MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15712), ProgressFormatting.ResourceStrings.Get(14772));
                         fieldBox1.Focus();
-                        an.AllowPageChange = false;
+                        e.AllowPageChange = false;
                         return;
                     }
                     else {
                         if(string.IsNullOrEmpty(fieldBox2.Text)) {
                             MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15786), ProgressFormatting.ResourceStrings.Get(14772));
                             fieldBox2.Focus();
-                            an.AllowPageChange = false;
+                            e.AllowPageChange = false;
                             return;
                         }
                         else {
                             if(string.IsNullOrEmpty(fieldBox3.Text)) {
                                 MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15306), ProgressFormatting.ResourceStrings.Get(14772));
                                 fieldBox3.Focus();
-                                an.AllowPageChange = false;
+                                e.AllowPageChange = false;
                                 return;
                             }
                             else {
                                 if(string.IsNullOrEmpty(fieldBox4.Text)) {
                                     MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15834), ProgressFormatting.ResourceStrings.Get(14772));
                                     fieldBox4.Focus();
-                                    an.AllowPageChange = false;
+                                    e.AllowPageChange = false;
                                     return;
                                 }
                                 else {
@@ -223,7 +223,7 @@ namespace ExcelDatabaseConverter {
                     if(string.IsNullOrEmpty(textModeBox.Text)) {
                         MessageBox.Show(ProgressFormatting.ResourceStrings.Get(16002), ProgressFormatting.ResourceStrings.Get(14772));
                         textModeBox.Focus();
-                        an.AllowPageChange = false;
+                        e.AllowPageChange = false;
                         return;
                     }
                     else {
@@ -237,7 +237,7 @@ namespace ExcelDatabaseConverter {
                         MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15426), product.pd_title);
                     }
                     modeNoteValueLabel.Text = ProgressFormatting.ResourceStrings.Get(16066);
-                    an.AllowPageChange = true;
+                    e.AllowPageChange = true;
                     if(sqlServerConnected) {
                         worker = new System.ComponentModel.BackgroundWorker();
                         worker.DoWork += new System.ComponentModel.DoWorkEventHandler(OnWorkerDoWork);
@@ -248,10 +248,10 @@ namespace ExcelDatabaseConverter {
                 }
                 else {
                     MessageBox.Show(ProgressFormatting.ResourceStrings.Get(16088) + lastError, ProgressFormatting.ResourceStrings.Get(14772));
-                    an.AllowPageChange = false;
+                    e.AllowPageChange = false;
                 }
             }
-            else if(ao == ProgressFormatting.ResourceStrings.Get(3340)) {
+            else if(pageName == ProgressFormatting.ResourceStrings.Get(3340)) {
                 wizard.FinishButtonEnabled = false;
                 // outputFolder may hold a folder or a file path, depending on the dialog used in
                 // BrowseForSourcePath.
@@ -259,7 +259,7 @@ namespace ExcelDatabaseConverter {
                     if(previewMode == ProgressFormatting.ResourceStrings.Get(10500)) {
                         MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15426), product.pd_title);
                     }
-                    an.AllowPageChange = true;
+                    e.AllowPageChange = true;
                     // If the conversion already completed, the worker is not started again when
                     // this page is revisited.
                     if(!conversionCompleted) {
@@ -272,16 +272,16 @@ namespace ExcelDatabaseConverter {
                 }
                 else {
                     MessageBox.Show(ProgressFormatting.ResourceStrings.Get(16164), ProgressFormatting.ResourceStrings.Get(14772));
-                    an.AllowPageChange = false;
+                    e.AllowPageChange = false;
                 }
             }
-            else if(ao == ProgressFormatting.ResourceStrings.Get(7884)) {
+            else if(pageName == ProgressFormatting.ResourceStrings.Get(7884)) {
                 // On the last page, Back is turned off and Finish on, and the run is marked
                 // complete.
                 wizard.FinishButtonEnabled = true;
                 conversionCompleted = true;
                 wizard.BackButtonEnabled = false;
-                an.AllowPageChange = true;
+                e.AllowPageChange = true;
             }
 		}
 
@@ -289,69 +289,64 @@ namespace ExcelDatabaseConverter {
 		/// Shows the rows of the table whose tree node is selected. If several items match the
 		/// node, the last one wins. If none matches, the grid is left unchanged.
 		/// </summary>
-		private void ShowSelectedTable(object o, TreeViewEventArgs an) {
-			TreeNode ao = tableTree.SelectedNode;
-			ConverterModels.SelectionItem ap = null;
-			foreach(ConverterModels.SelectionItem aq in tableItems) {
-				// This is a reference comparison, because both sides are cast to object.
-				if(( object ) aq.GetNode() == ( object ) ao) {
-					ap = aq;
+		private void ShowSelectedTable(object sender, TreeViewEventArgs e) {
+			TreeNode selectedNode = tableTree.SelectedNode;
+			ConverterModels.SelectionItem selected = null;
+			foreach(ConverterModels.SelectionItem item in tableItems) {
+				if(item.GetNode() == selectedNode) {
+					selected = item;
 				}
 			}
-			if(ap != null) {
+			if(selected != null) {
 				previewList.Columns.Clear();
 				previewList.ClearObjects();
-				DataTable ar = ap.GetTable();
+				DataTable table = selected.GetTable();
 				// The grid columns are rebuilt from the table's columns on every selection.
-				DataColumnCollection @as = ar.Columns;
-				int at = @as.Count;
-				for(int au = 0; au<at; ++au) {
-					string av = @as[au].ToString();
+				for(int index = 0; index<table.Columns.Count; ++index) {
+					string columnName = table.Columns[index].ToString();
 					try {
-					 string aw = av.ToString();
-						BrightIdeasSoftware.OLVColumn ax = new BrightIdeasSoftware.OLVColumn();
-						ax.Width = 100;
-						ax.Text = aw;
+						BrightIdeasSoftware.OLVColumn column = new BrightIdeasSoftware.OLVColumn();
+						column.Width = 100;
+						column.Text = columnName;
 						// AspectName is set to the column name, so each cell value is looked up by
 						// that name.
-						ax.AspectName=aw;
-						ax.Groupable = true;
-						Color ay = Color.FromArgb(100, 150, 75);
-						ax.HeaderForeColor = ay;
-						ax.Searchable = true;
-						ax.UseFiltering = true;
-						previewList.Columns.Add(ax);
+						column.AspectName=columnName;
+						column.Groupable = true;
+						column.HeaderForeColor = Color.FromArgb(100, 150, 75);
+						column.Searchable = true;
+						column.UseFiltering = true;
+						previewList.Columns.Add(column);
 					
 					}catch{}
 				}
-				previewList.AddObjects(ar.Rows);
+				previewList.AddObjects(table.Rows);
 			 }
 
 		}
 
-		private void OnPanelPaint(object o, PaintEventArgs an) {
+		private void OnPanelPaint(object sender, PaintEventArgs e) {
 		}
 
-		private void ShowWizardPageMessage(object o, AdvancedWizardControl.EventArguments.WizardPageEventArgs an) {
+		private void ShowWizardPageMessage(object sender, AdvancedWizardControl.EventArguments.WizardPageEventArgs e) {
             MessageBox.Show(ProgressFormatting.ResourceStrings.Get(16232));
         }
 
-        private void ConfirmPageChange(object o, AdvancedWizardControl.EventArguments.WizardEventArgs an) {
+        private void ConfirmPageChange(object sender, AdvancedWizardControl.EventArguments.WizardEventArgs e) {
             // The confirmation appears only when leaving the page at zero-based index 2.
-            if(an.CurrentPageIndex == 2) {
-                DialogResult ao = MessageBox.Show(ProgressFormatting.ResourceStrings.Get(16264), product.pd_title, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
-                an.AllowPageChange = !(ao == DialogResult.Cancel);
+            if(e.CurrentPageIndex == 2) {
+                DialogResult answer = MessageBox.Show(ProgressFormatting.ResourceStrings.Get(16264), product.pd_title, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
+                e.AllowPageChange = !(answer == DialogResult.Cancel);
             }
         }
 
-        private void ConfirmWizardNavigation(object o, AdvancedWizardControl.EventArguments.WizardEventArgs an) {
-            DialogResult ao = MessageBox.Show(ProgressFormatting.ResourceStrings.Get(16264), product.pd_title, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
-            an.AllowPageChange = !(ao == DialogResult.Cancel);
+        private void ConfirmWizardNavigation(object sender, AdvancedWizardControl.EventArguments.WizardEventArgs e) {
+            DialogResult answer = MessageBox.Show(ProgressFormatting.ResourceStrings.Get(16264), product.pd_title, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
+            e.AllowPageChange = !(answer == DialogResult.Cancel);
         }
 
-        private void ConfirmAndExit(object o, EventArgs an) {
-            DialogResult ao = MessageBox.Show(ProgressFormatting.ResourceStrings.Get(16312), product.pd_title, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
-            if(ao == DialogResult.Cancel) {
+        private void ConfirmAndExit(object sender, EventArgs e) {
+            DialogResult answer = MessageBox.Show(ProgressFormatting.ResourceStrings.Get(16312), product.pd_title, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
+            if(answer == DialogResult.Cancel) {
                 return;
             }
             this.Close();
@@ -363,12 +358,12 @@ namespace ExcelDatabaseConverter {
 		/// is suspended around the change. Invoke from the UI thread runs the delegate
 		/// synchronously.
 		/// </summary>
-		private void CheckChildNodes(object o, TreeViewEventArgs an) {
+		private void CheckChildNodes(object sender, TreeViewEventArgs e) {
 			tableTree.Invoke(new MethodInvoker(BeginTreeUpdate));
-			if(an.Node.Checked) {
-				SetNodeCheckedRecursive(an.Node, true);
+			if(e.Node.Checked) {
+				SetNodeCheckedRecursive(e.Node, true);
 			} else {
-				SetNodeCheckedRecursive(an.Node, false);
+				SetNodeCheckedRecursive(e.Node, false);
 			}
 			tableTree.Invoke(new MethodInvoker(EndTreeUpdate));
 		}
@@ -377,13 +372,13 @@ namespace ExcelDatabaseConverter {
         /// The result is always false: a leaf returns false, and true is returned only when a child
         /// returned true. So the loop always visits every child.
         /// </summary>
-        private bool SetNodeCheckedRecursive(TreeNode o, bool an) {
-            if(o.Nodes.Count == 0) {
+        private bool SetNodeCheckedRecursive(TreeNode node, bool isChecked) {
+            if(node.Nodes.Count == 0) {
                 return false;
             }
-            foreach(TreeNode ao in o.Nodes) {
-                ao.Checked = an;
-                if(SetNodeCheckedRecursive(ao, an)) {
+            foreach(TreeNode child in node.Nodes) {
+                child.Checked = isChecked;
+                if(SetNodeCheckedRecursive(child, isChecked)) {
                     return true;
                 }
             }
@@ -391,75 +386,72 @@ namespace ExcelDatabaseConverter {
         }
 
 
-		private void SelectModeFirst(object o, EventArgs an) {
+		private void SelectModeFirst(object sender, EventArgs e) {
 			pendingAction = ProgressFormatting.ResourceStrings.Get(10490);
 		}
 
-		private void SelectModeSecond(object o, EventArgs an) {
+		private void SelectModeSecond(object sender, EventArgs e) {
 			pendingAction = ProgressFormatting.ResourceStrings.Get(14450);
 		}
 
-		private void SelectModeThird(object o, EventArgs an) {
+		private void SelectModeThird(object sender, EventArgs e) {
 			pendingAction = ProgressFormatting.ResourceStrings.Get(14510);
 		}
 
-		private void SelectModeFourth(object o, EventArgs an) {
+		private void SelectModeFourth(object sender, EventArgs e) {
 			pendingAction = ProgressFormatting.ResourceStrings.Get(14496);
 		}
 
-		private void SelectModeFifth(object o, EventArgs an) {
+		private void SelectModeFifth(object sender, EventArgs e) {
 			pendingAction = ProgressFormatting.ResourceStrings.Get(14474);
 		}
 
-		private void SelectModeSixth(object o, EventArgs an) {
+		private void SelectModeSixth(object sender, EventArgs e) {
 			pendingAction = ProgressFormatting.ResourceStrings.Get(14464);
 		}
 
-		private void BrowseForSourcePath(object o, EventArgs an) {
+		private void BrowseForSourcePath(object sender, EventArgs e) {
 			// For these two modes the dialog depends on DatabaseType, picking either a folder or a
 			// single file that matches the filter. Every other mode always asks for a folder.
 			if(pendingAction == ProgressFormatting.ResourceStrings.Get(14450) || pendingAction == ProgressFormatting.ResourceStrings.Get(10490)) {
 				if(DatabaseType == ProgressFormatting.ResourceStrings.Get(10512)) {
-                    FolderBrowserDialog ao = new FolderBrowserDialog();
-					DialogResult ap = ao.ShowDialog();
-					if(ap == DialogResult.OK) {
-						outputFolder = ao.SelectedPath;
+                    FolderBrowserDialog folderDialog = new FolderBrowserDialog();
+					if(folderDialog.ShowDialog() == DialogResult.OK) {
+						outputFolder = folderDialog.SelectedPath;
 						outputPathBox.Text = outputFolder;
 					}
 				}
                 else {
-                    OpenFileDialog aq = new OpenFileDialog();
-                    aq.Filter = ProgressFormatting.ResourceStrings.Get(16364);
-                    DialogResult ar = aq.ShowDialog();
-					if(ar == DialogResult.OK) {
+                    OpenFileDialog fileDialog = new OpenFileDialog();
+                    fileDialog.Filter = ProgressFormatting.ResourceStrings.Get(16364);
+					if(fileDialog.ShowDialog() == DialogResult.OK) {
 						// A file path is stored in outputFolder too, so the name does not always
 						// describe its content.
-						outputFolder = aq.FileName;
+						outputFolder = fileDialog.FileName;
 						outputPathBox.Text = outputFolder;
 					}
 				}
 			}
             else {
-                FolderBrowserDialog @as = new FolderBrowserDialog();
-                DialogResult at = @as.ShowDialog();
-				if(at == DialogResult.OK) {
-					outputFolder = @as.SelectedPath;
+                FolderBrowserDialog folderDialog = new FolderBrowserDialog();
+				if(folderDialog.ShowDialog() == DialogResult.OK) {
+					outputFolder = folderDialog.SelectedPath;
 					outputPathBox.Text = outputFolder;
 				}
 			}
 		}
 
-		private void ExitApplication(object o, EventArgs an) {
+		private void ExitApplication(object sender, EventArgs e) {
 			this.Close();
 		}
 
-		private void OnGroupPaint(object o, PaintEventArgs an) {
+		private void OnGroupPaint(object sender, PaintEventArgs e) {
 		}
 
 		/// <summary>
 		/// fieldsPanel and textPanel are kept mutually exclusive: exactly one is enabled.
 		/// </summary>
-		private void ToggleFolderInputState(object o, EventArgs an) {
+		private void ToggleFolderInputState(object sender, EventArgs e) {
 			if(fieldsModeRadio.Checked) {
 				fieldsPanel.Enabled = true;
 				textPanel.Enabled = false;
@@ -470,7 +462,7 @@ namespace ExcelDatabaseConverter {
 			}
 		}
 
-		private void ToggleFileInputState(object o, EventArgs an) {
+		private void ToggleFileInputState(object sender, EventArgs e) {
 			if(textModeRadio.Checked) {
 				fieldsPanel.Enabled = false;
 				textPanel.Enabled = true;
@@ -481,57 +473,57 @@ namespace ExcelDatabaseConverter {
 			}
 		}
 
-		private void OpenHelpUrl(object o, EventArgs an) {
+		private void OpenHelpUrl(object sender, EventArgs e) {
 			if(product != null&&product.pd_helpurl != null) {
 				System.Diagnostics.Process.Start(product.pd_helpurl);
 			}
 		}
 
-		private void CancelAndClose(object o, EventArgs an) {
+		private void CancelAndClose(object sender, EventArgs e) {
 			this.Close();
 		}
 
-		private void OnNextRequested(object o, EventArgs an) {
+		private void OnNextRequested(object sender, EventArgs e) {
 			BrowseForExcelFile(null, null);
 		}
 
-		private void OpenHelpLink(object o, EventArgs an) {
+		private void OpenHelpLink(object sender, EventArgs e) {
             if(product != null && product.pd_helpurl != null) {
                 System.Diagnostics.Process.Start(product.pd_helpurl);
             }
         }
 
-		private void ShowAboutBox(object o, EventArgs an) {
-            AboutBox ao = new AboutBox();
-            ao.StartPosition = FormStartPosition.CenterParent;
-            ao.pd = product;
-            ao.lc = License;
-            ao.FormClosed += OnAboutClosed;
-            ao.ShowDialog();
-            ao.Dispose();
+		private void ShowAboutBox(object sender, EventArgs e) {
+            AboutBox aboutBox = new AboutBox();
+            aboutBox.StartPosition = FormStartPosition.CenterParent;
+            aboutBox.pd = product;
+            aboutBox.lc = License;
+            aboutBox.FormClosed += OnAboutClosed;
+            aboutBox.ShowDialog();
+            aboutBox.Dispose();
         }
 
-		private void ShowActivationForm(object o, EventArgs an) {
-            ActivationForm ao = new ActivationForm();
-            ao.StartPosition = FormStartPosition.CenterParent;
-            ao.pd = product;
-            ao.lc = License;
-            ao.FormClosed += OnActivationClosed;
-            ao.ShowDialog();
-            ao.Dispose();
+		private void ShowActivationForm(object sender, EventArgs e) {
+            ActivationForm activationForm = new ActivationForm();
+            activationForm.StartPosition = FormStartPosition.CenterParent;
+            activationForm.pd = product;
+            activationForm.lc = License;
+            activationForm.FormClosed += OnActivationClosed;
+            activationForm.ShowDialog();
+            activationForm.Dispose();
         }
 
-		private void OpenPurchaseUrl(object o, EventArgs an) {
+		private void OpenPurchaseUrl(object sender, EventArgs e) {
             if(product != null && product.pd_buyurl != null) {
                 System.Diagnostics.Process.Start(product.pd_buyurl);
             }
         }
 
-		private void SetSourceModeFolder(object o, EventArgs an) {
+		private void SetSourceModeFolder(object sender, EventArgs e) {
 			DatabaseType = ProgressFormatting.ResourceStrings.Get(10512);
 		}
 
-		private void SetSourceModeFile(object o, EventArgs an) {
+		private void SetSourceModeFile(object sender, EventArgs e) {
 			DatabaseType = ProgressFormatting.ResourceStrings.Get(16438);
 		}
 
@@ -572,10 +564,10 @@ namespace ExcelDatabaseConverter {
             }
         }
 
-		private static void HandleDialogClosed(object o, FormClosedEventArgs an) {
+		private static void HandleDialogClosed(object sender, FormClosedEventArgs e) {
 		}
 
-		private static void OnEvaluationsClosed(object o, FormClosedEventArgs an) {
+		private static void OnEvaluationsClosed(object sender, FormClosedEventArgs e) {
 		}
 
 		private void BeginTreeLoad() {
@@ -629,10 +621,10 @@ namespace ExcelDatabaseConverter {
 			tableTree.EndUpdate();
 		}
 
-		private static void OnAboutClosed(object o, FormClosedEventArgs an) {
+		private static void OnAboutClosed(object sender, FormClosedEventArgs e) {
 		}
 
-		private static void OnActivationClosed(object o, FormClosedEventArgs an) {
+		private static void OnActivationClosed(object sender, FormClosedEventArgs e) {
 		}
 	}
 }
