@@ -432,7 +432,7 @@ namespace ExcelDatabaseConverter
                 {
                     if (string.IsNullOrEmpty(outputBaseName))
                     {
-                        outputBaseName = fileNameBox.Text;
+                        outputBaseName = databaseNameBox.Text;
                     }
                     if (string.IsNullOrEmpty(outputBaseName))
                     {

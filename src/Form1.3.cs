@@ -101,7 +101,7 @@ namespace ExcelDatabaseConverter
                                         progressBar.Maximum = TotalCount;
                                         currentTableLabel.Text = datatable.TableName;
                                         sourceFileLabel.Text = inputPath;
-                                        currentPathLabel.Text = fileNameBox.Text;
+                                        currentPathLabel.Text = databaseNameBox.Text;
                                     }));
                                 }
                                 else
@@ -109,7 +109,7 @@ namespace ExcelDatabaseConverter
                                     progressBar.Maximum = TotalCount;
                                     currentTableLabel.Text = datatable.TableName;
                                     sourceFileLabel.Text = inputPath;
-                                    currentPathLabel.Text = fileNameBox.Text;
+                                    currentPathLabel.Text = databaseNameBox.Text;
                                 }
                                 foreach (DataRow row_item in datatable.Rows)
                                 {
@@ -465,7 +465,7 @@ namespace ExcelDatabaseConverter
                                         currentTableLabel.Text = dt.TableName;
                                         sourceFileLabel.Text = inputPath;
                                         currentPathLabel.Text = outputpath;
-                                        wizardPage.Refresh();
+                                        progressPage.Refresh();
                                     }));
                                 }
                                 else
@@ -475,7 +475,7 @@ namespace ExcelDatabaseConverter
                                     currentTableLabel.Text = dt.TableName;
                                     sourceFileLabel.Text = inputPath;
                                     currentPathLabel.Text = outputpath;
-                                    wizardPage.Refresh();
+                                    progressPage.Refresh();
                                 }
                                 string insert_header = "insert into " + QuoteMySqlName(dt.TableName) + ProgressFormatting.ResourceStrings.dd8ySahTp0(2574) + value_default + ProgressFormatting.ResourceStrings.dd8ySahTp0(13922);
                                 writer.Write(insert_header);

@@ -274,7 +274,7 @@ namespace ExcelDatabaseConverter
                 if (DatabaseType == ProgressFormatting.ResourceStrings.dd8ySahTp0(10512))
                 {
                     if (String.IsNullOrEmpty(outputBaseName))
-                        outputBaseName = fileNameBox.Text;
+                        outputBaseName = databaseNameBox.Text;
 
                     // The target .accdb path is folder + base name; the base name falls back to
                     // the text box only when no workbook name was captured during browsing.
@@ -539,8 +539,8 @@ namespace ExcelDatabaseConverter
             string host = serverBox.Text;
             string user = userBox.Text;
             string password = passwordBox.Text;
-            string database = fileNameBox.Text;
-            string port = databaseBox.Text;
+            string database = databaseNameBox.Text;
+            string port = portBox.Text;
 
             // Values are concatenated as typed, so a ";" in any field changes the connection
             // string.

@@ -76,14 +76,14 @@ namespace ExcelDatabaseConverter {
                         // it always stays the last page.
                         wizard.WizardPages.Remove(finishedPage);
                         wizard.WizardPages.Add(outputPage);
-                        wizard.WizardPages.Add(wizardPage);
+                        wizard.WizardPages.Add(progressPage);
                         wizard.WizardPages.Add(finishedPage);
                     }
                     else if(pendingAction == ProgressFormatting.ResourceStrings.Get(14450)) {
                         workingPanel.Visible = true;
                         wizard.WizardPages.Remove(finishedPage);
                         wizard.WizardPages.Add(outputPage);
-                        wizard.WizardPages.Add(wizardPage);
+                        wizard.WizardPages.Add(progressPage);
                         wizard.WizardPages.Add(finishedPage);
                     }
                     else if(pendingAction == ProgressFormatting.ResourceStrings.Get(14464)) {
@@ -96,25 +96,25 @@ namespace ExcelDatabaseConverter {
                         }
                         wizard.WizardPages.Remove(finishedPage);
                         wizard.WizardPages.Add(outputPage);
-                        wizard.WizardPages.Add(wizardPage);
+                        wizard.WizardPages.Add(progressPage);
                         wizard.WizardPages.Add(finishedPage);
                     }
                     else if(pendingAction == ProgressFormatting.ResourceStrings.Get(14474)) {
                         wizard.WizardPages.Remove(finishedPage);
                         wizard.WizardPages.Add(outputPage);
-                        wizard.WizardPages.Add(wizardPage);
+                        wizard.WizardPages.Add(progressPage);
                         wizard.WizardPages.Add(finishedPage);
                     }
                     else if(pendingAction == ProgressFormatting.ResourceStrings.Get(14496)) {
                         wizard.WizardPages.Remove(finishedPage);
                         wizard.WizardPages.Add(connectionPage);
-                        wizard.WizardPages.Add(wizardPage);
+                        wizard.WizardPages.Add(progressPage);
                         wizard.WizardPages.Add(finishedPage);
                     }
                     else if(pendingAction == ProgressFormatting.ResourceStrings.Get(14510)) {
                         wizard.WizardPages.Remove(finishedPage);
                         wizard.WizardPages.Add(connectionModePage);
-                        wizard.WizardPages.Add(wizardPage);
+                        wizard.WizardPages.Add(progressPage);
                         wizard.WizardPages.Add(finishedPage);
                     }
                     e.AllowPageChange = true;
@@ -122,8 +122,8 @@ namespace ExcelDatabaseConverter {
             }
             else if(pageName == ProgressFormatting.ResourceStrings.Get(7092)) {
                 wizard.FinishButtonEnabled = false;
-                // The required fields are checked in a fixed order: host, user, file name, then
-                // database. Only the first empty one is reported and focused.
+                // The required fields are checked in a fixed order: server, user, database name,
+                // then port. Only the first empty one is reported and focused.
                 if(string.IsNullOrEmpty(serverBox.Text)) {
                     MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15054), ProgressFormatting.ResourceStrings.Get(14772));
                     serverBox.Focus();
@@ -136,15 +136,15 @@ namespace ExcelDatabaseConverter {
                         e.AllowPageChange = false;
                     }
                     else {
-                        if(string.IsNullOrEmpty(fileNameBox.Text)) {
+                        if(string.IsNullOrEmpty(databaseNameBox.Text)) {
                             MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15306), ProgressFormatting.ResourceStrings.Get(14772));
-                            fileNameBox.Focus();
+                            databaseNameBox.Focus();
                             e.AllowPageChange = false;
                         }
                         else {
-                            if(string.IsNullOrEmpty(databaseBox.Text)) {
+                            if(string.IsNullOrEmpty(portBox.Text)) {
                                 MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15362), ProgressFormatting.ResourceStrings.Get(14772));
-                                databaseBox.Focus();
+                                portBox.Focus();
                                 e.AllowPageChange = false;
                             }
                             else {
@@ -183,37 +183,37 @@ namespace ExcelDatabaseConverter {
                 // When fieldsModeRadio is checked, the connection string is built from the separate
                 // fields. Otherwise textModeBox is taken as the whole connection string.
                 if(fieldsModeRadio.Checked) {
-                    if(string.IsNullOrEmpty(fieldBox1.Text)) {
+                    if(string.IsNullOrEmpty(sqlServerBox.Text)) {
                         MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15712), ProgressFormatting.ResourceStrings.Get(14772));
-                        fieldBox1.Focus();
+                        sqlServerBox.Focus();
                         e.AllowPageChange = false;
                         return;
                     }
                     else {
-                        if(string.IsNullOrEmpty(fieldBox2.Text)) {
+                        if(string.IsNullOrEmpty(sqlUserBox.Text)) {
                             MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15786), ProgressFormatting.ResourceStrings.Get(14772));
-                            fieldBox2.Focus();
+                            sqlUserBox.Focus();
                             e.AllowPageChange = false;
                             return;
                         }
                         else {
-                            if(string.IsNullOrEmpty(fieldBox3.Text)) {
+                            if(string.IsNullOrEmpty(sqlDatabaseBox.Text)) {
                                 MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15306), ProgressFormatting.ResourceStrings.Get(14772));
-                                fieldBox3.Focus();
+                                sqlDatabaseBox.Focus();
                                 e.AllowPageChange = false;
                                 return;
                             }
                             else {
-                                if(string.IsNullOrEmpty(fieldBox4.Text)) {
+                                if(string.IsNullOrEmpty(sqlPasswordBox.Text)) {
                                     MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15834), ProgressFormatting.ResourceStrings.Get(14772));
-                                    fieldBox4.Focus();
+                                    sqlPasswordBox.Focus();
                                     e.AllowPageChange = false;
                                     return;
                                 }
                                 else {
                                     // The field values are joined between fixed resource fragments
                                     // in the order server, database, user, password.
-                                    sqlConnectionString = ProgressFormatting.ResourceStrings.Get(15890) + fieldBox1.Text + ProgressFormatting.ResourceStrings.Get(15918) + fieldBox3.Text + ProgressFormatting.ResourceStrings.Get(15956) + fieldBox2.Text + ProgressFormatting.ResourceStrings.Get(15978) + fieldBox4.Text + ProgressFormatting.ResourceStrings.Get(13554);
+                                    sqlConnectionString = ProgressFormatting.ResourceStrings.Get(15890) + sqlServerBox.Text + ProgressFormatting.ResourceStrings.Get(15918) + sqlDatabaseBox.Text + ProgressFormatting.ResourceStrings.Get(15956) + sqlUserBox.Text + ProgressFormatting.ResourceStrings.Get(15978) + sqlPasswordBox.Text + ProgressFormatting.ResourceStrings.Get(13554);
                                 }
                             }
                         }

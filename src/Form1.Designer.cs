@@ -29,7 +29,7 @@ namespace ExcelDatabaseConverter {
         private System.Windows.Forms.PictureBox iconSix;
         private System.Windows.Forms.TableLayoutPanel layoutPanel;
         private System.Windows.Forms.Label statusLabel;
-        private AdvancedWizardControl.WizardPages.AdvancedWizardPage wizardPage;
+        private AdvancedWizardControl.WizardPages.AdvancedWizardPage progressPage;
         private AdvancedWizardControl.WizardPages.AdvancedWizardPage sixthPage;
         private System.Windows.Forms.Button runButton;
         private System.Windows.Forms.TextBox outputTextBox;
@@ -48,8 +48,8 @@ namespace ExcelDatabaseConverter {
         private System.Windows.Forms.Label noteLabel;
         private AdvancedWizardControl.WizardPages.AdvancedWizardPage seventhPage;
         private System.Windows.Forms.Label summaryLabel;
-        private System.Windows.Forms.TextBox databaseBox;
-        private System.Windows.Forms.TextBox fileNameBox;
+        private System.Windows.Forms.TextBox portBox;
+        private System.Windows.Forms.TextBox databaseNameBox;
         private System.Windows.Forms.TextBox passwordBox;
         private System.Windows.Forms.TextBox userBox;
         private System.Windows.Forms.Label labelOne;

@@ -18,7 +18,7 @@ namespace ExcelDatabaseConverter
         /// Builds every control and page of the form; all text, names and resource keys come from
         /// ProgressFormatting.ResourceStrings lookups by number. The PreviousPage values set here
         /// match positions in wizard.WizardPages (sourcePage 0, tablesPage 1, targetPage 2,
-        /// outputPage 3, wizardPage 4, finishedPage 5, connectionPage 6), so reordering those Add
+        /// outputPage 3, progressPage 4, finishedPage 5, connectionPage 6), so reordering those Add
         /// calls changes where Back leads. This order differs from the wizard.Controls order, which
         /// only sets z-order. Each SuspendLayout or BeginInit near the top is paired with a
         /// ResumeLayout or EndInit at the end; adding a container without its pair leaves its
@@ -32,8 +32,8 @@ namespace ExcelDatabaseConverter
             wizard = new AdvancedWizardControl.Wizard.AdvancedWizard();
             outputPage = new AdvancedWizardControl.WizardPages.AdvancedWizardPage();
             outputModePanel = new Panel();
-            secondOutputRadio = new RadioButton();
-            firstOutputRadio = new RadioButton();
+            existingDatabaseRadio = new RadioButton();
+            newDatabaseRadio = new RadioButton();
             outputBrowseButton = new Button();
             outputPathLabel = new Label();
             outputPathBox = new TextBox();
@@ -71,34 +71,34 @@ namespace ExcelDatabaseConverter
             textModeRadio = new RadioButton();
             fieldsModeRadio = new RadioButton();
             fieldsPanel = new Panel();
-            fieldBox4 = new TextBox();
-            fieldBox3 = new TextBox();
-            fieldBox2 = new TextBox();
-            fieldBox1 = new TextBox();
-            fieldCaption4 = new Label();
-            fieldCaption3 = new Label();
-            fieldCaption2 = new Label();
-            fieldCaption1 = new Label();
+            sqlPasswordBox = new TextBox();
+            sqlDatabaseBox = new TextBox();
+            sqlUserBox = new TextBox();
+            sqlServerBox = new TextBox();
+            sqlPasswordCaption = new Label();
+            sqlDatabaseCaption = new Label();
+            sqlUserCaption = new Label();
+            sqlServerCaption = new Label();
             connectionPage = new AdvancedWizardControl.WizardPages.AdvancedWizardPage();
             connectionNoteValueLabel = new Label();
             connectionNoteLabel = new Label();
-            databaseHint = new Label();
+            portHint = new Label();
             userHint = new Label();
             serverHint = new Label();
-            databaseBox = new TextBox();
-            fileNameBox = new TextBox();
+            portBox = new TextBox();
+            databaseNameBox = new TextBox();
             passwordBox = new TextBox();
             userBox = new TextBox();
             serverBox = new TextBox();
-            databaseCaption = new Label();
-            fileNameCaption = new Label();
+            portCaption = new Label();
+            databaseNameCaption = new Label();
             passwordCaption = new Label();
             userCaption = new Label();
             serverCaption = new Label();
             finishedPage = new AdvancedWizardControl.WizardPages.AdvancedWizardPage();
             finishedPicture = new PictureBox();
             statusLabel = new Label();
-            wizardPage = new AdvancedWizardControl.WizardPages.AdvancedWizardPage();
+            progressPage = new AdvancedWizardControl.WizardPages.AdvancedWizardPage();
             workingPanel = new Panel();
             workingCircle = new MRG.Controls.UI.LoadingCircle();
             workingLabel = new Label();
@@ -112,14 +112,14 @@ namespace ExcelDatabaseConverter
             progressCaption = new Label();
             currentTableCaption = new Label();
             mainMenu = new MenuStrip();
-            menuGroup1 = new ToolStripMenuItem();
-            menuGroup1Item1 = new ToolStripMenuItem();
-            menuGroup1Item2 = new ToolStripMenuItem();
-            menuGroup2 = new ToolStripMenuItem();
-            menuGroup2Item1 = new ToolStripMenuItem();
-            menuGroup2Item2 = new ToolStripMenuItem();
-            menuItem3 = new ToolStripMenuItem();
-            menuItem4 = new ToolStripMenuItem();
+            fileMenu = new ToolStripMenuItem();
+            openWorkbookMenuItem = new ToolStripMenuItem();
+            closeMenuItem = new ToolStripMenuItem();
+            helpMenu = new ToolStripMenuItem();
+            helpLinkMenuItem = new ToolStripMenuItem();
+            aboutMenuItem = new ToolStripMenuItem();
+            activationMenuItem = new ToolStripMenuItem();
+            purchaseMenuItem = new ToolStripMenuItem();
             logoPicture = new PictureBox();
             bannerPicture = new PictureBox();
             headerLine = new Panel();
@@ -147,7 +147,7 @@ namespace ExcelDatabaseConverter
             connectionPage.SuspendLayout();
             finishedPage.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)finishedPicture).BeginInit();
-            wizardPage.SuspendLayout();
+            progressPage.SuspendLayout();
             workingPanel.SuspendLayout();
             mainMenu.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)logoPicture).BeginInit();
@@ -170,7 +170,7 @@ namespace ExcelDatabaseConverter
             wizard.Controls.Add(connectionModePage);
             wizard.Controls.Add(connectionPage);
             wizard.Controls.Add(finishedPage);
-            wizard.Controls.Add(wizardPage);
+            wizard.Controls.Add(progressPage);
             wizard.CurrentPageIsFinishPage = false;
             wizard.FinishButton = true;
             wizard.FinishButtonEnabled = true;
@@ -190,7 +190,7 @@ namespace ExcelDatabaseConverter
             wizard.WizardPages.Add(tablesPage);
             wizard.WizardPages.Add(targetPage);
             wizard.WizardPages.Add(outputPage);
-            wizard.WizardPages.Add(wizardPage);
+            wizard.WizardPages.Add(progressPage);
             wizard.WizardPages.Add(finishedPage);
             wizard.WizardPages.Add(connectionPage);
             wizard.WizardPages.Add(connectionModePage);
@@ -221,33 +221,33 @@ namespace ExcelDatabaseConverter
             outputPage.SubTitleFont = new Font(ProgressFormatting.ResourceStrings.dd8ySahTp0(3176), 8f);
             outputPage.TabIndex = 5;
             // outputModePanel
-            outputModePanel.Controls.Add(secondOutputRadio);
-            outputModePanel.Controls.Add(firstOutputRadio);
+            outputModePanel.Controls.Add(existingDatabaseRadio);
+            outputModePanel.Controls.Add(newDatabaseRadio);
             outputModePanel.Location = new Point(26, 224);
             outputModePanel.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(3402);
             outputModePanel.Size = new Size(484, 62);
             outputModePanel.TabIndex = 10;
-            // secondOutputRadio
-            secondOutputRadio.AutoSize = true;
-            secondOutputRadio.Location = new Point(232, 20);
-            secondOutputRadio.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(3418);
-            secondOutputRadio.Size = new Size(177, 17);
-            secondOutputRadio.TabIndex = 1;
-            secondOutputRadio.TabStop = true;
-            secondOutputRadio.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(3448);
-            secondOutputRadio.UseVisualStyleBackColor = true;
-            secondOutputRadio.CheckedChanged += new EventHandler(SetSourceModeFile);
-            // firstOutputRadio
-            firstOutputRadio.AutoSize = true;
-            firstOutputRadio.Checked = true;
-            firstOutputRadio.Location = new Point(15, 19);
-            firstOutputRadio.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(3516);
-            firstOutputRadio.Size = new Size(187, 17);
-            firstOutputRadio.TabIndex = 0;
-            firstOutputRadio.TabStop = true;
-            firstOutputRadio.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(3544);
-            firstOutputRadio.UseVisualStyleBackColor = true;
-            firstOutputRadio.CheckedChanged += new EventHandler(SetSourceModeFolder);
+            // existingDatabaseRadio
+            existingDatabaseRadio.AutoSize = true;
+            existingDatabaseRadio.Location = new Point(232, 20);
+            existingDatabaseRadio.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(3418);
+            existingDatabaseRadio.Size = new Size(177, 17);
+            existingDatabaseRadio.TabIndex = 1;
+            existingDatabaseRadio.TabStop = true;
+            existingDatabaseRadio.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(3448);
+            existingDatabaseRadio.UseVisualStyleBackColor = true;
+            existingDatabaseRadio.CheckedChanged += new EventHandler(SetSourceModeFile);
+            // newDatabaseRadio
+            newDatabaseRadio.AutoSize = true;
+            newDatabaseRadio.Checked = true;
+            newDatabaseRadio.Location = new Point(15, 19);
+            newDatabaseRadio.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(3516);
+            newDatabaseRadio.Size = new Size(187, 17);
+            newDatabaseRadio.TabIndex = 0;
+            newDatabaseRadio.TabStop = true;
+            newDatabaseRadio.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(3544);
+            newDatabaseRadio.UseVisualStyleBackColor = true;
+            newDatabaseRadio.CheckedChanged += new EventHandler(SetSourceModeFolder);
             // outputBrowseButton
             outputBrowseButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             outputBrowseButton.FlatStyle = FlatStyle.Flat;
@@ -657,79 +657,79 @@ namespace ExcelDatabaseConverter
             fieldsModeRadio.CheckedChanged += new EventHandler(ToggleFolderInputState);
             // fieldsPanel
             fieldsPanel.BorderStyle = BorderStyle.FixedSingle;
-            fieldsPanel.Controls.Add(fieldBox4);
-            fieldsPanel.Controls.Add(fieldBox3);
-            fieldsPanel.Controls.Add(fieldBox2);
-            fieldsPanel.Controls.Add(fieldBox1);
-            fieldsPanel.Controls.Add(fieldCaption4);
-            fieldsPanel.Controls.Add(fieldCaption3);
-            fieldsPanel.Controls.Add(fieldCaption2);
-            fieldsPanel.Controls.Add(fieldCaption1);
+            fieldsPanel.Controls.Add(sqlPasswordBox);
+            fieldsPanel.Controls.Add(sqlDatabaseBox);
+            fieldsPanel.Controls.Add(sqlUserBox);
+            fieldsPanel.Controls.Add(sqlServerBox);
+            fieldsPanel.Controls.Add(sqlPasswordCaption);
+            fieldsPanel.Controls.Add(sqlDatabaseCaption);
+            fieldsPanel.Controls.Add(sqlUserCaption);
+            fieldsPanel.Controls.Add(sqlServerCaption);
             fieldsPanel.Location = new Point(15, 129);
             fieldsPanel.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(6626);
             fieldsPanel.Size = new Size(351, 232);
             fieldsPanel.TabIndex = 3;
-            // fieldBox4
-            fieldBox4.Location = new Point(19, 200);
-            fieldBox4.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(6642);
-            fieldBox4.Size = new Size(310, 20);
-            fieldBox4.TabIndex = 7;
-            // fieldBox3
-            fieldBox3.Location = new Point(19, 143);
-            fieldBox3.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(6668);
-            fieldBox3.Size = new Size(310, 20);
-            fieldBox3.TabIndex = 6;
-            // fieldBox2
-            fieldBox2.Location = new Point(19, 94);
-            fieldBox2.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(6696);
-            fieldBox2.Size = new Size(310, 20);
-            fieldBox2.TabIndex = 5;
-            // fieldBox1
-            fieldBox1.Location = new Point(19, 37);
-            fieldBox1.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(6732);
-            fieldBox1.Size = new Size(310, 20);
-            fieldBox1.TabIndex = 4;
-            // fieldCaption4
-            fieldCaption4.AutoSize = true;
-            fieldCaption4.Location = new Point(16, 171);
-            fieldCaption4.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(6762);
-            fieldCaption4.Size = new Size(59, 13);
-            fieldCaption4.TabIndex = 3;
-            fieldCaption4.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(6780);
-            // fieldCaption3
-            fieldCaption3.AutoSize = true;
-            fieldCaption3.Location = new Point(16, 123);
-            fieldCaption3.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(6804);
-            fieldCaption3.Size = new Size(49, 13);
-            fieldCaption3.TabIndex = 2;
-            fieldCaption3.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(6822);
-            // fieldCaption2
-            fieldCaption2.AutoSize = true;
-            fieldCaption2.Location = new Point(16, 70);
-            fieldCaption2.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(338);
-            fieldCaption2.Size = new Size(158, 13);
-            fieldCaption2.TabIndex = 1;
-            fieldCaption2.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(6844);
-            // fieldCaption1
-            fieldCaption1.AutoSize = true;
-            fieldCaption1.Location = new Point(16, 18);
-            fieldCaption1.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(44);
-            fieldCaption1.Size = new Size(73, 13);
-            fieldCaption1.TabIndex = 0;
-            fieldCaption1.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(6910);
+            // sqlPasswordBox
+            sqlPasswordBox.Location = new Point(19, 200);
+            sqlPasswordBox.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(6642);
+            sqlPasswordBox.Size = new Size(310, 20);
+            sqlPasswordBox.TabIndex = 7;
+            // sqlDatabaseBox
+            sqlDatabaseBox.Location = new Point(19, 143);
+            sqlDatabaseBox.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(6668);
+            sqlDatabaseBox.Size = new Size(310, 20);
+            sqlDatabaseBox.TabIndex = 6;
+            // sqlUserBox
+            sqlUserBox.Location = new Point(19, 94);
+            sqlUserBox.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(6696);
+            sqlUserBox.Size = new Size(310, 20);
+            sqlUserBox.TabIndex = 5;
+            // sqlServerBox
+            sqlServerBox.Location = new Point(19, 37);
+            sqlServerBox.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(6732);
+            sqlServerBox.Size = new Size(310, 20);
+            sqlServerBox.TabIndex = 4;
+            // sqlPasswordCaption
+            sqlPasswordCaption.AutoSize = true;
+            sqlPasswordCaption.Location = new Point(16, 171);
+            sqlPasswordCaption.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(6762);
+            sqlPasswordCaption.Size = new Size(59, 13);
+            sqlPasswordCaption.TabIndex = 3;
+            sqlPasswordCaption.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(6780);
+            // sqlDatabaseCaption
+            sqlDatabaseCaption.AutoSize = true;
+            sqlDatabaseCaption.Location = new Point(16, 123);
+            sqlDatabaseCaption.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(6804);
+            sqlDatabaseCaption.Size = new Size(49, 13);
+            sqlDatabaseCaption.TabIndex = 2;
+            sqlDatabaseCaption.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(6822);
+            // sqlUserCaption
+            sqlUserCaption.AutoSize = true;
+            sqlUserCaption.Location = new Point(16, 70);
+            sqlUserCaption.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(338);
+            sqlUserCaption.Size = new Size(158, 13);
+            sqlUserCaption.TabIndex = 1;
+            sqlUserCaption.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(6844);
+            // sqlServerCaption
+            sqlServerCaption.AutoSize = true;
+            sqlServerCaption.Location = new Point(16, 18);
+            sqlServerCaption.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(44);
+            sqlServerCaption.Size = new Size(73, 13);
+            sqlServerCaption.TabIndex = 0;
+            sqlServerCaption.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(6910);
             // connectionPage
             connectionPage.Controls.Add(connectionNoteValueLabel);
             connectionPage.Controls.Add(connectionNoteLabel);
-            connectionPage.Controls.Add(databaseHint);
+            connectionPage.Controls.Add(portHint);
             connectionPage.Controls.Add(userHint);
             connectionPage.Controls.Add(serverHint);
-            connectionPage.Controls.Add(databaseBox);
-            connectionPage.Controls.Add(fileNameBox);
+            connectionPage.Controls.Add(portBox);
+            connectionPage.Controls.Add(databaseNameBox);
             connectionPage.Controls.Add(passwordBox);
             connectionPage.Controls.Add(userBox);
             connectionPage.Controls.Add(serverBox);
-            connectionPage.Controls.Add(databaseCaption);
-            connectionPage.Controls.Add(fileNameCaption);
+            connectionPage.Controls.Add(portCaption);
+            connectionPage.Controls.Add(databaseNameCaption);
             connectionPage.Controls.Add(passwordCaption);
             connectionPage.Controls.Add(userCaption);
             connectionPage.Controls.Add(serverCaption);
@@ -765,14 +765,14 @@ namespace ExcelDatabaseConverter
             connectionNoteLabel.Size = new Size(124, 16);
             connectionNoteLabel.TabIndex = 14;
             connectionNoteLabel.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(6124);
-            // databaseHint
-            databaseHint.AutoSize = true;
-            databaseHint.Font = new Font(ProgressFormatting.ResourceStrings.dd8ySahTp0(0), 13.25f, FontStyle.Regular, GraphicsUnit.Pixel, (byte)254);
-            databaseHint.Location = new Point(485, 281);
-            databaseHint.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(676);
-            databaseHint.Size = new Size(165, 17);
-            databaseHint.TabIndex = 13;
-            databaseHint.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(7192);
+            // portHint
+            portHint.AutoSize = true;
+            portHint.Font = new Font(ProgressFormatting.ResourceStrings.dd8ySahTp0(0), 13.25f, FontStyle.Regular, GraphicsUnit.Pixel, (byte)254);
+            portHint.Location = new Point(485, 281);
+            portHint.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(676);
+            portHint.Size = new Size(165, 17);
+            portHint.TabIndex = 13;
+            portHint.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(7192);
             // userHint
             userHint.AutoSize = true;
             userHint.Font = new Font(ProgressFormatting.ResourceStrings.dd8ySahTp0(0), 13.25f, FontStyle.Regular, GraphicsUnit.Pixel, (byte)254);
@@ -789,19 +789,19 @@ namespace ExcelDatabaseConverter
             serverHint.Size = new Size(121, 17);
             serverHint.TabIndex = 11;
             serverHint.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(7312);
-            // databaseBox
-            databaseBox.Font = new Font(ProgressFormatting.ResourceStrings.dd8ySahTp0(0), 13.25f, FontStyle.Regular, GraphicsUnit.Pixel, (byte)254);
-            databaseBox.Location = new Point(232, 281);
-            databaseBox.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(7354);
-            databaseBox.Size = new Size(235, 22);
-            databaseBox.TabIndex = 10;
-            databaseBox.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(7380);
-            // fileNameBox
-            fileNameBox.Font = new Font(ProgressFormatting.ResourceStrings.dd8ySahTp0(0), 13.25f, FontStyle.Regular, GraphicsUnit.Pixel, (byte)254);
-            fileNameBox.Location = new Point(232, 246);
-            fileNameBox.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(7392);
-            fileNameBox.Size = new Size(235, 22);
-            fileNameBox.TabIndex = 9;
+            // portBox
+            portBox.Font = new Font(ProgressFormatting.ResourceStrings.dd8ySahTp0(0), 13.25f, FontStyle.Regular, GraphicsUnit.Pixel, (byte)254);
+            portBox.Location = new Point(232, 281);
+            portBox.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(7354);
+            portBox.Size = new Size(235, 22);
+            portBox.TabIndex = 10;
+            portBox.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(7380);
+            // databaseNameBox
+            databaseNameBox.Font = new Font(ProgressFormatting.ResourceStrings.dd8ySahTp0(0), 13.25f, FontStyle.Regular, GraphicsUnit.Pixel, (byte)254);
+            databaseNameBox.Location = new Point(232, 246);
+            databaseNameBox.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(7392);
+            databaseNameBox.Size = new Size(235, 22);
+            databaseNameBox.TabIndex = 9;
             // passwordBox
             passwordBox.Font = new Font(ProgressFormatting.ResourceStrings.dd8ySahTp0(0), 13.25f, FontStyle.Regular, GraphicsUnit.Pixel, (byte)254);
             passwordBox.Location = new Point(232, 211);
@@ -822,22 +822,22 @@ namespace ExcelDatabaseConverter
             serverBox.Size = new Size(235, 22);
             serverBox.TabIndex = 6;
             serverBox.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(7540);
-            // databaseCaption
-            databaseCaption.AutoSize = true;
-            databaseCaption.Font = new Font(ProgressFormatting.ResourceStrings.dd8ySahTp0(0), 13.25f, FontStyle.Regular, GraphicsUnit.Pixel, (byte)254);
-            databaseCaption.Location = new Point(63, 284);
-            databaseCaption.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(1050);
-            databaseCaption.Size = new Size(42, 17);
-            databaseCaption.TabIndex = 5;
-            databaseCaption.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(7562);
-            // fileNameCaption
-            fileNameCaption.AutoSize = true;
-            fileNameCaption.Font = new Font(ProgressFormatting.ResourceStrings.dd8ySahTp0(0), 13.25f, FontStyle.Regular, GraphicsUnit.Pixel, (byte)254);
-            fileNameCaption.Location = new Point(63, 253);
-            fileNameCaption.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(1148);
-            fileNameCaption.Size = new Size(118, 17);
-            fileNameCaption.TabIndex = 4;
-            fileNameCaption.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(7578);
+            // portCaption
+            portCaption.AutoSize = true;
+            portCaption.Font = new Font(ProgressFormatting.ResourceStrings.dd8ySahTp0(0), 13.25f, FontStyle.Regular, GraphicsUnit.Pixel, (byte)254);
+            portCaption.Location = new Point(63, 284);
+            portCaption.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(1050);
+            portCaption.Size = new Size(42, 17);
+            portCaption.TabIndex = 5;
+            portCaption.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(7562);
+            // databaseNameCaption
+            databaseNameCaption.AutoSize = true;
+            databaseNameCaption.Font = new Font(ProgressFormatting.ResourceStrings.dd8ySahTp0(0), 13.25f, FontStyle.Regular, GraphicsUnit.Pixel, (byte)254);
+            databaseNameCaption.Location = new Point(63, 253);
+            databaseNameCaption.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(1148);
+            databaseNameCaption.Size = new Size(118, 17);
+            databaseNameCaption.TabIndex = 4;
+            databaseNameCaption.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(7578);
             // passwordCaption
             passwordCaption.AutoSize = true;
             passwordCaption.Font = new Font(ProgressFormatting.ResourceStrings.dd8ySahTp0(0), 13.25f, FontStyle.Regular, GraphicsUnit.Pixel, (byte)254);
@@ -899,33 +899,33 @@ namespace ExcelDatabaseConverter
             statusLabel.TabIndex = 2;
             statusLabel.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(8042);
             statusLabel.TextAlign = ContentAlignment.MiddleCenter;
-            // wizardPage
-            wizardPage.BackColor = Color.White;
-            wizardPage.Controls.Add(workingPanel);
-            wizardPage.Controls.Add(currentPathLabel);
-            wizardPage.Controls.Add(sourceFileLabel);
-            wizardPage.Controls.Add(currentPathCaption);
-            wizardPage.Controls.Add(sourceFileCaption);
-            wizardPage.Controls.Add(progressLabel);
-            wizardPage.Controls.Add(currentTableLabel);
-            wizardPage.Controls.Add(progressBar);
-            wizardPage.Controls.Add(progressCaption);
-            wizardPage.Controls.Add(currentTableCaption);
-            wizardPage.Dock = DockStyle.Fill;
-            wizardPage.ForeColor = Color.Black;
-            wizardPage.Header = true;
-            wizardPage.HeaderBackgroundColor = Color.White;
-            wizardPage.HeaderFont = new Font(ProgressFormatting.ResourceStrings.dd8ySahTp0(3176), 10f, FontStyle.Bold);
-            wizardPage.HeaderImage = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(8176));
-            wizardPage.HeaderImageVisible = true;
-            wizardPage.HeaderTitle = ProgressFormatting.ResourceStrings.dd8ySahTp0(8274);
-            wizardPage.Location = new Point(0, 0);
-            wizardPage.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(8366);
-            wizardPage.PreviousPage = 3;
-            wizardPage.Size = new Size(718, 432);
-            wizardPage.SubTitle = "";
-            wizardPage.SubTitleFont = new Font(ProgressFormatting.ResourceStrings.dd8ySahTp0(3176), 8f);
-            wizardPage.TabIndex = 6;
+            // progressPage
+            progressPage.BackColor = Color.White;
+            progressPage.Controls.Add(workingPanel);
+            progressPage.Controls.Add(currentPathLabel);
+            progressPage.Controls.Add(sourceFileLabel);
+            progressPage.Controls.Add(currentPathCaption);
+            progressPage.Controls.Add(sourceFileCaption);
+            progressPage.Controls.Add(progressLabel);
+            progressPage.Controls.Add(currentTableLabel);
+            progressPage.Controls.Add(progressBar);
+            progressPage.Controls.Add(progressCaption);
+            progressPage.Controls.Add(currentTableCaption);
+            progressPage.Dock = DockStyle.Fill;
+            progressPage.ForeColor = Color.Black;
+            progressPage.Header = true;
+            progressPage.HeaderBackgroundColor = Color.White;
+            progressPage.HeaderFont = new Font(ProgressFormatting.ResourceStrings.dd8ySahTp0(3176), 10f, FontStyle.Bold);
+            progressPage.HeaderImage = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(8176));
+            progressPage.HeaderImageVisible = true;
+            progressPage.HeaderTitle = ProgressFormatting.ResourceStrings.dd8ySahTp0(8274);
+            progressPage.Location = new Point(0, 0);
+            progressPage.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(8366);
+            progressPage.PreviousPage = 3;
+            progressPage.Size = new Size(718, 432);
+            progressPage.SubTitle = "";
+            progressPage.SubTitleFont = new Font(ProgressFormatting.ResourceStrings.dd8ySahTp0(3176), 8f);
+            progressPage.TabIndex = 6;
             // workingPanel
             workingPanel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             workingPanel.BackColor = Color.WhiteSmoke;
@@ -1034,65 +1034,65 @@ namespace ExcelDatabaseConverter
             mainMenu.AutoSize = false;
             mainMenu.BackColor = Color.WhiteSmoke;
             mainMenu.GripStyle = ToolStripGripStyle.Visible;
-            mainMenu.Items.AddRange(new ToolStripItem[] { menuGroup1, menuGroup2, menuItem3, menuItem4 });
+            mainMenu.Items.AddRange(new ToolStripItem[] { fileMenu, helpMenu, activationMenuItem, purchaseMenuItem });
             mainMenu.Location = new Point(0, 0);
             mainMenu.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(8836);
             mainMenu.Padding = new Padding(6, 0, 0, 0);
             mainMenu.Size = new Size(726, 28);
             mainMenu.TabIndex = 2;
             mainMenu.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(8836);
-            // menuGroup1
-            menuGroup1.BackColor = Color.Transparent;
-            menuGroup1.DropDownItems.AddRange(new ToolStripItem[] { menuGroup1Item1, menuGroup1Item2 });
-            menuGroup1.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(8860));
-            menuGroup1.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(8918);
-            menuGroup1.Size = new Size(95, 28);
-            menuGroup1.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(8964);
-            // menuGroup1Item1
-            menuGroup1Item1.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(9006));
-            menuGroup1Item1.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(9064);
-            menuGroup1Item1.Size = new Size(103, 22);
-            menuGroup1Item1.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(9110);
-            menuGroup1Item1.Click += new EventHandler(OnNextRequested);
-            // menuGroup1Item2
-            menuGroup1Item2.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(9122));
-            menuGroup1Item2.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(9180);
-            menuGroup1Item2.Size = new Size(103, 22);
-            menuGroup1Item2.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(9226);
-            menuGroup1Item2.Click += new EventHandler(CancelAndClose);
-            // menuGroup2
-            menuGroup2.BackColor = Color.Transparent;
-            menuGroup2.DropDownItems.AddRange(new ToolStripItem[] { menuGroup2Item1, menuGroup2Item2 });
-            menuGroup2.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(9238));
-            menuGroup2.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(9296);
-            menuGroup2.Size = new Size(102, 28);
-            menuGroup2.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(9342);
-            // menuGroup2Item1
-            menuGroup2Item1.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(9382));
-            menuGroup2Item1.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(9442);
-            menuGroup2Item1.Size = new Size(168, 22);
-            menuGroup2Item1.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(9490);
-            menuGroup2Item1.Click += new EventHandler(OpenHelpLink);
-            // menuGroup2Item2
-            menuGroup2Item2.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(9504));
-            menuGroup2Item2.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(9584);
-            menuGroup2Item2.Size = new Size(168, 22);
-            menuGroup2Item2.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(9652);
-            menuGroup2Item2.Click += new EventHandler(ShowAboutBox);
-            // menuItem3
-            menuItem3.BackColor = Color.Transparent;
-            menuItem3.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(9688));
-            menuItem3.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(9770);
-            menuItem3.Size = new Size(169, 28);
-            menuItem3.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(9840);
-            menuItem3.Click += new EventHandler(ShowActivationForm);
-            // menuItem4
-            menuItem4.BackColor = Color.FromArgb(0, 192, 0);
-            menuItem4.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(9906));
-            menuItem4.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(9968);
-            menuItem4.Size = new Size(125, 28);
-            menuItem4.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(10018);
-            menuItem4.Click += new EventHandler(OpenPurchaseUrl);
+            // fileMenu
+            fileMenu.BackColor = Color.Transparent;
+            fileMenu.DropDownItems.AddRange(new ToolStripItem[] { openWorkbookMenuItem, closeMenuItem });
+            fileMenu.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(8860));
+            fileMenu.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(8918);
+            fileMenu.Size = new Size(95, 28);
+            fileMenu.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(8964);
+            // openWorkbookMenuItem
+            openWorkbookMenuItem.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(9006));
+            openWorkbookMenuItem.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(9064);
+            openWorkbookMenuItem.Size = new Size(103, 22);
+            openWorkbookMenuItem.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(9110);
+            openWorkbookMenuItem.Click += new EventHandler(OnNextRequested);
+            // closeMenuItem
+            closeMenuItem.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(9122));
+            closeMenuItem.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(9180);
+            closeMenuItem.Size = new Size(103, 22);
+            closeMenuItem.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(9226);
+            closeMenuItem.Click += new EventHandler(CancelAndClose);
+            // helpMenu
+            helpMenu.BackColor = Color.Transparent;
+            helpMenu.DropDownItems.AddRange(new ToolStripItem[] { helpLinkMenuItem, aboutMenuItem });
+            helpMenu.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(9238));
+            helpMenu.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(9296);
+            helpMenu.Size = new Size(102, 28);
+            helpMenu.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(9342);
+            // helpLinkMenuItem
+            helpLinkMenuItem.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(9382));
+            helpLinkMenuItem.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(9442);
+            helpLinkMenuItem.Size = new Size(168, 22);
+            helpLinkMenuItem.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(9490);
+            helpLinkMenuItem.Click += new EventHandler(OpenHelpLink);
+            // aboutMenuItem
+            aboutMenuItem.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(9504));
+            aboutMenuItem.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(9584);
+            aboutMenuItem.Size = new Size(168, 22);
+            aboutMenuItem.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(9652);
+            aboutMenuItem.Click += new EventHandler(ShowAboutBox);
+            // activationMenuItem
+            activationMenuItem.BackColor = Color.Transparent;
+            activationMenuItem.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(9688));
+            activationMenuItem.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(9770);
+            activationMenuItem.Size = new Size(169, 28);
+            activationMenuItem.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(9840);
+            activationMenuItem.Click += new EventHandler(ShowActivationForm);
+            // purchaseMenuItem
+            purchaseMenuItem.BackColor = Color.FromArgb(0, 192, 0);
+            purchaseMenuItem.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(9906));
+            purchaseMenuItem.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(9968);
+            purchaseMenuItem.Size = new Size(125, 28);
+            purchaseMenuItem.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(10018);
+            purchaseMenuItem.Click += new EventHandler(OpenPurchaseUrl);
             // logoPicture
             logoPicture.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(10064));
             logoPicture.Location = new Point(4, 42);
@@ -1190,8 +1190,8 @@ namespace ExcelDatabaseConverter
             finishedPage.ResumeLayout(false);
             finishedPage.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)finishedPicture).EndInit();
-            wizardPage.ResumeLayout(false);
-            wizardPage.PerformLayout();
+            progressPage.ResumeLayout(false);
+            progressPage.PerformLayout();
             workingPanel.ResumeLayout(false);
             workingPanel.PerformLayout();
             mainMenu.ResumeLayout(false);
@@ -1208,8 +1208,8 @@ namespace ExcelDatabaseConverter
         private System.ComponentModel.IContainer components;
         private AdvancedWizardControl.WizardPages.AdvancedWizardPage outputPage;
         private Panel outputModePanel;
-        private RadioButton secondOutputRadio;
-        private RadioButton firstOutputRadio;
+        private RadioButton existingDatabaseRadio;
+        private RadioButton newDatabaseRadio;
         private Button outputBrowseButton;
         private Label outputPathLabel;
         private TextBox outputPathBox;
@@ -1248,23 +1248,23 @@ namespace ExcelDatabaseConverter
         private RadioButton textModeRadio;
         private RadioButton fieldsModeRadio;
         private Panel fieldsPanel;
-        private TextBox fieldBox4;
-        private TextBox fieldBox3;
-        private TextBox fieldBox2;
-        private TextBox fieldBox1;
-        private Label fieldCaption4;
-        private Label fieldCaption3;
-        private Label fieldCaption2;
-        private Label fieldCaption1;
+        private TextBox sqlPasswordBox;
+        private TextBox sqlDatabaseBox;
+        private TextBox sqlUserBox;
+        private TextBox sqlServerBox;
+        private Label sqlPasswordCaption;
+        private Label sqlDatabaseCaption;
+        private Label sqlUserCaption;
+        private Label sqlServerCaption;
         private AdvancedWizardControl.WizardPages.AdvancedWizardPage connectionPage;
         private Label connectionNoteValueLabel;
         private Label connectionNoteLabel;
-        private Label databaseHint;
+        private Label portHint;
         private Label userHint;
         private Label serverHint;
         private TextBox serverBox;
-        private Label databaseCaption;
-        private Label fileNameCaption;
+        private Label portCaption;
+        private Label databaseNameCaption;
         private Label passwordCaption;
         private Label userCaption;
         private Label serverCaption;
@@ -1278,14 +1278,14 @@ namespace ExcelDatabaseConverter
         private Label progressCaption;
         private Label currentTableCaption;
         private MenuStrip mainMenu;
-        private ToolStripMenuItem menuGroup1;
-        private ToolStripMenuItem menuGroup1Item1;
-        private ToolStripMenuItem menuGroup1Item2;
-        private ToolStripMenuItem menuGroup2;
-        private ToolStripMenuItem menuGroup2Item1;
-        private ToolStripMenuItem menuGroup2Item2;
-        private ToolStripMenuItem menuItem3;
-        private ToolStripMenuItem menuItem4;
+        private ToolStripMenuItem fileMenu;
+        private ToolStripMenuItem openWorkbookMenuItem;
+        private ToolStripMenuItem closeMenuItem;
+        private ToolStripMenuItem helpMenu;
+        private ToolStripMenuItem helpLinkMenuItem;
+        private ToolStripMenuItem aboutMenuItem;
+        private ToolStripMenuItem activationMenuItem;
+        private ToolStripMenuItem purchaseMenuItem;
         private PictureBox logoPicture;
         private PictureBox bannerPicture;
         private Panel headerLine;

@@ -68,7 +68,7 @@ namespace ExcelDatabaseConverter.Tests
             {
                 ui.LoadWorkbook("workbook.xlsx");
                 ui.ChooseTarget("leftOptionMiddle");
-                ui.Get<RadioButton>("secondOutputRadio").Checked = true;
+                ui.Get<RadioButton>("existingDatabaseRadio").Checked = true;
                 // What the file dialog would give: its filter is a hidden string, which Mono refuses.
                 ui.Set("outputFolder", database);
                 Export(ui);
@@ -93,7 +93,7 @@ namespace ExcelDatabaseConverter.Tests
             {
                 ui.LoadWorkbook("workbook.xlsx");
                 ui.ChooseTarget(radio);
-                ui.Get<RadioButton>("secondOutputRadio").Checked = true;
+                ui.Get<RadioButton>("existingDatabaseRadio").Checked = true;
                 // A database file in a folder that is gone, where the file dialog would have given a path.
                 ui.Set("outputFolder", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "missing.accdb"));
                 Export(ui);
@@ -121,7 +121,7 @@ namespace ExcelDatabaseConverter.Tests
             {
                 ui.LoadWorkbook("workbook.xlsx");
                 ui.ChooseTarget("rightOptionTop");
-                foreach (var field in new[] { ("serverBox", 15054), ("userBox", 15190), ("fileNameBox", 15306), ("databaseBox", 15362) })
+                foreach (var field in new[] { ("serverBox", 15054), ("userBox", 15190), ("databaseNameBox", 15306), ("portBox", 15362) })
                 {
                     ui.Get<TextBox>(field.Item1).Text = "";
                     ui.Next();
@@ -142,8 +142,8 @@ namespace ExcelDatabaseConverter.Tests
                 ui.Get<TextBox>("serverBox").Text = "127.0.0.1";
                 ui.Get<TextBox>("userBox").Text = "converter";
                 ui.Get<TextBox>("passwordBox").Text = "converter";
-                ui.Get<TextBox>("fileNameBox").Text = "converter_test";
-                ui.Get<TextBox>("databaseBox").Text = "3306";
+                ui.Get<TextBox>("databaseNameBox").Text = "converter_test";
+                ui.Get<TextBox>("portBox").Text = "3306";
                 Export(ui);
                 return ui.Get<Label>("statusLabel").Text;
             }
@@ -186,7 +186,7 @@ namespace ExcelDatabaseConverter.Tests
             {
                 ui.LoadWorkbook("workbook.xlsx");
                 ui.ChooseTarget("leftOptionBottom");
-                foreach (var field in new[] { ("fieldBox1", 15712), ("fieldBox2", 15786), ("fieldBox3", 15306), ("fieldBox4", 15834) })
+                foreach (var field in new[] { ("sqlServerBox", 15712), ("sqlUserBox", 15786), ("sqlDatabaseBox", 15306), ("sqlPasswordBox", 15834) })
                 {
                     ui.Next();
                     Assert.Equal(WizardHarness.Lookup(field.Item2), ui.LastMessage);

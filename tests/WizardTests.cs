@@ -22,7 +22,7 @@ namespace ExcelDatabaseConverter.Tests
                 ui.FileAnswer = WizardHarness.Data(workbook);
                 if (fromMenu)
                 {
-                    ui.Get<ToolStripMenuItem>("menuGroup1Item1").PerformClick();
+                    ui.Get<ToolStripMenuItem>("openWorkbookMenuItem").PerformClick();
                 }
                 else
                 {
@@ -108,7 +108,7 @@ namespace ExcelDatabaseConverter.Tests
                 ui.LoadWorkbook("workbook.xlsx");
                 ui.ChooseTarget(radio);
                 Assert.Same(ui.Get<AdvancedWizardPage>(targetPage), ui.Page);
-                Assert.Equal(new[] { "sourcePage", "tablesPage", "targetPage", targetPage, "wizardPage", "finishedPage" }.Select(ui.Get<AdvancedWizardPage>), ui.Wizard.WizardPages);
+                Assert.Equal(new[] { "sourcePage", "tablesPage", "targetPage", targetPage, "progressPage", "finishedPage" }.Select(ui.Get<AdvancedWizardPage>), ui.Wizard.WizardPages);
             }
         }
 
@@ -136,9 +136,9 @@ namespace ExcelDatabaseConverter.Tests
                 Assert.Equal(WizardHarness.Lookup(16164), ui.LastMessage);
                 Assert.Same(ui.Get<AdvancedWizardPage>("outputPage"), ui.Page);
 
-                ui.Get<RadioButton>("secondOutputRadio").Checked = true;
+                ui.Get<RadioButton>("existingDatabaseRadio").Checked = true;
                 Assert.Equal(WizardHarness.Lookup(16438), ui.Get<string>("DatabaseType"));
-                ui.Get<RadioButton>("firstOutputRadio").Checked = true;
+                ui.Get<RadioButton>("newDatabaseRadio").Checked = true;
                 Assert.Equal(WizardHarness.Lookup(10512), ui.Get<string>("DatabaseType"));
                 ui.FileAnswer = Path.GetTempPath().TrimEnd('/');
                 ui.Get<Button>("outputBrowseButton").PerformClick();
@@ -194,7 +194,7 @@ namespace ExcelDatabaseConverter.Tests
 
         [Theory]
         [InlineData("finish")]
-        [InlineData("menuGroup1Item2")]
+        [InlineData("closeMenuItem")]
         public void FinishAndExitClose(string control)
         {
             using (WizardHarness ui = new WizardHarness())
@@ -216,10 +216,10 @@ namespace ExcelDatabaseConverter.Tests
         {
             using (WizardHarness ui = new WizardHarness())
             {
-                ui.Get<ToolStripMenuItem>("menuGroup2Item2").PerformClick();
+                ui.Get<ToolStripMenuItem>("aboutMenuItem").PerformClick();
                 Assert.StartsWith("AboutBox: ", ui.LastMessage);
                 Assert.Contains("Licence status: ", ui.LastMessage);
-                ui.Get<ToolStripMenuItem>("menuItem3").PerformClick();
+                ui.Get<ToolStripMenuItem>("activationMenuItem").PerformClick();
                 Assert.StartsWith("ActivationForm: ", ui.LastMessage);
                 Assert.Contains("not activated", ui.LastMessage);
             }
