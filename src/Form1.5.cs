@@ -64,7 +64,8 @@ namespace ExcelDatabaseConverter {
             }
             else if(pageName == ProgressFormatting.ResourceStrings.Get(3950)) {
                 wizard.FinishButtonEnabled = false;
-                // An empty pendingAction means none of the SelectMode handlers has run yet.
+                // An empty pendingAction means none of the target radios' Select*Target handlers
+                // has run yet.
                 if(pendingAction == "") {
                     MessageBox.Show(ProgressFormatting.ResourceStrings.Get(14914), ProgressFormatting.ResourceStrings.Get(14772));
                     e.AllowPageChange = false;
@@ -254,7 +255,7 @@ namespace ExcelDatabaseConverter {
             else if(pageName == ProgressFormatting.ResourceStrings.Get(3340)) {
                 wizard.FinishButtonEnabled = false;
                 // outputFolder may hold a folder or a file path, depending on the dialog used in
-                // BrowseForSourcePath.
+                // BrowseForOutputPath.
                 if(!string.IsNullOrEmpty(outputFolder)) {
                     if(previewMode == ProgressFormatting.ResourceStrings.Get(10500)) {
                         MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15426), product.pd_title);
@@ -386,31 +387,31 @@ namespace ExcelDatabaseConverter {
         }
 
 
-		private void SelectModeFirst(object sender, EventArgs e) {
+		private void SelectMdbTarget(object sender, EventArgs e) {
 			pendingAction = ProgressFormatting.ResourceStrings.Get(10490);
 		}
 
-		private void SelectModeSecond(object sender, EventArgs e) {
+		private void SelectAccdbTarget(object sender, EventArgs e) {
 			pendingAction = ProgressFormatting.ResourceStrings.Get(14450);
 		}
 
-		private void SelectModeThird(object sender, EventArgs e) {
+		private void SelectSqlServerTarget(object sender, EventArgs e) {
 			pendingAction = ProgressFormatting.ResourceStrings.Get(14510);
 		}
 
-		private void SelectModeFourth(object sender, EventArgs e) {
+		private void SelectMySqlTarget(object sender, EventArgs e) {
 			pendingAction = ProgressFormatting.ResourceStrings.Get(14496);
 		}
 
-		private void SelectModeFifth(object sender, EventArgs e) {
+		private void SelectSqlFilesTarget(object sender, EventArgs e) {
 			pendingAction = ProgressFormatting.ResourceStrings.Get(14474);
 		}
 
-		private void SelectModeSixth(object sender, EventArgs e) {
+		private void SelectXmlTarget(object sender, EventArgs e) {
 			pendingAction = ProgressFormatting.ResourceStrings.Get(14464);
 		}
 
-		private void BrowseForSourcePath(object sender, EventArgs e) {
+		private void BrowseForOutputPath(object sender, EventArgs e) {
 			// For these two modes the dialog depends on DatabaseType, picking either a folder or a
 			// single file that matches the filter. Every other mode always asks for a folder.
 			if(pendingAction == ProgressFormatting.ResourceStrings.Get(14450) || pendingAction == ProgressFormatting.ResourceStrings.Get(10490)) {
@@ -451,7 +452,7 @@ namespace ExcelDatabaseConverter {
 		/// <summary>
 		/// fieldsPanel and textPanel are kept mutually exclusive: exactly one is enabled.
 		/// </summary>
-		private void ToggleFolderInputState(object sender, EventArgs e) {
+		private void ToggleFieldsModeInput(object sender, EventArgs e) {
 			if(fieldsModeRadio.Checked) {
 				fieldsPanel.Enabled = true;
 				textPanel.Enabled = false;
@@ -462,7 +463,7 @@ namespace ExcelDatabaseConverter {
 			}
 		}
 
-		private void ToggleFileInputState(object sender, EventArgs e) {
+		private void ToggleTextModeInput(object sender, EventArgs e) {
 			if(textModeRadio.Checked) {
 				fieldsPanel.Enabled = false;
 				textPanel.Enabled = true;
@@ -483,7 +484,7 @@ namespace ExcelDatabaseConverter {
 			this.Close();
 		}
 
-		private void OnNextRequested(object sender, EventArgs e) {
+		private void BrowseForExcelFileFromMenu(object sender, EventArgs e) {
 			BrowseForExcelFile(null, null);
 		}
 
@@ -519,11 +520,11 @@ namespace ExcelDatabaseConverter {
             }
         }
 
-		private void SetSourceModeFolder(object sender, EventArgs e) {
+		private void SelectNewDatabase(object sender, EventArgs e) {
 			DatabaseType = ProgressFormatting.ResourceStrings.Get(10512);
 		}
 
-		private void SetSourceModeFile(object sender, EventArgs e) {
+		private void SelectExistingDatabase(object sender, EventArgs e) {
 			DatabaseType = ProgressFormatting.ResourceStrings.Get(16438);
 		}
 

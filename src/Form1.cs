@@ -236,7 +236,7 @@ namespace ExcelDatabaseConverter
             existingDatabaseRadio.TabStop = true;
             existingDatabaseRadio.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(3448);
             existingDatabaseRadio.UseVisualStyleBackColor = true;
-            existingDatabaseRadio.CheckedChanged += new EventHandler(SetSourceModeFile);
+            existingDatabaseRadio.CheckedChanged += new EventHandler(SelectExistingDatabase);
             // newDatabaseRadio
             newDatabaseRadio.AutoSize = true;
             newDatabaseRadio.Checked = true;
@@ -247,7 +247,7 @@ namespace ExcelDatabaseConverter
             newDatabaseRadio.TabStop = true;
             newDatabaseRadio.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(3544);
             newDatabaseRadio.UseVisualStyleBackColor = true;
-            newDatabaseRadio.CheckedChanged += new EventHandler(SetSourceModeFolder);
+            newDatabaseRadio.CheckedChanged += new EventHandler(SelectNewDatabase);
             // outputBrowseButton
             outputBrowseButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             outputBrowseButton.FlatStyle = FlatStyle.Flat;
@@ -258,7 +258,7 @@ namespace ExcelDatabaseConverter
             outputBrowseButton.TabIndex = 5;
             outputBrowseButton.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(3628);
             outputBrowseButton.UseVisualStyleBackColor = true;
-            outputBrowseButton.Click += new EventHandler(BrowseForSourcePath);
+            outputBrowseButton.Click += new EventHandler(BrowseForOutputPath);
             // outputPathLabel
             outputPathLabel.AutoSize = true;
             outputPathLabel.Font = new Font(ProgressFormatting.ResourceStrings.dd8ySahTp0(0), 15.25f, FontStyle.Regular, GraphicsUnit.Pixel, (byte)254);
@@ -350,7 +350,7 @@ namespace ExcelDatabaseConverter
             rightOptionMiddle.TabIndex = 4;
             rightOptionMiddle.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(4194);
             rightOptionMiddle.UseVisualStyleBackColor = true;
-            rightOptionMiddle.CheckedChanged += new EventHandler(SelectModeFifth);
+            rightOptionMiddle.CheckedChanged += new EventHandler(SelectSqlFilesTarget);
             // leftOptionBottom
             leftOptionBottom.AutoSize = true;
             leftOptionBottom.Dock = DockStyle.Fill;
@@ -360,7 +360,7 @@ namespace ExcelDatabaseConverter
             leftOptionBottom.TabIndex = 2;
             leftOptionBottom.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(4298);
             leftOptionBottom.UseVisualStyleBackColor = true;
-            leftOptionBottom.CheckedChanged += new EventHandler(SelectModeThird);
+            leftOptionBottom.CheckedChanged += new EventHandler(SelectSqlServerTarget);
             // rightIconTop
             rightIconTop.Dock = DockStyle.Fill;
             rightIconTop.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(4366));
@@ -379,7 +379,7 @@ namespace ExcelDatabaseConverter
             rightOptionBottom.TabIndex = 5;
             rightOptionBottom.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(4458);
             rightOptionBottom.UseVisualStyleBackColor = true;
-            rightOptionBottom.CheckedChanged += new EventHandler(SelectModeSixth);
+            rightOptionBottom.CheckedChanged += new EventHandler(SelectXmlTarget);
             // rightOptionTop
             rightOptionTop.AutoSize = true;
             rightOptionTop.Dock = DockStyle.Fill;
@@ -389,7 +389,7 @@ namespace ExcelDatabaseConverter
             rightOptionTop.TabIndex = 3;
             rightOptionTop.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(4536);
             rightOptionTop.UseVisualStyleBackColor = true;
-            rightOptionTop.CheckedChanged += new EventHandler(SelectModeFourth);
+            rightOptionTop.CheckedChanged += new EventHandler(SelectMySqlTarget);
             // leftIconMiddle
             leftIconMiddle.Dock = DockStyle.Fill;
             leftIconMiddle.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(4604));
@@ -408,7 +408,7 @@ namespace ExcelDatabaseConverter
             leftOptionMiddle.TabIndex = 6;
             leftOptionMiddle.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(4696);
             leftOptionMiddle.UseVisualStyleBackColor = true;
-            leftOptionMiddle.CheckedChanged += new EventHandler(SelectModeSecond);
+            leftOptionMiddle.CheckedChanged += new EventHandler(SelectAccdbTarget);
             // leftIconBottom
             leftIconBottom.Dock = DockStyle.Fill;
             leftIconBottom.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(4782));
@@ -438,7 +438,7 @@ namespace ExcelDatabaseConverter
             leftOptionTop.TabStop = true;
             leftOptionTop.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(4874);
             leftOptionTop.UseVisualStyleBackColor = true;
-            leftOptionTop.CheckedChanged += new EventHandler(SelectModeFirst);
+            leftOptionTop.CheckedChanged += new EventHandler(SelectMdbTarget);
             // tablesPage
             tablesPage.BackColor = Color.White;
             tablesPage.Controls.Add(tablesPanel);
@@ -643,7 +643,7 @@ namespace ExcelDatabaseConverter
             textModeRadio.TabIndex = 2;
             textModeRadio.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(6452);
             textModeRadio.UseVisualStyleBackColor = true;
-            textModeRadio.CheckedChanged += new EventHandler(ToggleFileInputState);
+            textModeRadio.CheckedChanged += new EventHandler(ToggleTextModeInput);
             // fieldsModeRadio
             fieldsModeRadio.AutoSize = true;
             fieldsModeRadio.Checked = true;
@@ -654,7 +654,7 @@ namespace ExcelDatabaseConverter
             fieldsModeRadio.TabStop = true;
             fieldsModeRadio.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(6556);
             fieldsModeRadio.UseVisualStyleBackColor = true;
-            fieldsModeRadio.CheckedChanged += new EventHandler(ToggleFolderInputState);
+            fieldsModeRadio.CheckedChanged += new EventHandler(ToggleFieldsModeInput);
             // fieldsPanel
             fieldsPanel.BorderStyle = BorderStyle.FixedSingle;
             fieldsPanel.Controls.Add(sqlPasswordBox);
@@ -1053,7 +1053,7 @@ namespace ExcelDatabaseConverter
             openWorkbookMenuItem.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(9064);
             openWorkbookMenuItem.Size = new Size(103, 22);
             openWorkbookMenuItem.Text = ProgressFormatting.ResourceStrings.dd8ySahTp0(9110);
-            openWorkbookMenuItem.Click += new EventHandler(OnNextRequested);
+            openWorkbookMenuItem.Click += new EventHandler(BrowseForExcelFileFromMenu);
             // closeMenuItem
             closeMenuItem.Image = (Image)resources.GetObject(ProgressFormatting.ResourceStrings.dd8ySahTp0(9122));
             closeMenuItem.Name = ProgressFormatting.ResourceStrings.dd8ySahTp0(9180);
