@@ -438,13 +438,13 @@ namespace ExcelDatabaseConverter
                     {
                         outputBaseName = ResourceStrings.dd8ySahTp0(13582);
                     }
-                    DATABASE_FILE_NAME_STR = outputFolder + ResourceStrings.dd8ySahTp0(13560) + outputBaseName + ResourceStrings.dd8ySahTp0(13566);
+                    DATABASE_FILE_NAME_STR = outputPath + ResourceStrings.dd8ySahTp0(13560) + outputBaseName + ResourceStrings.dd8ySahTp0(13566);
                     isCreate = CreateNewMBAccessDatabase(DATABASE_FILE_NAME_STR);
                 }
                 else
                 {
-                    oleDbConnectionString = ResourceStrings.dd8ySahTp0(13458) + outputFolder + ResourceStrings.dd8ySahTp0(13554);
-                    DATABASE_FILE_NAME_STR = outputFolder;
+                    oleDbConnectionString = ResourceStrings.dd8ySahTp0(13458) + outputPath + ResourceStrings.dd8ySahTp0(13554);
+                    DATABASE_FILE_NAME_STR = outputPath;
                 }
 
                 if (isCreate == true)
@@ -586,7 +586,7 @@ namespace ExcelDatabaseConverter
                             oledbConnection.Dispose();
                     }
                 }
-                System.Diagnostics.Process.Start(outputFolder);
+                System.Diagnostics.Process.Start(outputPath);
 
                 #endregion
 

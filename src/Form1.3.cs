@@ -398,10 +398,10 @@ namespace ExcelDatabaseConverter
                         if (item.GetNode().Checked == true)
                         {
                             System.Data.DataTable dt = item.GetTable();
-                            string outputpath = outputFolder + @"\" + dt.TableName + ".xml";
+                            string filePath = outputPath + @"\" + dt.TableName + ".xml";
                             if (dt != null)
                             {
-                                dt.WriteXml(outputpath);
+                                dt.WriteXml(filePath);
                             }
                         }
                     }
@@ -410,7 +410,7 @@ namespace ExcelDatabaseConverter
                 {
                     errorLog += ex.Message;
                 }
-                Process.Start(outputFolder);
+                Process.Start(outputPath);
             }
             catch
             {
@@ -430,8 +430,8 @@ namespace ExcelDatabaseConverter
                         if (item.GetNode().Checked == true && item.GetTable().Columns.Count > 0)
                         {
                             System.Data.DataTable dt = item.GetTable();
-                            string outputpath = outputFolder + @"\" + dt.TableName + ProgressFormatting.ResourceStrings.dd8ySahTp0(13830);
-                            using (StreamWriter writer = new StreamWriter(outputpath))
+                            string filePath = outputPath + @"\" + dt.TableName + ProgressFormatting.ResourceStrings.dd8ySahTp0(13830);
+                            using (StreamWriter writer = new StreamWriter(filePath))
                             {
                                 string columns_db = "";
                                 string value_default = "";
@@ -464,7 +464,7 @@ namespace ExcelDatabaseConverter
                                         progressBar.Maximum = TotalCount;
                                         currentTableLabel.Text = dt.TableName;
                                         sourceFileLabel.Text = inputPath;
-                                        currentPathLabel.Text = outputpath;
+                                        currentPathLabel.Text = filePath;
                                         progressPage.Refresh();
                                     }));
                                 }
@@ -474,7 +474,7 @@ namespace ExcelDatabaseConverter
                                     progressBar.Maximum = TotalCount;
                                     currentTableLabel.Text = dt.TableName;
                                     sourceFileLabel.Text = inputPath;
-                                    currentPathLabel.Text = outputpath;
+                                    currentPathLabel.Text = filePath;
                                     progressPage.Refresh();
                                 }
                                 string insert_header = "insert into " + QuoteMySqlName(dt.TableName) + ProgressFormatting.ResourceStrings.dd8ySahTp0(2574) + value_default + ProgressFormatting.ResourceStrings.dd8ySahTp0(13922);
@@ -538,7 +538,7 @@ namespace ExcelDatabaseConverter
                 {
                     errorLog += ex.Message;
                 }
-                Process.Start(outputFolder);
+                Process.Start(outputPath);
             }
             catch
             {

@@ -278,16 +278,16 @@ namespace ExcelDatabaseConverter
 
                     // The target .accdb path is folder + base name; the base name falls back to
                     // the text box only when no workbook name was captured during browsing.
-                    ADB_FilePath_Full = outputFolder + "\\" + outputBaseName + ".accdb";
+                    ADB_FilePath_Full = outputPath + "\\" + outputBaseName + ".accdb";
                     CreateDB = CreateNewACCDBAccessDatabase(ADB_FilePath_Full);
                 }
                 else
                 {
-                    // In this branch outputFolder is used as the full path to an existing database
+                    // In this branch outputPath is used as the full path to an existing database
                     // file, so it becomes the OLE DB data source directly and no new database is
                     // created.
-                    oleDbConnectionString = "Provider=Microsoft.ACE.OLEDB.12.0;Data Source=" + outputFolder + "; ";
-                    ADB_FilePath_Full = outputFolder;
+                    oleDbConnectionString = "Provider=Microsoft.ACE.OLEDB.12.0;Data Source=" + outputPath + "; ";
+                    ADB_FilePath_Full = outputPath;
                 }
 
                 OleDbConnection objOleDBConn = null;
@@ -488,9 +488,9 @@ namespace ExcelDatabaseConverter
                     }
                 }
 
-                // Runs even if the copy failed; when an existing database was chosen, outputFolder
+                // Runs even if the copy failed; when an existing database was chosen, outputPath
                 // is a file path, so this opens that file rather than a folder.
-                Process.Start(outputFolder);
+                Process.Start(outputPath);
             }
             catch
             {

@@ -23,7 +23,7 @@ namespace ExcelDatabaseConverter {
 		/// </summary>
 		private void ValidateWizardPage(object sender, AdvancedWizardControl.EventArguments.WizardEventArgs e) {
             wizardEventArgs = e;
-            tag = sender;
+            wizardEventSender = sender;
             string pageName = wizard.WizardPages[e.CurrentPageIndex].Name;
             if(pageName == ProgressFormatting.ResourceStrings.Get(5514)) {
                 wizard.FinishButtonEnabled = false;
@@ -254,9 +254,9 @@ namespace ExcelDatabaseConverter {
             }
             else if(pageName == ProgressFormatting.ResourceStrings.Get(3340)) {
                 wizard.FinishButtonEnabled = false;
-                // outputFolder may hold a folder or a file path, depending on the dialog used in
+                // outputPath holds a folder or a file path, depending on the dialog used in
                 // BrowseForOutputPath.
-                if(!string.IsNullOrEmpty(outputFolder)) {
+                if(!string.IsNullOrEmpty(outputPath)) {
                     if(previewMode == ProgressFormatting.ResourceStrings.Get(10500)) {
                         MessageBox.Show(ProgressFormatting.ResourceStrings.Get(15426), product.pd_title);
                     }
@@ -418,26 +418,24 @@ namespace ExcelDatabaseConverter {
 				if(DatabaseType == ProgressFormatting.ResourceStrings.Get(10512)) {
                     FolderBrowserDialog folderDialog = new FolderBrowserDialog();
 					if(folderDialog.ShowDialog() == DialogResult.OK) {
-						outputFolder = folderDialog.SelectedPath;
-						outputPathBox.Text = outputFolder;
+						outputPath = folderDialog.SelectedPath;
+						outputPathBox.Text = outputPath;
 					}
 				}
                 else {
                     OpenFileDialog fileDialog = new OpenFileDialog();
                     fileDialog.Filter = ProgressFormatting.ResourceStrings.Get(16364);
 					if(fileDialog.ShowDialog() == DialogResult.OK) {
-						// A file path is stored in outputFolder too, so the name does not always
-						// describe its content.
-						outputFolder = fileDialog.FileName;
-						outputPathBox.Text = outputFolder;
+						outputPath = fileDialog.FileName;
+						outputPathBox.Text = outputPath;
 					}
 				}
 			}
             else {
                 FolderBrowserDialog folderDialog = new FolderBrowserDialog();
 				if(folderDialog.ShowDialog() == DialogResult.OK) {
-					outputFolder = folderDialog.SelectedPath;
-					outputPathBox.Text = outputFolder;
+					outputPath = folderDialog.SelectedPath;
+					outputPathBox.Text = outputPath;
 				}
 			}
 		}

@@ -95,7 +95,7 @@ namespace ExcelDatabaseConverter {
         private System.Windows.Forms.RadioButton optionC;
         private System.Windows.Forms.RadioButton optionD;
         private string inputPath;
-        private string outputFolder;
+        private string outputPath;
         private string fileExtension;
         private string pendingAction;
         private string previewMode;
@@ -113,7 +113,7 @@ namespace ExcelDatabaseConverter {
         private System.ComponentModel.BackgroundWorker worker;
         private System.Collections.Generic.List<ConverterModels.SelectionItem> tableItems;
         private AdvancedWizardControl.EventArguments.WizardEventArgs wizardEventArgs;
-        private object tag;
+        private object wizardEventSender;
         private string fileName;
         private bool conversionCompleted;
         private bool conversionCancelled;

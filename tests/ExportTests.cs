@@ -70,7 +70,7 @@ namespace ExcelDatabaseConverter.Tests
                 ui.ChooseTarget("leftOptionMiddle");
                 ui.Get<RadioButton>("existingDatabaseRadio").Checked = true;
                 // What the file dialog would give: its filter is a hidden string, which Mono refuses.
-                ui.Set("outputFolder", database);
+                ui.Set("outputPath", database);
                 Export(ui);
             }
             using (SqliteConnection connection = new SqliteConnection("Data Source=" + database))
@@ -95,7 +95,7 @@ namespace ExcelDatabaseConverter.Tests
                 ui.ChooseTarget(radio);
                 ui.Get<RadioButton>("existingDatabaseRadio").Checked = true;
                 // A database file in a folder that is gone, where the file dialog would have given a path.
-                ui.Set("outputFolder", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "missing.accdb"));
+                ui.Set("outputPath", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "missing.accdb"));
                 Export(ui);
                 Assert.StartsWith("Some Error: ", ui.Get<Label>("statusLabel").Text);
             }
