@@ -427,7 +427,7 @@ namespace ExcelDatabaseConverter
                 #region Access
                 bool isCreate = true;
                 OleDbConnection oledbConnection = null;
-                string DATABASE_FILE_NAME_STR = "";
+                string databaseFilePath = "";
                 if (DatabaseType == ResourceStrings.dd8ySahTp0(10512))
                 {
                     if (string.IsNullOrEmpty(outputBaseName))
@@ -438,13 +438,13 @@ namespace ExcelDatabaseConverter
                     {
                         outputBaseName = ResourceStrings.dd8ySahTp0(13582);
                     }
-                    DATABASE_FILE_NAME_STR = outputPath + ResourceStrings.dd8ySahTp0(13560) + outputBaseName + ResourceStrings.dd8ySahTp0(13566);
-                    isCreate = CreateNewMBAccessDatabase(DATABASE_FILE_NAME_STR);
+                    databaseFilePath = outputPath + ResourceStrings.dd8ySahTp0(13560) + outputBaseName + ResourceStrings.dd8ySahTp0(13566);
+                    isCreate = CreateNewMBAccessDatabase(databaseFilePath);
                 }
                 else
                 {
                     oleDbConnectionString = ResourceStrings.dd8ySahTp0(13458) + outputPath + ResourceStrings.dd8ySahTp0(13554);
-                    DATABASE_FILE_NAME_STR = outputPath;
+                    databaseFilePath = outputPath;
                 }
 
                 if (isCreate == true)
@@ -453,11 +453,11 @@ namespace ExcelDatabaseConverter
                     {
                         oledbConnection = new OleDbConnection(oleDbConnectionString);
                         oledbConnection.Open();
-                        foreach (SelectionItem input_var in tableItems)
+                        foreach (SelectionItem item in tableItems)
                         {
-                            if (input_var.GetNode().Checked && input_var.GetTable().Columns.Count > 0)
+                            if (item.GetNode().Checked && item.GetTable().Columns.Count > 0)
                             {
-                                DataTable table = input_var.GetTable();
+                                DataTable table = item.GetTable();
 
                                 if (oledbConnection != null)
                                 {
@@ -465,36 +465,36 @@ namespace ExcelDatabaseConverter
                                     OleDbCommand oledbCommand = new OleDbCommand();
                                     oledbCommand.Connection = oledbConnection;
                                     oledbCommand.CommandType = System.Data.CommandType.Text;
-                                    string createTableCommmandStr = ResourceStrings.dd8ySahTp0(13622);
+                                    string columnList = ResourceStrings.dd8ySahTp0(13622);
                                     foreach (DataColumn dc in table.Columns)
                                     {
-                                        string column_names = dc.ColumnName;
-                                        string mysqldataType = ResourceStrings.dd8ySahTp0(13628);
-                                        createTableCommmandStr = createTableCommmandStr + ResourceStrings.dd8ySahTp0(13648) + column_names + ResourceStrings.dd8ySahTp0(13654) + mysqldataType + ResourceStrings.dd8ySahTp0(13662);
+                                        string columnName = dc.ColumnName;
+                                        string dataType = ResourceStrings.dd8ySahTp0(13628);
+                                        columnList = columnList + ResourceStrings.dd8ySahTp0(13648) + columnName + ResourceStrings.dd8ySahTp0(13654) + dataType + ResourceStrings.dd8ySahTp0(13662);
                                     }
-                                    createTableCommmandStr = createTableCommmandStr.Remove(createTableCommmandStr.Length - 1);
-                                    createTableCommmandStr += ResourceStrings.dd8ySahTp0(13668);
-                                    oledbCommand.CommandText = ResourceStrings.dd8ySahTp0(13674) + table.TableName + createTableCommmandStr;
+                                    columnList = columnList.Remove(columnList.Length - 1);
+                                    columnList += ResourceStrings.dd8ySahTp0(13668);
+                                    oledbCommand.CommandText = ResourceStrings.dd8ySahTp0(13674) + table.TableName + columnList;
 
                                     try
                                     {
-                                        if (AccessTableExists(input_var.GetTitle(), oledbConnection) == false)
+                                        if (AccessTableExists(item.GetTitle(), oledbConnection) == false)
                                         {
                                             oledbCommand.ExecuteNonQuery();
 
                                         }
                                         else
                                         {
-                                            string[] db_columns = getaccdbColumnsName(oledbConnection, input_var.GetTitle());
+                                            string[] db_columns = getaccdbColumnsName(oledbConnection, item.GetTitle());
                                             foreach (DataColumn dc in table.Columns)
                                             {
                                                 try
                                                 {
                                                     if (ColumnExists(db_columns, dc.ColumnName) == false)
                                                     {
-                                                        string column_names = dc.ColumnName;
-                                                        string mysqldataType = ResourceStrings.dd8ySahTp0(13704);
-                                                        oledbCommand.CommandText = ResourceStrings.dd8ySahTp0(13716) + input_var.GetTitle() + ResourceStrings.dd8ySahTp0(13744) + column_names + ResourceStrings.dd8ySahTp0(2574) + mysqldataType + ResourceStrings.dd8ySahTp0(13554);
+                                                        string columnName = dc.ColumnName;
+                                                        string dataType = ResourceStrings.dd8ySahTp0(13704);
+                                                        oledbCommand.CommandText = ResourceStrings.dd8ySahTp0(13716) + item.GetTitle() + ResourceStrings.dd8ySahTp0(13744) + columnName + ResourceStrings.dd8ySahTp0(2574) + dataType + ResourceStrings.dd8ySahTp0(13554);
                                                         oledbCommand.ExecuteNonQuery();
                                                     }
                                                 }
@@ -520,7 +520,7 @@ namespace ExcelDatabaseConverter
                                             progressBar.Maximum = processingindex_dataTable_rows_Count;
                                             currentTableLabel.Text = table.TableName;
                                             sourceFileLabel.Text = inputPath;
-                                            currentPathLabel.Text = DATABASE_FILE_NAME_STR;
+                                            currentPathLabel.Text = databaseFilePath;
                                         }));
                                     }
                                     else
@@ -528,7 +528,7 @@ namespace ExcelDatabaseConverter
                                         progressBar.Maximum = processingindex_dataTable_rows_Count;
                                         currentTableLabel.Text = table.TableName;
                                         sourceFileLabel.Text = inputPath;
-                                        currentPathLabel.Text = DATABASE_FILE_NAME_STR;
+                                        currentPathLabel.Text = databaseFilePath;
                                     }
                                     foreach (DataRow dataRow in table.Rows)
                                     {
@@ -537,17 +537,17 @@ namespace ExcelDatabaseConverter
                                         {
                                             break;
                                         }
-                                        string values = ResourceStrings.dd8ySahTp0(13758) + table.TableName + ResourceStrings.dd8ySahTp0(13786);
+                                        string insertSql = ResourceStrings.dd8ySahTp0(13758) + table.TableName + ResourceStrings.dd8ySahTp0(13786);
 
                                         oledbCommand.Parameters.Clear();
-                                        foreach (object item1 in dataRow.ItemArray)
+                                        foreach (object value in dataRow.ItemArray)
                                         {
-                                            values = values + "?,";
-                                            oledbCommand.Parameters.AddWithValue("?", item1.ToString());
+                                            insertSql = insertSql + "?,";
+                                            oledbCommand.Parameters.AddWithValue("?", value.ToString());
                                         }
-                                        values = values.Remove(values.Length - 1);
-                                        values += ResourceStrings.dd8ySahTp0(13668);
-                                        oledbCommand.CommandText = values;
+                                        insertSql = insertSql.Remove(insertSql.Length - 1);
+                                        insertSql += ResourceStrings.dd8ySahTp0(13668);
+                                        oledbCommand.CommandText = insertSql;
                                         try
                                         {
                                             oledbCommand.ExecuteNonQuery();

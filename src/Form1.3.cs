@@ -40,9 +40,8 @@ namespace ExcelDatabaseConverter
                                 foreach (DataColumn col in datatable.Columns)
                                 {
                                     string columnName = col.ColumnName;
-                                    string data_type_name = col.DataType.Name;
-                                    string fixcolname = "varchar(500)";
-                                    columns_db = columns_db + QuoteMySqlName(columnName) + " " + fixcolname + " DEFAULT NULL,";
+                                    string columnType = "varchar(500)";
+                                    columns_db = columns_db + QuoteMySqlName(columnName) + " " + columnType + " DEFAULT NULL,";
                                     value_default = value_default + ",@" + columnName + ProgressFormatting.ResourceStrings.dd8ySahTp0(13856);
                                 }
                                 value_default = value_default.Remove(value_default.Length - 1);
@@ -59,19 +58,18 @@ namespace ExcelDatabaseConverter
                                     }
                                     else
                                     {
-                                        string[] Arr_columns = getMysqlColumnsName(mySqlConnection, item.GetTitle());
+                                        string[] existingColumns = getMysqlColumnsName(mySqlConnection, item.GetTitle());
                                         foreach (DataColumn col in datatable.Columns)
                                         {
                                             try
                                             {
-                                                if (!ColumnExists(Arr_columns, col.ColumnName))
+                                                if (!ColumnExists(existingColumns, col.ColumnName))
                                                 {
                                                     try
                                                     {
                                                         string columnName = col.ColumnName;
-                                                        string data_type_name = col.DataType.Name;
-                                                        string fixcolname = "varchar(500)";
-                                                        mySqlCommand.CommandText = "ALTER TABLE " + QuoteMySqlName(item.GetTitle()) + " ADD " + QuoteMySqlName(columnName) + " " + fixcolname + " DEFAULT NULL";
+                                                        string columnType = "varchar(500)";
+                                                        mySqlCommand.CommandText = "ALTER TABLE " + QuoteMySqlName(item.GetTitle()) + " ADD " + QuoteMySqlName(columnName) + " " + columnType + " DEFAULT NULL";
                                                         mySqlCommand.ExecuteNonQuery();
                                                     }
                                                     catch (Exception ex)
@@ -160,16 +158,15 @@ namespace ExcelDatabaseConverter
             }
 
         }
-        bool MySqlTableExists(string DatabaseName, MySqlConnection conn)
+        bool MySqlTableExists(string tableName, MySqlConnection conn)
         {
             bool status = false;
-            string ds;
-            ds = "SHOW TABLES";
-            MySqlCommand mySqlCommand = new MySqlCommand(ds, mySqlConnection);
+            string query = "SHOW TABLES";
+            MySqlCommand mySqlCommand = new MySqlCommand(query, mySqlConnection);
             MySqlDataReader dataReader = mySqlCommand.ExecuteReader();
             while (dataReader.Read())
             {
-                if (dataReader.GetString(0).ToLower() == DatabaseName.ToLower())
+                if (dataReader.GetString(0).ToLower() == tableName.ToLower())
                 {
                     status = true;
                     break;
@@ -220,9 +217,8 @@ namespace ExcelDatabaseConverter
                                     foreach (DataColumn col in datatable.Columns)
                                     {
                                         string columnName = col.ColumnName;
-                                        string data_type_name = col.DataType.Name;
-                                        string fixcolname = "varchar(500)";
-                                        columns_db = columns_db + QuoteSqlServerName(columnName) + " " + fixcolname + " DEFAULT NULL,";
+                                        string columnType = "varchar(500)";
+                                        columns_db = columns_db + QuoteSqlServerName(columnName) + " " + columnType + " DEFAULT NULL,";
                                         value_default = value_default + ",@" + columnName + ProgressFormatting.ResourceStrings.dd8ySahTp0(14310);
                                     }
                                     value_default = value_default.Remove(value_default.Length - 1);
@@ -236,17 +232,16 @@ namespace ExcelDatabaseConverter
                                     }
                                     else
                                     {
-                                        string[] Arr_columns = getColumnsName(sqlConnection, item.GetTitle());
+                                        string[] existingColumns = getColumnsName(sqlConnection, item.GetTitle());
                                         foreach (DataColumn col in datatable.Columns)
                                         {
                                             try
                                             {
-                                                if (!ColumnExists(Arr_columns, col.ColumnName))
+                                                if (!ColumnExists(existingColumns, col.ColumnName))
                                                 {
                                                     string columnName = col.ColumnName;
-                                                    string data_type_name = col.DataType.Name;
-                                                    string fixcolname = "varchar(500)";
-                                                    sqlCommand.CommandText = "ALTER TABLE " + QuoteSqlServerName(item.GetTitle()) + " ADD " + QuoteSqlServerName(columnName) + " " + fixcolname + " DEFAULT NULL";
+                                                    string columnType = "varchar(500)";
+                                                    sqlCommand.CommandText = "ALTER TABLE " + QuoteSqlServerName(item.GetTitle()) + " ADD " + QuoteSqlServerName(columnName) + " " + columnType + " DEFAULT NULL";
                                                     sqlCommand.ExecuteNonQuery();
                                                 }
                                             }
@@ -330,17 +325,16 @@ namespace ExcelDatabaseConverter
 
             }
         }
-        bool SqlServerTableExists(string DatabaseName, System.Data.SqlClient.SqlConnection conn)
+        bool SqlServerTableExists(string tableName, System.Data.SqlClient.SqlConnection conn)
         {
             bool status = false;
-            string ds;
-            ds = "SELECT TABLE_NAME FROM INFORMATION_SCHEMA.TABLES";
-            using (var cmd = new System.Data.SqlClient.SqlCommand(ds, conn))
+            string query = "SELECT TABLE_NAME FROM INFORMATION_SCHEMA.TABLES";
+            using (var cmd = new System.Data.SqlClient.SqlCommand(query, conn))
             {
                 var dataReader = cmd.ExecuteReader();
                 while (dataReader.Read())
                 {
-                    if (dataReader.GetString(0).ToLower() == DatabaseName.ToLower())
+                    if (dataReader.GetString(0).ToLower() == tableName.ToLower())
                     {
                         status = true;
                         break;
@@ -386,7 +380,7 @@ namespace ExcelDatabaseConverter
             return status;
         }
         #endregion
-        #region "csv"
+        #region "xml"
         void ExportToXml()
         {
             try
@@ -418,7 +412,7 @@ namespace ExcelDatabaseConverter
             }
         }
         #endregion
-        #region "
+        #region "sql files"
         void ExportToSqlFiles()
         {
             try
@@ -438,9 +432,8 @@ namespace ExcelDatabaseConverter
                                 foreach (DataColumn col in dt.Columns)
                                 {
                                     string columnName = col.ColumnName;
-                                    string data_type_name = col.DataType.Name;
-                                    string fixcolname = "varchar(500)";
-                                    columns_db = columns_db + ProgressFormatting.ResourceStrings.dd8ySahTp0(13842) + columnName.Replace("`", "``") + "` " + fixcolname + " DEFAULT NULL";
+                                    string columnType = "varchar(500)";
+                                    columns_db = columns_db + ProgressFormatting.ResourceStrings.dd8ySahTp0(13842) + columnName.Replace("`", "``") + "` " + columnType + " DEFAULT NULL";
                                     value_default = value_default + ProgressFormatting.ResourceStrings.dd8ySahTp0(13842) + columnName.Replace("`", "``") + ProgressFormatting.ResourceStrings.dd8ySahTp0(13856);
                                 }
                                 columns_db = columns_db.Remove(0, 1);
@@ -547,7 +540,7 @@ namespace ExcelDatabaseConverter
         }
         #endregion
         #region "accdb"
-        bool AccessTableExists(string accdbname, OleDbConnection conn)
+        bool AccessTableExists(string tableName, OleDbConnection conn)
         {
             bool status = false;
             try
@@ -559,7 +552,7 @@ namespace ExcelDatabaseConverter
                 for (int i = 0; i < dataTable.Rows.Count; i++)
                 {
                     string temp_name = dataTable.Rows[i][2].ToString();
-                    if (temp_name.ToLower() == accdbname.ToLower())
+                    if (temp_name.ToLower() == tableName.ToLower())
                     {
                         status = true;
                         break;
@@ -584,10 +577,10 @@ namespace ExcelDatabaseConverter
             {
                 return null;
             }
-            var columnName = columnsSchema.Columns["COLUMN_NAME"].Ordinal;
-            foreach (DataRow restriction in columnsSchema.Rows)
+            var columnNameOrdinal = columnsSchema.Columns["COLUMN_NAME"].Ordinal;
+            foreach (DataRow row in columnsSchema.Rows)
             {
-                columns.Add(restriction[columnName].ToString());
+                columns.Add(row[columnNameOrdinal].ToString());
             }
             return columns.ToArray();
         }

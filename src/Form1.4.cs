@@ -269,7 +269,7 @@ namespace ExcelDatabaseConverter
             try
             {
                 Boolean CreateDB = true;
-                String ADB_FilePath_Full = "";
+                String databaseFilePath = "";
 
                 if (DatabaseType == ProgressFormatting.ResourceStrings.dd8ySahTp0(10512))
                 {
@@ -278,8 +278,8 @@ namespace ExcelDatabaseConverter
 
                     // The target .accdb path is folder + base name; the base name falls back to
                     // the text box only when no workbook name was captured during browsing.
-                    ADB_FilePath_Full = outputPath + "\\" + outputBaseName + ".accdb";
-                    CreateDB = CreateNewACCDBAccessDatabase(ADB_FilePath_Full);
+                    databaseFilePath = outputPath + "\\" + outputBaseName + ".accdb";
+                    CreateDB = CreateNewACCDBAccessDatabase(databaseFilePath);
                 }
                 else
                 {
@@ -287,7 +287,7 @@ namespace ExcelDatabaseConverter
                     // file, so it becomes the OLE DB data source directly and no new database is
                     // created.
                     oleDbConnectionString = "Provider=Microsoft.ACE.OLEDB.12.0;Data Source=" + outputPath + "; ";
-                    ADB_FilePath_Full = outputPath;
+                    databaseFilePath = outputPath;
                 }
 
                 OleDbConnection objOleDBConn = null;
@@ -313,27 +313,25 @@ namespace ExcelDatabaseConverter
                                         accessAdHocCommand.Connection = objOleDBConn;
                                         accessAdHocCommand.CommandType = CommandType.Text;
 
-                                        String colName = "(";
+                                        String columnList = "(";
                                         foreach (DataColumn col in dtable.Columns)
                                         {
-                                            string colNameOnly = col.ColumnName;
-                                            String colNameType = col.DataType.Name;
+                                            string columnName = col.ColumnName;
                                             
                                             // Every column is created as LONGTEXT regardless of
                                             // its .NET type, so any cell value can be stored as
-                                            // its string form; the type name read above is not
-                                            // used.
-                                            string coltype = "LONGTEXT";
+                                            // its string form.
+                                            string columnType = "LONGTEXT";
                                             
-                                            colName += (QuoteAccessName(colNameOnly) + " " + coltype + ","); 
+                                            columnList += (QuoteAccessName(columnName) + " " + columnType + ","); 
                                         }
                                         // Drops the trailing comma; a sheet with no columns is
                                         // skipped above, so there is always one.
-                                        colName = colName.Remove(colName.Length - 1);
-                                        colName = colName + ")";
+                                        columnList = columnList.Remove(columnList.Length - 1);
+                                        columnList = columnList + ")";
                                         
 
-                                        accessAdHocCommand.CommandText = "Create Table " + QuoteAccessName(dtable.TableName) + colName;
+                                        accessAdHocCommand.CommandText = "Create Table " + QuoteAccessName(dtable.TableName) + columnList;
 
                                         try
                                         {
@@ -351,18 +349,17 @@ namespace ExcelDatabaseConverter
                                                 // are added, so repeated exports into the same
                                                 // database widen the table instead of failing the
                                                 // CREATE.
-                                                string[] ExcelColsInAccdb = getaccdbColumnsName(objOleDBConn, objTable.GetTitle());
+                                                string[] accessColumns = getaccdbColumnsName(objOleDBConn, objTable.GetTitle());
                                                 foreach (DataColumn col in dtable.Columns)
                                                 {
                                                     try
                                                     {
-                                                        if (!ColumnExists(ExcelColsInAccdb, col.ColumnName))
+                                                        if (!ColumnExists(accessColumns, col.ColumnName))
                                                         {
-                                                            string colNameOnly = col.ColumnName;
-                                                            String colNameType = col.DataType.Name;
+                                                            string columnName = col.ColumnName;
 
-                                                            string coltype = "LONGTEXT";
-                                                            accessAdHocCommand.CommandText = "Alter Table " + QuoteAccessName(objTable.GetTitle()) + " Add  " + QuoteAccessName(colNameOnly) + "  " + coltype + " ";
+                                                            string columnType = "LONGTEXT";
+                                                            accessAdHocCommand.CommandText = "Alter Table " + QuoteAccessName(objTable.GetTitle()) + " Add  " + QuoteAccessName(columnName) + "  " + columnType + " ";
 
                                                             accessAdHocCommand.ExecuteNonQuery();
                                                         }
@@ -389,7 +386,7 @@ namespace ExcelDatabaseConverter
                                                 progressBar.Maximum = maxRow;
                                                 currentTableLabel.Text = dtable.TableName;
                                                 sourceFileLabel.Text = inputPath;
-                                                currentPathLabel.Text = ADB_FilePath_Full;
+                                                currentPathLabel.Text = databaseFilePath;
                                             };
                                             tableTree.Invoke(methodInvokerDelegate);
                                         }
@@ -398,7 +395,7 @@ namespace ExcelDatabaseConverter
                                             progressBar.Maximum = maxRow;
                                             currentTableLabel.Text = dtable.TableName;
                                             sourceFileLabel.Text = inputPath;
-                                            currentPathLabel.Text = ADB_FilePath_Full;
+                                            currentPathLabel.Text = databaseFilePath;
                                         }
 
                                         foreach (DataRow objRow in dtable.Rows)
@@ -438,10 +435,9 @@ namespace ExcelDatabaseConverter
 
                                             accessAdHocCommand.CommandText = sqlCmd;
 
-                                            int aRes = 0;
                                             try
                                             {
-                                                aRes = accessAdHocCommand.ExecuteNonQuery();
+                                                accessAdHocCommand.ExecuteNonQuery();
                                             }
                                             catch (Exception ex)
                                             {
@@ -507,7 +503,7 @@ namespace ExcelDatabaseConverter
 
         #endregion
 
-        #region EstablishMSQLConnection
+        #region EstablishSqlServerConnection
         private Boolean TryOpenSqlConnection()
         {
             // Reset first so a failed attempt reports false even after an earlier success; the
