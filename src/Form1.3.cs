@@ -35,20 +35,20 @@ namespace ExcelDatabaseConverter
                                 MySqlCommand mySqlCommand = new MySqlCommand();
                                 mySqlCommand.Connection = mySqlConnection;
                                 mySqlCommand.CommandType = CommandType.Text;
-                                string columns_db = "";
-                                string value_default = "";
+                                string columnDefinitions = "";
+                                string insertColumns = "";
                                 foreach (DataColumn col in datatable.Columns)
                                 {
                                     string columnName = col.ColumnName;
                                     string columnType = "varchar(500)";
-                                    columns_db = columns_db + QuoteMySqlName(columnName) + " " + columnType + " DEFAULT NULL,";
-                                    value_default = value_default + ",@" + columnName + ProgressFormatting.ResourceStrings.dd8ySahTp0(13856);
+                                    columnDefinitions = columnDefinitions + QuoteMySqlName(columnName) + " " + columnType + " DEFAULT NULL,";
+                                    insertColumns = insertColumns + ",@" + columnName + ProgressFormatting.ResourceStrings.dd8ySahTp0(13856);
                                 }
-                                value_default = value_default.Remove(value_default.Length - 1);
-                                value_default = value_default + ")";
-                                columns_db = columns_db.Remove(columns_db.Length - 1);
-                                columns_db = columns_db + ")";
-                                mySqlCommand.CommandText = "CREATE TABLE " + QuoteMySqlName(datatable.TableName) + " (" + columns_db;
+                                insertColumns = insertColumns.Remove(insertColumns.Length - 1);
+                                insertColumns = insertColumns + ")";
+                                columnDefinitions = columnDefinitions.Remove(columnDefinitions.Length - 1);
+                                columnDefinitions = columnDefinitions + ")";
+                                mySqlCommand.CommandText = "CREATE TABLE " + QuoteMySqlName(datatable.TableName) + " (" + columnDefinitions;
 
                                 try
                                 {
@@ -116,7 +116,7 @@ namespace ExcelDatabaseConverter
                                     {
                                         break;
                                     }
-                                    string strsql = "insert into " + QuoteMySqlName(datatable.TableName) + ProgressFormatting.ResourceStrings.dd8ySahTp0(2574) + value_default + " values(";
+                                    string strsql = "insert into " + QuoteMySqlName(datatable.TableName) + ProgressFormatting.ResourceStrings.dd8ySahTp0(2574) + insertColumns + " values(";
                                     foreach (var data in row_item.ItemArray)
                                     {
                                         strsql = strsql + "'" + MySqlHelper.EscapeString(data.ToString()) + "',";
@@ -210,22 +210,22 @@ namespace ExcelDatabaseConverter
                                 System.Data.SqlClient.SqlCommand sqlCommand = new System.Data.SqlClient.SqlCommand();
                                 sqlCommand.Connection = sqlConnection;
                                 sqlCommand.CommandType = CommandType.Text;
-                                string columns_db = "";
-                                string value_default = "";
+                                string columnDefinitions = "";
+                                string insertColumns = "";
                                 try
                                 {
                                     foreach (DataColumn col in datatable.Columns)
                                     {
                                         string columnName = col.ColumnName;
                                         string columnType = "varchar(500)";
-                                        columns_db = columns_db + QuoteSqlServerName(columnName) + " " + columnType + " DEFAULT NULL,";
-                                        value_default = value_default + ",@" + columnName + ProgressFormatting.ResourceStrings.dd8ySahTp0(14310);
+                                        columnDefinitions = columnDefinitions + QuoteSqlServerName(columnName) + " " + columnType + " DEFAULT NULL,";
+                                        insertColumns = insertColumns + ",@" + columnName + ProgressFormatting.ResourceStrings.dd8ySahTp0(14310);
                                     }
-                                    value_default = value_default.Remove(value_default.Length - 1);
-                                    value_default = value_default + ")";
-                                    columns_db = columns_db.Remove(columns_db.Length - 1);
-                                    columns_db = columns_db + ")";
-                                    sqlCommand.CommandText = "CREATE TABLE " + QuoteSqlServerName(datatable.TableName) + " (" + columns_db;
+                                    insertColumns = insertColumns.Remove(insertColumns.Length - 1);
+                                    insertColumns = insertColumns + ")";
+                                    columnDefinitions = columnDefinitions.Remove(columnDefinitions.Length - 1);
+                                    columnDefinitions = columnDefinitions + ")";
+                                    sqlCommand.CommandText = "CREATE TABLE " + QuoteSqlServerName(datatable.TableName) + " (" + columnDefinitions;
                                     if (!SqlServerTableExists(item.GetTitle(), sqlConnection))
                                     {
                                         sqlCommand.ExecuteNonQuery();
@@ -284,7 +284,7 @@ namespace ExcelDatabaseConverter
                                     {
                                         break;
                                     }
-                                    string strsql = "insert into " + QuoteSqlServerName(datatable.TableName) + value_default + " values(";
+                                    string strsql = "insert into " + QuoteSqlServerName(datatable.TableName) + insertColumns + " values(";
                                     foreach (var data in row_item.ItemArray)
                                     {
                                         strsql = strsql + "'" + data.ToString().Replace("'", "''") + "',";
@@ -427,20 +427,20 @@ namespace ExcelDatabaseConverter
                             string filePath = outputPath + @"\" + dt.TableName + ProgressFormatting.ResourceStrings.dd8ySahTp0(13830);
                             using (StreamWriter writer = new StreamWriter(filePath))
                             {
-                                string columns_db = "";
-                                string value_default = "";
+                                string columnDefinitions = "";
+                                string insertColumns = "";
                                 foreach (DataColumn col in dt.Columns)
                                 {
                                     string columnName = col.ColumnName;
                                     string columnType = "varchar(500)";
-                                    columns_db = columns_db + ProgressFormatting.ResourceStrings.dd8ySahTp0(13842) + columnName.Replace("`", "``") + "` " + columnType + " DEFAULT NULL";
-                                    value_default = value_default + ProgressFormatting.ResourceStrings.dd8ySahTp0(13842) + columnName.Replace("`", "``") + ProgressFormatting.ResourceStrings.dd8ySahTp0(13856);
+                                    columnDefinitions = columnDefinitions + ProgressFormatting.ResourceStrings.dd8ySahTp0(13842) + columnName.Replace("`", "``") + "` " + columnType + " DEFAULT NULL";
+                                    insertColumns = insertColumns + ProgressFormatting.ResourceStrings.dd8ySahTp0(13842) + columnName.Replace("`", "``") + ProgressFormatting.ResourceStrings.dd8ySahTp0(13856);
                                 }
-                                columns_db = columns_db.Remove(0, 1);
-                                columns_db = columns_db + ProgressFormatting.ResourceStrings.dd8ySahTp0(13668);
-                                value_default = value_default.Remove(value_default.Length - 1);
-                                value_default = value_default + ProgressFormatting.ResourceStrings.dd8ySahTp0(13668);
-                                currentOutput = "CREATE TABLE " + QuoteMySqlName(dt.TableName) + " (" + columns_db + ProgressFormatting.ResourceStrings.dd8ySahTp0(13554);
+                                columnDefinitions = columnDefinitions.Remove(0, 1);
+                                columnDefinitions = columnDefinitions + ProgressFormatting.ResourceStrings.dd8ySahTp0(13668);
+                                insertColumns = insertColumns.Remove(insertColumns.Length - 1);
+                                insertColumns = insertColumns + ProgressFormatting.ResourceStrings.dd8ySahTp0(13668);
+                                currentOutput = "CREATE TABLE " + QuoteMySqlName(dt.TableName) + " (" + columnDefinitions + ProgressFormatting.ResourceStrings.dd8ySahTp0(13554);
                                 int rowCount = 0;
                                 int batchCount = 0;
                                 int TotalCount = 0;
@@ -470,7 +470,7 @@ namespace ExcelDatabaseConverter
                                     currentPathLabel.Text = filePath;
                                     progressPage.Refresh();
                                 }
-                                string insert_header = "insert into " + QuoteMySqlName(dt.TableName) + ProgressFormatting.ResourceStrings.dd8ySahTp0(2574) + value_default + ProgressFormatting.ResourceStrings.dd8ySahTp0(13922);
+                                string insert_header = "insert into " + QuoteMySqlName(dt.TableName) + ProgressFormatting.ResourceStrings.dd8ySahTp0(2574) + insertColumns + ProgressFormatting.ResourceStrings.dd8ySahTp0(13922);
                                 writer.Write(insert_header);
                                 foreach (DataRow row_item in dt.Rows)
                                 {
