@@ -301,11 +301,11 @@ namespace ExcelDatabaseConverter
                         objOleDBConn.Open();
 
                         {
-                            foreach (SelectionItem objTable in tableItems)
+                            foreach (SelectionItem item in tableItems)
                             {
-                                if (objTable.GetNode().Checked && objTable.GetTable().Columns.Count > 0)
+                                if (item.GetNode().Checked && item.GetTable().Columns.Count > 0)
                                 {
-                                    DataTable dtable = objTable.GetTable();
+                                    DataTable dtable = item.GetTable();
 
                                     if (objOleDBConn != null)
                                     {
@@ -339,7 +339,7 @@ namespace ExcelDatabaseConverter
                                             // while CREATE and INSERT use the DataTable name; both
                                             // are set from the same TableName when the tree is
                                             // loaded.
-                                            if (AccessTableExists(objTable.GetTitle(), objOleDBConn) == false)
+                                            if (AccessTableExists(item.GetTitle(), objOleDBConn) == false)
                                             {
                                                 accessAdHocCommand.ExecuteNonQuery();
                                             }
@@ -349,7 +349,7 @@ namespace ExcelDatabaseConverter
                                                 // are added, so repeated exports into the same
                                                 // database widen the table instead of failing the
                                                 // CREATE.
-                                                string[] accessColumns = getaccdbColumnsName(objOleDBConn, objTable.GetTitle());
+                                                string[] accessColumns = getaccdbColumnsName(objOleDBConn, item.GetTitle());
                                                 foreach (DataColumn col in dtable.Columns)
                                                 {
                                                     try
@@ -359,7 +359,7 @@ namespace ExcelDatabaseConverter
                                                             string columnName = col.ColumnName;
 
                                                             string columnType = "LONGTEXT";
-                                                            accessAdHocCommand.CommandText = "Alter Table " + QuoteAccessName(objTable.GetTitle()) + " Add  " + QuoteAccessName(columnName) + "  " + columnType + " ";
+                                                            accessAdHocCommand.CommandText = "Alter Table " + QuoteAccessName(item.GetTitle()) + " Add  " + QuoteAccessName(columnName) + "  " + columnType + " ";
 
                                                             accessAdHocCommand.ExecuteNonQuery();
                                                         }
